@@ -17,11 +17,6 @@ namespace SilentOrbit.ProtocolBuffers
             Field = field;
             WireType = wireType;
         }
-
-        public override string ToString()
-        {
-            return "[Key: " + Field + ", " + WireType + "]";
-        }
     }
 
     public static class ProtocolParser
@@ -67,7 +62,7 @@ namespace SilentOrbit.ProtocolBuffers
             return Encoding.UTF8.GetString(ReadBytes(stream));
         }
 
-        public static byte[] ReadBytes(Stream stream)
+        private static byte[] ReadBytes(Stream stream)
         {
             int length = (int)ReadUInt32(stream);
             byte[] buffer = new byte[length];

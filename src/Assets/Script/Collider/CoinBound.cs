@@ -4,6 +4,7 @@ using Assets.Script.BaseClass;
 using Assets.Script.Network;
 using Assets.Script.Util;
 using Msg;
+using Coin = Assets.Script.BaseClass.Coin;
 
 namespace Assets.Script.Collider
 {

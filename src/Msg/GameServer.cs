@@ -7,7 +7,7 @@ namespace Msg
 	/// <summary>
 	/// Server list entry: id, address and port, node, type, Num, flag, display name and version.
 	/// </summary>
-	public class Server
+	public class GameServer
 	{
 		public uint _Id { get; set; }
 
@@ -63,36 +63,36 @@ namespace Msg
 
 		public const int VersionFieldID = 9;
 
-		public static Server Deserialize(Stream stream)
+		public static GameServer Deserialize(Stream stream)
 		{
-			Server instance = new Server();
+			GameServer instance = new GameServer();
 			Deserialize(stream, instance);
 			return instance;
 		}
 
-		public static Server DeserializeLengthDelimited(Stream stream)
+		public static GameServer DeserializeLengthDelimited(Stream stream)
 		{
-			Server instance = new Server();
+			GameServer instance = new GameServer();
 			DeserializeLengthDelimited(stream, instance);
 			return instance;
 		}
 
-		public static Server Deserialize(byte[] buffer)
+		public static GameServer Deserialize(byte[] buffer)
 		{
-			Server instance = new Server();
+			GameServer instance = new GameServer();
 			using (var ms = new MemoryStream(buffer))
 				Deserialize(ms, instance);
 			return instance;
 		}
 
-		public static Server Deserialize(byte[] buffer, Server instance)
+		public static GameServer Deserialize(byte[] buffer, GameServer instance)
 		{
 			using (var ms = new MemoryStream(buffer))
 				Deserialize(ms, instance);
 			return instance;
 		}
 
-		public static Server Deserialize(Stream stream, Server instance)
+		public static GameServer Deserialize(Stream stream, GameServer instance)
 		{
 			while (true)
 			{
@@ -153,7 +153,7 @@ namespace Msg
 			return instance;
 		}
 
-		public static Server DeserializeLengthDelimited(Stream stream, Server instance)
+		public static GameServer DeserializeLengthDelimited(Stream stream, GameServer instance)
 		{
 			// Limit marks the absolute stream position where this entry ends; it allows several
 			// entries to sit back to back in one stream.
@@ -217,7 +217,7 @@ namespace Msg
 			return instance;
 		}
 
-		public static void Serialize(Stream stream, Server instance)
+		public static void Serialize(Stream stream, GameServer instance)
 		{
 			// Numeric fields are always written, even as zero, so after a round trip has_Id,
 			// hasPort, hasType, hasNum and hasFlag are always true.
@@ -255,7 +255,7 @@ namespace Msg
 			}
 		}
 
-		public static byte[] SerializeToBytes(Server instance)
+		public static byte[] SerializeToBytes(GameServer instance)
 		{
 			using (var ms = new MemoryStream())
 			{
