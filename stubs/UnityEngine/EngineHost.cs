@@ -259,6 +259,7 @@ namespace UnityEngine
             OpenedUrls.Clear();
             Errors.Clear();
             PlayerPrefs.Reload();
+            Resources.Clear();
         }
 
         // ---- the engine's inside ----
