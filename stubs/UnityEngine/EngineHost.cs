@@ -524,6 +524,11 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
+            if (!owner._gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
             Coroutine c = new Coroutine { _owner = owner, _root = routine };
             c._stack.Push(routine);
             _coroutines.Add(c);
@@ -867,7 +872,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (all || (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)))))
+                    if (all || (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))))
                     {
                         yield return f;
                     }
