@@ -237,10 +237,15 @@ namespace UnityEngine
             {
                 SendAll("OnApplicationQuit");
             }
-            foreach (GameObject root in Roots)
+            // Objects made by OnDisable or OnDestroy on the way go too.
+            for (int i = 0; i < 3 && Objects.Count > 0; i++)
             {
-                DestroyNow(root);
+                foreach (GameObject root in Roots)
+                {
+                    DestroyNow(root);
+                }
             }
+            Array.ForEach(Objects.ToArray(), Dispose);
             Objects.Clear();
             _behaviours.Clear();
             _coroutines.Clear();
@@ -763,7 +768,7 @@ namespace UnityEngine
         internal static GameObject FindPath(string path, bool activeOnly)
         {
             string[] parts = path.Split('/');
-            GameObject root = Objects.FirstOrDefault(go => go.transform._parent == null && go.name == parts[0]) ?? new GameObject(parts[0]);
+            GameObject root = Objects.Where(go => go.transform._parent == null && go.name == parts[0]).OrderBy(go => go._activeSelf ? 0 : 1).FirstOrDefault() ?? new GameObject(parts[0]);
             Transform t = root.transform;
             for (int i = 1; i < parts.Length; i++)
             {
