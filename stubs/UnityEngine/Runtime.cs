@@ -34,26 +34,42 @@ namespace UnityEngine
         }
     }
 
+    public enum LogType
+    {
+        Error,
+        Assert,
+        Warning,
+        Log,
+        Exception
+    }
+
     public static class Debug
     {
         public static void Log(object message)
         {
-            Console.WriteLine("[Log] " + message);
+            Write(LogType.Log, message, "");
         }
 
         public static void LogWarning(object message)
         {
-            Console.WriteLine("[Warning] " + message);
+            Write(LogType.Warning, message, "");
         }
 
         public static void LogError(object message)
         {
-            Console.WriteLine("[Error] " + message);
+            Write(LogType.Error, message, "");
         }
 
         public static void LogException(Exception exception)
         {
-            Console.WriteLine("[Exception] " + exception);
+            Write(LogType.Exception, exception, exception.StackTrace ?? "");
+        }
+
+        // The message with its level (an exception with its stack), and to Application.logMessageReceived.
+        static void Write(LogType type, object message, string stackTrace)
+        {
+            Console.WriteLine("[" + type + "] " + message);
+            Application.Logged(message + "", stackTrace, type);
         }
     }
 
@@ -101,6 +117,15 @@ namespace UnityEngine
 
     public static class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        internal static void Logged(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
+
         public static string dataPath => EngineHost.DataPath;
         public static string persistentDataPath => EngineHost.PersistentDataPath;
         public static bool isPlaying => true;
