@@ -103,7 +103,8 @@ namespace UnityEngine
             {
                 _suspend--;
             }
-            foreach (GameObject go in built)
+            // The scene's objects first, in table order, then any others made on the way.
+            foreach (GameObject go in built.Concat(Roots))
             {
                 if (go.activeInHierarchy)
                 {
@@ -293,6 +294,11 @@ namespace UnityEngine
             {
                 Objects.Remove(go);
                 _behaviours.RemoveAll(b => b._gameObject == go);
+            }
+            else
+            {
+                Objects.Add(go);
+                _behaviours.AddRange(go.GetComponents<MonoBehaviour>());
             }
             foreach (Transform child in go.transform._children)
             {
