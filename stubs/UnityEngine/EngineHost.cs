@@ -68,7 +68,8 @@ namespace UnityEngine
             _scenes[name] = objects;
         }
 
-        // Destroys every object not kept by DontDestroyOnLoad and builds the named scene.
+        // Destroys every object not kept by DontDestroyOnLoad or HideFlags.DontSave and builds the
+        // named scene.
         public static void LoadScene(string name)
         {
             if (!_scenes.TryGetValue(name, out SceneObject[] entries))
@@ -78,7 +79,7 @@ namespace UnityEngine
             }
             foreach (GameObject root in Roots.ToArray())
             {
-                if (!root._dontDestroy)
+                if (!root._dontDestroy && (root.hideFlags & HideFlags.DontSave) != HideFlags.DontSave)
                 {
                     DestroyNow(root);
                 }
