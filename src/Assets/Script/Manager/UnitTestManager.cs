@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Script.Manager;
-using DG.Tweening;
 namespace Assets.Script.Manager
 {
     public class TipsConf

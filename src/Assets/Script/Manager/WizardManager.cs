@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DG.Tweening;
 using Assets.Script.Manager;
 using Assets.Script.Network;
 using Assets.Script.View.Wizard;
