@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class TypewriterEffect : MonoBehaviour
 {
-    public int charsPerSecond = 20;
+    private const int CharsPerSecond = 20;
 
     private string _fullText;
     private float _shown;
@@ -22,7 +22,7 @@ public class TypewriterEffect : MonoBehaviour
         {
             return;
         }
-        _shown += charsPerSecond * Time.deltaTime;
+        _shown += CharsPerSecond * Time.deltaTime;
         int count = Mathf.Min(_fullText.Length, (int)_shown);
         GetComponent<UILabel>().text = _fullText.Substring(0, count);
         if (count == _fullText.Length)
