@@ -1,6 +1,5 @@
 using Assets.Script.Manager;
 using Assets.Script.View;
-using DG.Tweening;
 using Msg;
 using System;
 using System.IO;
