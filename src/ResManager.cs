@@ -46,7 +46,7 @@ public class ResManager : MonoBehaviour
 
 	private Hashtable hashtable = new Hashtable();
 	// Load UGUI预设体
-	public GameObject CreateGameObject(string path,bool cacheAsset)
+	public GameObject CreateGameObject(string path,bool cacheAsset = true)
     {
 		GameObject asset = Load<GameObject>(path, cacheAsset);
 

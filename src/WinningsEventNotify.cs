@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Assets.Script.Manager;
-using Assets.Script.Guide;
 
 /// <summary>
 /// Label that rolls the prize pool shown toward its latest value in steps every 0.02 seconds.

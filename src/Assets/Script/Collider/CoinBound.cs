@@ -2,7 +2,7 @@ using UnityEngine;
 using Assets.Script.Manager;
 using Assets.Script.BaseClass;
 using Assets.Script.Network;
-using Assets.Script.Util;
+using Coin = Assets.Script.BaseClass.Coin;
 using Msg;
 
 namespace Assets.Script.Collider

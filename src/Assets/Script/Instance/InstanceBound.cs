@@ -10,7 +10,7 @@ namespace Assets.Script.Instance
         /// Any coin or collectible whose collider leaves this trigger is handed back to its
         /// manager. One object can carry both components and be recycled by both managers.
         /// </summary>
-        void OnTriggerExit(Collider other)
+        void OnTriggerExit(UnityEngine.Collider other)
         {
             Coin coin = other.GetComponent<Coin>();
             Collection collection = other.GetComponent<Collection>();

@@ -277,6 +277,12 @@ namespace Assets.Script.Manager
             PlayAudio(obj, musicType.ToString(), loopPlay, awakeFlag, isPlayOne, _volume, url);
         }
 
+        // The button sound.
+        public void PlayAudio(GameObject obj)
+        {
+            PlayAudio(obj, MusicTypeEffect.Button, false, true, true);
+        }
+
         /// <summary>
         /// 播放音效
         /// </summary>

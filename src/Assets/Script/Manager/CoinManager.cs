@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Assets.Script.BaseClass;
 using Assets.Script.Common;
 using Assets.Script.Control;
-using Assets.Script.Map;
 using Assets.Script.Network;
 using Msg;
 using UnityEngine;

@@ -3,15 +3,10 @@ using System.Collections;
 using System;
 using Assets.Script.Network;
 using Msg;
-using Assets.Script.UI;
 using System.Collections.Generic;
 using System.Timers;
-using Assets.Script.View.ShopPanel;
+using static Assets.Script.View.ShopPanel;
 using Assets.Script.Common;
-using Assets.Script.View.MainPanel;
-using Assets.Script.UI.Items;
-using Assets.Script.View.SettingPanel;
-using Assets.Script.View.RankingListPanel;
 
 namespace Assets.Script.Manager
 {

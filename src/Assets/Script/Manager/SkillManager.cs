@@ -451,7 +451,7 @@ namespace Assets.Script.Manager
         ///     开量移动挡板
         /// </summary>
         /// <param name="time"></param>
-        public void WallStart(float time, bool buffTime = true)
+        public void WallStart(float time = 20, bool buffTime = true)
         {
             // A request of about 20 s is replaced by the configured _wall value, so changing _wall
             // changes every 20 s wall.

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using Assets.Script.Common;
-using Assets.Script.Conf;
-using Assets.Script.Item;
-using Assets.Script.Item.UiItem;
-using Assets.Script.Network.NetworkMgr;
 using Assets.Script.View;
 using GDGeek;
 using UnityEngine;

@@ -47,7 +47,7 @@ namespace Assets.Script.View
             // otherwise.
             if (SceneManager.GetInstance().GetCurrentScene() == SceneManager.Scene.GameScene)
             {
-                UIManager.GetInstance().ShowUi(UIManager.Panel.GamePlayingPanel);
+                UIManager.GetInstance().ShowUi(UIManager.Panel.PlayPanel);
             }
             else
             {

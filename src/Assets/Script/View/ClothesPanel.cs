@@ -75,12 +75,12 @@ namespace Assets.Script.View
 			AudioHelper.GetInstance().PlayMuisc(transform.Find("Music").gameObject, AudioHelper.MusicTypeBg.Music3,true,true);
 
 			// A ClothesIndex of 0 means nothing is worn yet. In that case the Wizard8 tutorial is
-			// shown, and it steps forward at once if the player already owns the Pumpkin item.
+			// shown, and it steps forward at once if the player already owns the Rabbit item.
 			int clothes = (int)PlayerManager.GetInstance().GetPlayUser().ClothesIndex;
 			if(clothes == 0 )
 			{
 				WizardManager.GetInstance().CheckWizardPanel(WizardManager.WizardType.Wizard8);
-				var item = ItemManager.GetInstance().GetItemObject((int)ClothesManager.Clothes.Pumpkin);
+				var item = ItemManager.GetInstance().GetItemObject((int)ClothesManager.Clothes.Rabbit);
 				if(item.ItemCount > 0 )
 				{
 					WizardManager.GetInstance().StepWizard8();
@@ -105,7 +105,7 @@ namespace Assets.Script.View
 			if(clothes == 0 )
 			{
 				WizardManager.GetInstance().CheckWizardPanel(WizardManager.WizardType.Wizard8);
-				var item = ItemManager.GetInstance().GetItemObject((int)ClothesManager.Clothes.Pumpkin);
+				var item = ItemManager.GetInstance().GetItemObject((int)ClothesManager.Clothes.Rabbit);
 				if(item.ItemCount > 0 )
 				{
 					WizardManager.GetInstance().StepWizard8();
@@ -140,15 +140,15 @@ namespace Assets.Script.View
 		
 		/// <summary>
 		/// An index of 0 from the player means nothing is worn or summoned. The view then falls
-		/// back to Pumpkin and Maoer so that there is always something to show.
+		/// back to Rabbit and Panda so that there is always something to show.
 		/// </summary>
 		void RefreshCurentPanel()
 		{
 			int index = (int)PlayerManager.GetInstance().GetPlayUser().ClothesIndex;
-			CurClothes =  index == 0 ? ClothesManager.Clothes.Pumpkin: (ClothesManager.Clothes)index;
+			CurClothes =  index == 0 ? ClothesManager.Clothes.Rabbit: (ClothesManager.Clothes)index;
 			
 			int summonIndex = (int)PlayerManager.GetInstance().GetPlayUser().SummonIndex;
-			CurSummon =  summonIndex == 0 ? SummonManager.SummonType.Maoer: (SummonManager.SummonType)summonIndex;
+			CurSummon =  summonIndex == 0 ? SummonManager.SummonType.Panda: (SummonManager.SummonType)summonIndex;
 
 			foreach(var pair in SummonDictionary)
 			{
@@ -168,13 +168,13 @@ namespace Assets.Script.View
 		/// </summary>
 		void InitAvatar()
 		{
-			for(int i = (int)ClothesManager.Clothes.Pumpkin; i <= (int)ClothesManager.Clothes.HuoJi; i++)
+			for(int i = (int)ClothesManager.Clothes.Rabbit; i <= (int)ClothesManager.Clothes.Shaman; i++)
 			{
 				ClothesManager.Clothes clothes = (ClothesManager.Clothes)i;
 				GameObject clothesGameObject = AvatarGameObject.transform.Find(clothes.ToString()).gameObject;
 				AvatarDictionary.Add(clothes,clothesGameObject);
 			}
-			for(int i = (int)SummonManager.SummonType.Maoer ; i <= (int)SummonManager.SummonType.laba; i ++)
+			for(int i = (int)SummonManager.SummonType.Panda ; i <= (int)SummonManager.SummonType.Cattle; i ++)
 			{
 				SummonManager.SummonType summon = (SummonManager.SummonType)i;
 				GameObject summonGameObject = SummonGameObject.transform.Find(summon.ToString()).gameObject;

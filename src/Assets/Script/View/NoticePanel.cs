@@ -101,7 +101,7 @@ namespace Assets.Script.View
                 // in the game scene, room otherwise.
                 NetworkMgr.GetInstance().ConnectGameServer();
 
-                UIManager.GetInstance().ShowUi(SceneManager.GetInstance().GetCurrentScene() == SceneManager.Scene.GameScene ? UIManager.Panel.PlayPanel : UIManager.Panel.RoomPanel);
+                UIManager.GetInstance().ShowUi(SceneManager.GetInstance().GetCurrentScene() == SceneManager.Scene.GameScene ? UIManager.Panel.PlayPanel : UIManager.Panel.Begin);
             }
         }
 

@@ -2,13 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Assets.Script.Update;
-using Framework.Function;
 using Assets.Script.Manager;
-using Assets.Script.Util;
-using Assets.Script.ServerData;
-using Framework.Global;
-using Framework.Network;
 using Assets.Script.Network;
 
 namespace Assets.Script.View

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 using Assets.Script.Manager;
-using Framework.Function;
 using Assets.Script.Network;
 
 namespace Assets.Script.View.Wizard 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using Framework.Function;
 using Assets.Script.Manager;
 
 namespace Assets.Script.View.Wizard

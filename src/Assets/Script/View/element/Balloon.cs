@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Script.Framework;
 using Assets.Script.Manager;
 using Assets.Script.Network;
 using System.Collections.Generic;
-using Assets.Script.Utils;
 using Msg;
 
 namespace Assets.Script.View.element

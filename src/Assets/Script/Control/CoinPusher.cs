@@ -1,0 +1,53 @@
+using UnityEngine;
+
+namespace Assets.Script.Control
+{
+    /// <summary>
+    /// The main pusher: sweeps its local z back and forth without pause, faster while the speed-up
+    /// skill is on; PlayPushAll makes one deep, slow stroke (as InstancePusher's) that pushes the
+    /// coins over the edge, then the sweep goes on.
+    /// </summary>
+    public class CoinPusher : MonoBehaviour
+    {
+        float _time = 0;
+        float _offset = 0;
+        bool _accelerate = false;
+        bool _pushAll = false;
+
+        float PushOffset = 1.5f;
+        float Speed = 1.2f;
+        float AccelerateRate = 2f;
+        float PushAllOffset = 4.2f;
+        float PushAllSpeed = 0.6f;
+
+        void Start()
+        {
+            _offset = transform.localPosition.z;
+        }
+
+        void Update()
+        {
+            _time += Time.deltaTime * (_pushAll ? PushAllSpeed : _accelerate ? Speed * AccelerateRate : Speed);
+            // One full cycle of the deep stroke ends it.
+            if (_pushAll && _time >= 2 * Mathf.PI)
+            {
+                _pushAll = false;
+                _time = 0;
+            }
+            Vector3 a = transform.localPosition;
+            a.z = (_pushAll ? PushAllOffset : PushOffset) * Mathf.Sin(_time) + _offset;
+            transform.localPosition = a;
+        }
+
+        public void SetAccelerateRate(bool on)
+        {
+            _accelerate = on;
+        }
+
+        public void PlayPushAll()
+        {
+            _pushAll = true;
+            _time = 0;
+        }
+    }
+}

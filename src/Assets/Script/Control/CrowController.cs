@@ -1,0 +1,39 @@
+using UnityEngine;
+using Assets.Script.BaseClass;
+using Assets.Script.Manager;
+
+namespace Assets.Script.Control
+{
+    /// <summary>
+    /// The crow on the lucky box ("Crow" under Prefab/Crow/LuckyBox): each time the box is shown it
+    /// takes CoinCount shot coins; when the last one hits, the box goes away and the game is back
+    /// in basket mode.
+    /// </summary>
+    public class CrowController : MonoBehaviour
+    {
+        public int CoinCount = 10;
+
+        private int _coinCount;
+
+        public void SetCoinCount()
+        {
+            _coinCount = CoinCount;
+        }
+
+        void OnCollisionEnter(Collision collision)
+        {
+            Coin coin = collision.gameObject.GetComponent<Coin>();
+            if (coin == null || !coin.GetBullet())
+            {
+                return;
+            }
+            coin.SetBullet(false);
+            _coinCount--;
+            if (_coinCount <= 0)
+            {
+                CoinManager.GetInstance().SwitchGameModel(false);
+                transform.parent.gameObject.SetActive(false);
+            }
+        }
+    }
+}
