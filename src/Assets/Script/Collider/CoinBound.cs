@@ -2,7 +2,6 @@ using UnityEngine;
 using Assets.Script.Manager;
 using Assets.Script.BaseClass;
 using Assets.Script.Network;
-using Coin = Assets.Script.BaseClass.Coin;
 using Msg;
 using Coin = Assets.Script.BaseClass.Coin;
 
