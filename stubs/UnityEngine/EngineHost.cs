@@ -68,7 +68,8 @@ namespace UnityEngine
             _scenes[name] = objects;
         }
 
-        // Destroys every object not kept by DontDestroyOnLoad and builds the named scene.
+        // Destroys every object not kept by DontDestroyOnLoad or HideFlags.DontSave and builds the
+        // named scene.
         public static void LoadScene(string name)
         {
             if (!_scenes.TryGetValue(name, out SceneObject[] entries))
@@ -78,7 +79,7 @@ namespace UnityEngine
             }
             foreach (GameObject root in Roots.ToArray())
             {
-                if (!root._dontDestroy)
+                if (!root._dontDestroy && (root.hideFlags & HideFlags.DontSave) != HideFlags.DontSave)
                 {
                     DestroyNow(root);
                 }
@@ -103,7 +104,8 @@ namespace UnityEngine
             {
                 _suspend--;
             }
-            foreach (GameObject go in built)
+            // The scene's objects first, in table order, then any others made on the way.
+            foreach (GameObject go in built.Concat(Roots))
             {
                 if (go.activeInHierarchy)
                 {
@@ -237,10 +239,15 @@ namespace UnityEngine
             {
                 SendAll("OnApplicationQuit");
             }
-            foreach (GameObject root in Roots)
+            // Objects made by OnDisable or OnDestroy on the way go too.
+            for (int i = 0; i < 3 && Objects.Count > 0; i++)
             {
-                DestroyNow(root);
+                foreach (GameObject root in Roots)
+                {
+                    DestroyNow(root);
+                }
             }
+            Array.ForEach(Objects.ToArray(), Dispose);
             Objects.Clear();
             _behaviours.Clear();
             _coroutines.Clear();
@@ -288,6 +295,11 @@ namespace UnityEngine
             {
                 Objects.Remove(go);
                 _behaviours.RemoveAll(b => b._gameObject == go);
+            }
+            else
+            {
+                Objects.Add(go);
+                _behaviours.AddRange(go.GetComponents<MonoBehaviour>());
             }
             foreach (Transform child in go.transform._children)
             {
@@ -524,6 +536,11 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
+            if (!owner._gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
             Coroutine c = new Coroutine { _owner = owner, _root = routine };
             c._stack.Push(routine);
             _coroutines.Add(c);
@@ -758,7 +775,7 @@ namespace UnityEngine
         internal static GameObject FindPath(string path, bool activeOnly)
         {
             string[] parts = path.Split('/');
-            GameObject root = Objects.FirstOrDefault(go => go.transform._parent == null && go.name == parts[0]) ?? new GameObject(parts[0]);
+            GameObject root = Objects.Where(go => go.transform._parent == null && go.name == parts[0]).OrderBy(go => go._activeSelf ? 0 : 1).FirstOrDefault() ?? new GameObject(parts[0]);
             Transform t = root.transform;
             for (int i = 1; i < parts.Length; i++)
             {
@@ -867,7 +884,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (all || (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)))))
+                    if (all || (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))))
                     {
                         yield return f;
                     }
