@@ -323,17 +323,12 @@ namespace Assets.Script.Network
             AddDelegatePacketProc(AnsNetWork);
         }
         /// <summary>
-        /// The gateway is always pumped. The game socket is skipped only while it is offline and
-        /// IsGameServer is set.
+        /// Both sockets are pumped every frame, so a retry after a failed reconnect gets its answer.
         /// </summary>
         private void Update()
         {
             GateSocket.Update();
 
-            if (IsGameOffline && IsGameServer)
-            {
-                return;
-            }
             GameSocket.Update();
         }
         private void OnApplicationQuit()

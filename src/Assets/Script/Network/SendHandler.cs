@@ -120,9 +120,9 @@ namespace Assets.Script.Network
             Send(MsgId.ID_ClothesUp, ClothesUp.SerializeToBytes(new ClothesUp { Id = id }));
         }
 
-        public void SEND_CG_REQ_USE_SKILL(int id)
+        public void SEND_CG_REQ_USE_SKILL(uint id)
         {
-            Send(MsgId.ID_UseSkill, UseSkill.SerializeToBytes(new UseSkill { Id = (uint)id }));
+            Send(MsgId.ID_UseSkill, UseSkill.SerializeToBytes(new UseSkill { Id = id }));
         }
 
         public void SEND_CG_REQ_COMPOUND_PET(uint id)
