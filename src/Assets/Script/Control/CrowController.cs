@@ -5,7 +5,7 @@ using Assets.Script.Manager;
 namespace Assets.Script.Control
 {
     /// <summary>
-    /// The crow on the lucky box ("Crow" under Prefab/Crow/LuckyBox): each time the box is shown it
+    /// The crow of the lucky box (Prefab/Crow/LuckyBox): each time the box is shown it
     /// takes CoinCount shot coins; when the last one hits, the box goes away and the game is back
     /// in basket mode.
     /// </summary>
@@ -32,7 +32,13 @@ namespace Assets.Script.Control
             if (_coinCount <= 0)
             {
                 CoinManager.GetInstance().SwitchGameModel(false);
-                transform.parent.gameObject.SetActive(false);
+                // The box is the object under "Dynamic" that holds the crow.
+                Transform box = transform;
+                while (box.parent.name != "Dynamic")
+                {
+                    box = box.parent;
+                }
+                box.gameObject.SetActive(false);
             }
         }
     }
