@@ -36,7 +36,7 @@ namespace GameServerStandIn
         private Map MapMessage(Account a, uint mapId, bool withCoins)
         {
             MapState state = a.GetMap(mapId);
-            Map map = new Map { MapId = mapId, Lock = mapId <= a.MapId ? 1u : 0u, RotateScore = state.RotateScore, Flag = 0, Reward = state.Reward };
+            Map map = new Map { MapId = mapId, Lock = mapId <= a.MapId || !IsStage(mapId) ? 1u : 0u, RotateScore = state.RotateScore, Flag = 0, Reward = state.Reward };
             if (withCoins)
             {
                 map.Coins = state.Coins;
@@ -152,6 +152,10 @@ namespace GameServerStandIn
         private void ReduceGold(Connection c, Msg.ReduceGold request)
         {
             Account a = c.Account;
+            if (!IsStage(a.CurMap))
+            {
+                return;
+            }
             MapState state = a.GetMap(a.CurMap);
             foreach (RGold taken in request.Coins)
             {
