@@ -79,9 +79,12 @@ namespace GameServerStandIn
             GiftWords.Add("WELCOME", new KeyValuePair<uint, uint>(1, 500));
         }
 
-        public static uint Now
+        /// <summary>The server time in seconds; tests may set it to follow the engine's clock.</summary>
+        public Func<uint> Clock = () => (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+        private uint Now
         {
-            get { return (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+            get { return Clock(); }
         }
 
         /// <summary>Listens on 127.0.0.1 only; a port of 0 takes a free one (see GatePort, GamePort).</summary>
