@@ -11,21 +11,32 @@ namespace GameServerStandIn
         // CoinManager.CoinOrigin values this server sends.
         private const uint Put = 1, Init = 2, Shoot = 16, SuperDraw = 13;
         // LuckyDrawManager.RollerItem: the results a draw can give, and NotWinning.
-        private const uint Wild = 3, NotWinning = 33, LastItem = 24;
+        private const uint Wild = 3, SuperDrawTicket = 16, NotWinning = 33, LastItem = 24;
         private const uint EnergyBar = 20, LeverCost = 40;
         private static readonly uint[] RainbowValues = { 500, 300, 100, 50, 10, 5, 4, 3, 2, 1 };
         /// <summary>
-        /// What each winning draw result pays when the draw ends: the coin origin, the coins'
-        /// total (rainbow coins), or a collection item (origin 4001-5005, no gold).
+        /// What each winning draw result pays when the draw ends: the coin origin, then the values
+        /// of its coins (rainbow coins; 0 is the origin's collection item).
         /// </summary>
         private static readonly Dictionary<uint, uint[]> DrawPrizes = new Dictionary<uint, uint[]>
         {
             { 1, new uint[] { 6, 100 } }, { 4, new uint[] { 11, 300 } }, { 8, new uint[] { 12, 500 } }, { 14, new uint[] { 5, 50 } },
-            { 7, new uint[] { 3, 50 } }, { 21, new uint[] { 4, 90 } }, { 12, new uint[] { 18, 10 } }, { 17, new uint[] { 19, 30 } },
-            { 11, new uint[] { 7, 15 } }, { 5, new uint[] { 10, 20 } }, { 15, new uint[] { 8, 50 } }, { 9, new uint[] { 9, 100 } },
-            { 22, new uint[] { 5001 } }, { 2, new uint[] { 5002 } }, { 6, new uint[] { 5003 } }, { 10, new uint[] { 5004 } },
-            { 19, new uint[] { 5005 } }, { 24, new uint[] { 4001 } }, { 13, new uint[] { 4002 } }, { 18, new uint[] { 4003 } },
+            { 7, new uint[] { 3, 50 } }, { 21, new uint[] { 4, 50, 10, 10, 10, 10 } }, { 12, new uint[] { 18, 10 } }, { 17, new uint[] { 19, 10, 10, 10 } },
+            { 11, Coins(7, 1, 15) }, { 5, Coins(10, 1, 20) }, { 15, Coins(8, 10, 5) }, { 9, Coins(9, 10, 10) },
+            { 22, new uint[] { 5001, 0 } }, { 2, new uint[] { 5002, 0 } }, { 6, new uint[] { 5003, 0 } }, { 10, new uint[] { 5004, 0 } },
+            { 19, new uint[] { 5005, 0 } }, { 24, new uint[] { 4001, 0 } }, { 13, new uint[] { 4002, 0 } }, { 18, new uint[] { 4003, 0 } },
         };
+
+        private static uint[] Coins(uint origin, uint value, int count)
+        {
+            uint[] prize = new uint[count + 1];
+            prize[0] = origin;
+            for (int i = 1; i <= count; i++)
+            {
+                prize[i] = value;
+            }
+            return prize;
+        }
 
         private static bool IsStage(uint mapId)
         {
@@ -282,19 +293,13 @@ namespace GameServerStandIn
             uint result = a.Rotating;
             a.Rotating = 0;
             uint[] prize;
-            if (result == 16)
+            if (result == SuperDrawTicket)
             {
                 a.SuperDraws++;
             }
             else if (DrawPrizes.TryGetValue(result, out prize))
             {
-                // Free15Sec and Free20Sec pour that many 1-value coins; the others pay their total.
-                List<uint> values = prize.Length == 1 ? new List<uint> { 0 } : prize[0] == 7 || prize[0] == 10 ? new List<uint>() : RainbowCoins(prize[1]);
-                while (prize.Length > 1 && values.Count < prize[1] && (prize[0] == 7 || prize[0] == 10))
-                {
-                    values.Add(1);
-                }
-                DropCoins(c, prize[0], values);
+                DropCoins(c, prize[0], new List<uint>(prize).GetRange(1, prize.Length - 1));
             }
         }
 
