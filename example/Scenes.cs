@@ -1,0 +1,149 @@
+// Stands in for the game's Unity scenes: the scripts each scene holds and the paths of their objects.
+using System;
+using Assets.Script.Collider;
+using Assets.Script.Control;
+using Assets.Script.Instance;
+using Assets.Script.Load;
+using Assets.Script.Manager;
+using Assets.Script.View;
+using Assets.Script.View.element;
+using UnityEngine;
+using UnityStandardAssets.ImageEffects;
+
+namespace Example
+{
+    public static class Scenes
+    {
+        // A scene script whose field names an object is placed so that the field's placeholder
+        // child is that object; where it cannot be, Setup points the field at it.
+        public static void Register()
+        {
+            EngineHost.RegisterScene("LoadScene",
+                On("UI Root"),
+                On("UI Root/LoadPanel", typeof(Load)),
+                Hidden("UI Root/LoadPanel/QuitGamePanel", typeof(QuitGamePanel)));
+
+            EngineHost.RegisterScene("RoomScene",
+                On("UI Root", typeof(DisableTouchLayer)),
+                On("UI Root/CameraScene", typeof(Camera), typeof(Blur)),
+                Hidden("UI Root/FunctionPanel/FacebookPanel", typeof(FacebookPanel)),
+                Hidden("UI Root/FunctionPanel/LimitSalePanel", typeof(LimitShopPanel)),
+                With<FunctionPanel>("UI Root/FunctionPanel", p => p.LimitSaleBtn = p.transform.Find("topBg/LimitSale/LimitSaleBtn").gameObject),
+                On("UI Root/FunctionPanel/topBg/ExpProgress", typeof(ExpProgress)),
+                Hidden("UI Root/MapPanel/InstancePreviewPanel", typeof(InstancePreviewPanel)),
+                On("UI Root/MapPanel", typeof(MapPanel)));
+
+            EngineHost.RegisterScene("GameScene",
+                With<Camera>("Main Camera", c => c.gameObject.tag = "MainCamera"),
+                With<DisableTouchLayer>("UI Root", d => d.DefalutPanel = UIManager.Panel.PlayPanel),
+                On("UI Root/Camera", typeof(Camera)),
+                On("UI Root/TipsPanel", typeof(TipsManager)),
+                On("UI Root/AchievementTips", typeof(AchievementController)),
+                Hidden("UI Root/GamePanel/TaskPanel", typeof(TaskPanel)),
+                With<GamePanel>("UI Root/GamePanel", TagSwitchItems),
+                On("UI Root/GamePanel/topBg/ExpProgress", typeof(ExpProgress)),
+                On("UI Root/GamePanel/BuffPanel", typeof(BuffManager)),
+                With<Skill>("UI Root/GamePanel/SkillPanel/FreezeSkill", s => s.Type = CollectionManager.CollectionType.FreezeCollection),
+                With<Skill>("UI Root/GamePanel/SkillPanel/AccelerateSkill", s => s.Type = CollectionManager.CollectionType.AccelerateCollection),
+                With<Skill>("UI Root/GamePanel/SkillPanel/SharkSkill", s => s.Type = CollectionManager.CollectionType.SharkCollection),
+                On("UI Root3D/winningsPanel", typeof(LedManager)),
+                On("UI Root3D/winningsPanel/winningsLabel", typeof(WinningsEventNotify)),
+                On("Avatar/SummonSpawnCoin", typeof(SummonSpawnCoin)),
+                On("Avatar", typeof(AvatarManager)),
+                On("Avatar/AvatarCamera", typeof(Camera), typeof(Blur)),
+                On("Stationary", typeof(PlatformManager)),
+                With<SceneTexture>("Stationary/SceneTexture", FillTextures),
+                On("Dynamic", typeof(SkillManager)),
+                On("Dynamic/Roller", typeof(LuckyDrawManager)),
+                On("Dynamic/Roller/Lever", typeof(LuckyDrawFingerEvent)),
+                On("Dynamic/progress", typeof(LuckyProgress)),
+                On("Dynamic/basket", typeof(BasketController)),
+                With<Balloon>("Dynamic/balloon", TagBalloons),
+                With<Boxmount>("collider/pushercollider", b => b.Mount = GameObject.Find("Dynamic/Pusher")),
+                On("collider/coinbound", typeof(BoxCollider), typeof(CoinBound)),
+                On("Effects", typeof(EffectsManager)));
+
+            EngineHost.RegisterScene("ClothesScene",
+                On("UI Root", typeof(DisableTouchLayer)),
+                Hidden("UI Root/ClothesPanel/ShopPanel", typeof(ClothesShop)),
+                On("UI Root/ClothesPanel", typeof(ClothesPanel)));
+
+            EngineHost.RegisterScene("InstanceScene",
+                With<Camera>("Main Camera", c => c.gameObject.tag = "MainCamera"),
+                On("UI Root/Camera", typeof(Camera)),
+                On("UI Root/InstancePanel", typeof(InstancePanel)),
+                On("UI Root/InstanceSettlement", typeof(InstanceSettlement)),
+                With<InstanceRoller>("Dynamic/Roller", r => r.SettlementPanel = GameObject.Find("UI Root/InstanceSettlement")),
+                On("Dynamic", typeof(InstanceLuckyDrawEvent)),
+                On("Dynamic/Pusher", typeof(InstancePusher)),
+                With<InstanceSkin>("Stationary", FillTextures),
+                On("collider/coinbound", typeof(BoxCollider), typeof(InstanceBound)));
+        }
+
+        static SceneObject On(string path, params Type[] components)
+        {
+            return new SceneObject(path, components);
+        }
+
+        // Placed inactive, as a panel that its script opens later.
+        static SceneObject Hidden(string path, params Type[] components)
+        {
+            return new SceneObject(path, components) { Setup = go => go.SetActive(false) };
+        }
+
+        // The inspector's values for a script.
+        static SceneObject With<T>(string path, Action<T> setup) where T : Component
+        {
+            return new SceneObject(path, typeof(T)) { Setup = go => setup(go.GetComponent<T>()) };
+        }
+
+        // GamePanel reads the slot number of a coin or costume switch button from its tag.
+        static void TagSwitchItems(GamePanel panel)
+        {
+            for (int i = 1; i <= 5; i++)
+            {
+                panel.transform.Find("CoinSwitch/switchBg3/switchItem" + i + "/GoldIcon").gameObject.tag = i.ToString();
+                panel.transform.Find("skillbg/switchBg/switchItem" + i + "/clothesIcon").gameObject.tag = i.ToString();
+            }
+        }
+
+        // A tap on the Balloon layer breaks the balloon named by the hit object's tag.
+        static void TagBalloons(Balloon balloon)
+        {
+            for (int i = 1; i <= 3; i++)
+            {
+                GameObject go = balloon.transform.Find("balloon" + i + "/balloon").gameObject;
+                go.tag = "balloon" + i;
+                go.layer = LayerMask.NameToLayer("Balloon");
+            }
+        }
+
+        // One texture per stage (17) or per instance map (3) in each list.
+        static void FillTextures(SceneTexture s)
+        {
+            s.SceneTextureList = Textures(17);
+            s.Balloon_a_List = Textures(17);
+            s.Balloon_b_List = Textures(17);
+            s.Balloon_c_List = Textures(17);
+        }
+
+        static void FillTextures(InstanceSkin s)
+        {
+            s.SceneTextureList = Textures(3);
+            s.BalloonAList = Textures(3);
+            s.BalloonBList = Textures(3);
+            s.BalloonCList = Textures(3);
+            s.RollerTextureList = Textures(3);
+        }
+
+        static Texture[] Textures(int count)
+        {
+            Texture[] list = new Texture[count];
+            for (int i = 0; i < count; i++)
+            {
+                list[i] = new Texture2D();
+            }
+            return list;
+        }
+    }
+}
