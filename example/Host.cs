@@ -59,6 +59,9 @@ namespace Example
         public void Start(string gateIp, int gatePort)
         {
             EngineHost.Reset();
+            // Sockets as a new process has them: NetworkMgr adds to their events on each start.
+            NetworkMgr.GateSocket = new PackageSocket();
+            NetworkMgr.GameSocket = new PackageSocket();
             Scenes.Register();
             EngineHost.LoadScene(FirstScene);
             NetworkMgr.GetInstance().GateIp = gateIp;
