@@ -167,7 +167,7 @@ namespace Example
         }
 
         // The active objects under the path (all roots without one), one a line with its labels'
-        // text and its sprites' names.
+        // text, its sprites' names and its sliders' values (the load bar).
         public string Show(string path)
         {
             StringBuilder screen = new StringBuilder();
@@ -202,6 +202,10 @@ namespace Example
             foreach (UISprite sprite in go.GetComponents<UISprite>())
             {
                 screen.Append(" sprite ").Append(sprite.spriteName);
+            }
+            foreach (UISlider slider in go.GetComponents<UISlider>())
+            {
+                screen.Append(" slider ").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture));
             }
             screen.Append('\n');
             for (int i = 0; i < go.transform.childCount; i++)
