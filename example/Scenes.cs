@@ -60,6 +60,7 @@ namespace Example
                 On("Dynamic/basket", typeof(BasketController)),
                 With<Balloon>("Dynamic/balloon", TagBalloons),
                 With<Boxmount>("collider/pushercollider", b => b.Mount = GameObject.Find("Dynamic/Pusher")),
+                On("collider/platformcollider/GameObject", typeof(BoxCollider)),
                 On("collider/coinbound", typeof(BoxCollider), typeof(CoinBound)),
                 On("Effects", typeof(EffectsManager)));
 
@@ -70,6 +71,7 @@ namespace Example
 
             EngineHost.RegisterScene("InstanceScene",
                 With<Camera>("Main Camera", c => c.gameObject.tag = "MainCamera"),
+                On("UI Root", typeof(DisableTouchLayer)),
                 On("UI Root/Camera", typeof(Camera)),
                 On("UI Root/InstancePanel", typeof(InstancePanel)),
                 On("UI Root/InstanceSettlement", typeof(InstanceSettlement)),
