@@ -68,7 +68,7 @@ namespace GameServerStandIn
             return mail;
         }
 
-        /// <summary>The player data request: every field of the player, then what the client never asks for.</summary>
+        /// <summary>The player data request: what the client never asks for, then every field of the player.</summary>
         private void PlayerData(Connection c, PlayerInfo request)
         {
             Account a = c.Account;
@@ -94,7 +94,6 @@ namespace GameServerStandIn
                 }
             }
             a.LoggedInBefore = true;
-            c.Send(MsgId.ID_PlayerInfo, PlayerInfo.SerializeToBytes(p));
 
             c.Send(MsgId.ID_MsgServerTime, MsgServerTime.SerializeToBytes(new MsgServerTime { Servertime = Now, StartTime = _startTime }));
             c.Send(MsgId.ID_ItemData, ItemData.SerializeToBytes(new ItemData { Items = new List<Item>(a.Items.Values) }));
@@ -129,6 +128,8 @@ namespace GameServerStandIn
             };
             c.Send(MsgId.ID_CsvActivityData, CsvActivityData.SerializeToBytes(new CsvActivityData { Activitys = new List<CsvActivity> { activity } }));
             SendActivity(c);
+            // Last: the client opens the lobby on it, and the lobby reads the data pushed above.
+            c.Send(MsgId.ID_PlayerInfo, PlayerInfo.SerializeToBytes(p));
         }
 
         private void SendPool(Connection c)
