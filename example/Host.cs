@@ -59,6 +59,9 @@ namespace Example
         public void Start(string gateIp, int gatePort)
         {
             EngineHost.Reset();
+            // A new process has new sockets; the old ones would still call the old managers.
+            NetworkMgr.GateSocket = new PackageSocket();
+            NetworkMgr.GameSocket = new PackageSocket();
             Scenes.Register();
             EngineHost.LoadScene(FirstScene);
             NetworkMgr.GetInstance().GateIp = gateIp;

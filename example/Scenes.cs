@@ -74,7 +74,7 @@ namespace Example
                 On("UI Root/InstancePanel", typeof(InstancePanel)),
                 On("UI Root/InstanceSettlement", typeof(InstanceSettlement)),
                 With<InstanceRoller>("Dynamic/Roller", r => r.SettlementPanel = GameObject.Find("UI Root/InstanceSettlement")),
-                On("Dynamic", typeof(InstanceLuckyDrawEvent)),
+                new SceneObject("Dynamic", typeof(InstanceLuckyDrawEvent), typeof(BoxCollider)) { Setup = go => go.layer = LayerMask.NameToLayer("LuckyDrawBar") },
                 On("Dynamic/Pusher", typeof(InstancePusher)),
                 With<InstanceSkin>("Stationary", FillTextures),
                 On("collider/coinbound", typeof(BoxCollider), typeof(InstanceBound)));
