@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets.Script.Common;
+using Assets.Script.Instance;
 using Assets.Script.Manager;
 using GameServerStandIn;
 using Msg;
@@ -19,6 +20,11 @@ namespace Game.Tests
         {
             s.Do("click " + Stages + stage, "click " + Preview + "/PlayBtn");
             Assert.True(s.Until(() => EngineHost.CurrentScene == "InstanceScene" && !string.IsNullOrEmpty(Session.Label(Top + "/CurTimesLabel"))));
+        }
+
+        private static int Collectibles()
+        {
+            return EngineHost.FindObject("CollectionManagerObject").GetComponentsInChildren<Assets.Script.BaseClass.Collection>().Length;
         }
 
         // The lever is the LuckyDrawBar collider in front of the main camera.
@@ -68,6 +74,8 @@ namespace Game.Tests
                 Assert.Equal(1110, s.Read(a => a.Gold));
                 Assert.Equal("110", Session.Label(Settlement + "/GoldCount"));
                 Assert.True(Session.Shown(Settlement + "/CarouselPanel"));
+                Assert.Equal(110, EngineHost.FindObject("CoinManagerObject").GetComponentsInChildren<Assets.Script.BaseClass.Coin>().Length);
+                Assert.True(InstancePusher.Instance.PushAllState);
                 // The reels stop on the digits 1, 1, 0.
                 float[] faces = { 3, 3, 12 };
                 string[] reels = { "RollerA", "RollerB", "RollerC" };
@@ -99,8 +107,11 @@ namespace Game.Tests
             {
                 Enter(s, 102);
                 Pull(s);
+                // The materials come onto the table one by one, and go when the settlement shows.
+                Item won = null;
+                Assert.True(s.Until(() => (won = s.Read(a => a.Items.Values.FirstOrDefault())) != null && Collectibles() == won.Num, 60));
                 Assert.True(s.Until(() => Session.Shown(Settlement), 60));
-                Item won = s.Read(a => a.Items.Values.First());
+                Assert.Equal(0, Collectibles());
                 Assert.InRange(won.Id, 6011u, 6064u);
                 int slot = (int)(won.Id % 10);
                 Assert.Equal("+" + won.Num, Session.Label(Settlement + "/MerchantShipPanel/item" + slot + "/Label"));
