@@ -59,7 +59,7 @@ namespace Example
         public void Start(string gateIp, int gatePort)
         {
             EngineHost.Reset();
-            // A new process has new sockets; the old ones would still call the old managers.
+            // Sockets as a new process has them: NetworkMgr adds to their events on each start.
             NetworkMgr.GateSocket = new PackageSocket();
             NetworkMgr.GameSocket = new PackageSocket();
             Scenes.Register();
@@ -167,7 +167,7 @@ namespace Example
         }
 
         // The active objects under the path (all roots without one), one a line with its labels'
-        // text and its sprites' names.
+        // text, its sprites' names and its sliders' values (the load bar).
         public string Show(string path)
         {
             StringBuilder screen = new StringBuilder();
@@ -202,6 +202,10 @@ namespace Example
             foreach (UISprite sprite in go.GetComponents<UISprite>())
             {
                 screen.Append(" sprite ").Append(sprite.spriteName);
+            }
+            foreach (UISlider slider in go.GetComponents<UISlider>())
+            {
+                screen.Append(" slider ").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture));
             }
             screen.Append('\n');
             for (int i = 0; i < go.transform.childCount; i++)
