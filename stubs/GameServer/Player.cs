@@ -68,7 +68,10 @@ namespace GameServerStandIn
             return mail;
         }
 
-        /// <summary>The player data request: every field of the player, then what the client never asks for.</summary>
+        /// <summary>
+        /// The player data request: what the client never asks for, then every field of the player,
+        /// whose Accid opens the lobby that reads the rest.
+        /// </summary>
         private void PlayerData(Connection c, PlayerInfo request)
         {
             Account a = c.Account;
@@ -94,7 +97,6 @@ namespace GameServerStandIn
                 }
             }
             a.LoggedInBefore = true;
-            c.Send(MsgId.ID_PlayerInfo, PlayerInfo.SerializeToBytes(p));
 
             c.Send(MsgId.ID_MsgServerTime, MsgServerTime.SerializeToBytes(new MsgServerTime { Servertime = Now, StartTime = _startTime }));
             c.Send(MsgId.ID_ItemData, ItemData.SerializeToBytes(new ItemData { Items = new List<Item>(a.Items.Values) }));
@@ -129,6 +131,7 @@ namespace GameServerStandIn
             };
             c.Send(MsgId.ID_CsvActivityData, CsvActivityData.SerializeToBytes(new CsvActivityData { Activitys = new List<CsvActivity> { activity } }));
             SendActivity(c);
+            c.Send(MsgId.ID_PlayerInfo, PlayerInfo.SerializeToBytes(p));
         }
 
         private void SendPool(Connection c)
