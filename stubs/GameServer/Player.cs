@@ -68,10 +68,7 @@ namespace GameServerStandIn
             return mail;
         }
 
-        /// <summary>
-        /// The player data request: what the client never asks for, then every field of the player,
-        /// whose Accid opens the lobby that reads the rest.
-        /// </summary>
+        /// <summary>The player data request: what the client never asks for, then every field of the player.</summary>
         private void PlayerData(Connection c, PlayerInfo request)
         {
             Account a = c.Account;
@@ -131,6 +128,7 @@ namespace GameServerStandIn
             };
             c.Send(MsgId.ID_CsvActivityData, CsvActivityData.SerializeToBytes(new CsvActivityData { Activitys = new List<CsvActivity> { activity } }));
             SendActivity(c);
+            // Last: the client opens the lobby on it, and the lobby reads the data pushed above.
             c.Send(MsgId.ID_PlayerInfo, PlayerInfo.SerializeToBytes(p));
         }
 

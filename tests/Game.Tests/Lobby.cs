@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Assets.Script.Network;
 using Example;
 using GameServerStandIn;
 using UnityEngine;
@@ -52,9 +51,6 @@ namespace Game.Tests
         public void Start()
         {
             Host.Configure(Host.FindSrc(), _persistent, Device);
-            // The sockets are static and each start adds NetworkMgr's handlers to them.
-            NetworkMgr.GateSocket = new PackageSocket();
-            NetworkMgr.GameSocket = new PackageSocket();
             Host = new Host(Output) { Speed = 4 };
             Host.Start("127.0.0.1", Server.GatePort);
             Assert.True(Host.WaitFor(() => EngineHost.CurrentScene == "RoomScene" && Label(Coins) != null, 20));
@@ -65,8 +61,6 @@ namespace Game.Tests
         {
             Server.Stop();
             EngineHost.Reset();
-            NetworkMgr.GateSocket = new PackageSocket();
-            NetworkMgr.GameSocket = new PackageSocket();
         }
 
         public void Click(string path)

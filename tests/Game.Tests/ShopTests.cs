@@ -113,7 +113,7 @@ namespace Game.Tests
                 Assert.Equal("3", Lobby.Label(Shop + "shopcotent/sliderpanel/vip/vipLabel"));
                 Assert.Equal("4", Lobby.Label(Shop + "shopcotent/sliderpanel/vipIcon/vipLevel"));
                 Assert.Equal("to purchase [ffff00ff]70.00$ [ffffffff]you can become", Lobby.Label(Shop + "shopcotent/sliderpanel/NoticeLabel"));
-                Assert.Equal(0.5f, EngineHost.FindObject(Shop + "shopcotent/sliderpanel/vipSlider").GetComponent<UISlider>().value, 0.001f);
+                Assert.Contains("vipSlider slider 0.50", lobby.Show(Shop + "shopcotent/sliderpanel/vipSlider"));
 
                 string walked = "";
                 for (int i = 0; i < 4; i++)
