@@ -43,7 +43,7 @@ namespace Game.Tests
             ShopConf shop = PlayerManager.GetInstance().GetShopConf(3);
             Assert.Equal(9.99f, shop.Price);
             Assert.Equal(1300, shop.ItemCount);
-            Assert.Null(PlayerManager.GetInstance().GetShopConf(13));
+            Assert.Null(PlayerManager.GetInstance().GetShopConf(14));
         }
 
         [Fact]
