@@ -34,7 +34,7 @@ namespace Game.Tests
                 Directory.Delete(persistent, true);
             }
             Host.Configure(Host.FindSrc(), persistent, device);
-            Host = new Host(TextWriter.Null) { Speed = 0 };
+            Host = new Host(TextWriter.Null) { Speed = 20 };
             Host.Start("127.0.0.1", Server.GatePort);
             // The bonus stages come after the items and pets the server sends on login.
             Assert.True(Until(() => EngineHost.CurrentScene == "RoomScene" && !string.IsNullOrEmpty(Label(Coins)) && MapManager.GetInstance().InstanceObjects.Count > 0));

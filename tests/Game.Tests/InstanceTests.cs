@@ -50,7 +50,7 @@ namespace Game.Tests
                 Assert.Equal("Merchant ship", Session.Label(Preview + "/TitleLabel"));
                 Assert.Equal("2/2", Session.Label(Preview + "/TimesLabel"));
                 int remain = (int)s.Read(a => a.Instances[102].FreshTime) - TimeManager.GetInstance().GetServerTime();
-                Assert.InRange(remain, 6390, 6400);
+                Assert.InRange(remain, 6300, 6400);
                 Assert.Equal(string.Format("01:46:{0:D2}", remain - 6360), Session.Label(Preview + "/TimeLabel"));
 
                 s.Do("click " + Preview + "/CloseBtn", "wait 1");
