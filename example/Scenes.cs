@@ -39,6 +39,7 @@ namespace Example
                 On("UI Root/Camera", typeof(Camera)),
                 On("UI Root/TipsPanel", typeof(TipsManager)),
                 On("UI Root/AchievementTips", typeof(AchievementController)),
+                Hidden("UI Root/AchievementTips/AchievementAnimation"),
                 Hidden("UI Root/GamePanel/TaskPanel", typeof(TaskPanel)),
                 With<GamePanel>("UI Root/GamePanel", TagSwitchItems),
                 On("UI Root/GamePanel/topBg/ExpProgress", typeof(ExpProgress)),

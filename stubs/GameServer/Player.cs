@@ -14,7 +14,7 @@ namespace GameServerStandIn
         private const uint TipCoins = 1001, TipRainbow = 1002, TipEnergy = 1003, TipItems = 1004,
             TipLevel = 1005, TipLocked = 1006, TipTaken = 1009, TipDaily = 1010, TipTimeBox = 1011,
             TipNoRefresh = 1016, TipTopLevel = 1019, TipNoTries = 1025, TipBadCode = 1028,
-            TipCodeUsed = 1029, TipCodeOk = 1030, TipNoDraw = 1036;
+            TipCodeUsed = 1029, TipCodeOk = 1030, TipNoDraw = 1036, TipAchievement = 1039;
         // Reward ids of the tables (tasks, achievements, unlock rewards): 1 gold, 2 rainbow coins,
         // else an item.
         private const uint GoldId = 1, RainbowId = 2;
@@ -332,6 +332,7 @@ namespace GameServerStandIn
                 {
                     c.Send(MsgId.ID_Achievement, Achievement.SerializeToBytes(achievement));
                     c.Send(MsgId.ID_AchTip, AchTip.SerializeToBytes(new AchTip { Id = (uint)id }));
+                    c.Send(MsgId.ID_MsgTip, MsgTip.SerializeToBytes(new MsgTip { Tip = TipAchievement, Value = new List<string> { id.ToString() } }));
                 }
             }
         }

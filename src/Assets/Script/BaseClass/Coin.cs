@@ -47,9 +47,9 @@ namespace Assets.Script.BaseClass
             return _isBullet;
         }
 
+        // The id stays: CoinBound reads it after the coin goes back to the pool.
         public void OnCleanUp()
         {
-            _goldCoinId = 0;
             _isBullet = false;
             Rigidbody rig = GetComponent<Rigidbody>();
             if (rig != null)
