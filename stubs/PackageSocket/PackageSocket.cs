@@ -142,13 +142,9 @@ public class PackageSocket
         }
     }
 
-    // Back to a new socket: no connection, no queued callbacks, no subscribers.
     public void Reset()
     {
         Close();
         _callbacks.Clear();
-        OnConnect = null;
-        OnRecvive = null;
-        OnDisconnect = null;
     }
 }
