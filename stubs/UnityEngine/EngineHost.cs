@@ -219,8 +219,8 @@ namespace UnityEngine
             get { return Objects.Where(go => go.transform.parent == null).ToArray(); }
         }
 
-        // The object at a slash path from the roots, inactive ones too (an active one first among
-        // namesakes, as the player sees it); null when there is none.
+        // The object at a slash path from the roots, inactive ones too (an active one first where
+        // several share a name); null when there is none.
         public static GameObject FindObject(string path)
         {
             string[] parts = path.Split('/');

@@ -47,7 +47,6 @@ namespace Assets.Script.BaseClass
             return _isBullet;
         }
 
-        // The id stays: CoinBound reads it after the coin goes back to the pool.
         public void OnCleanUp()
         {
             _isBullet = false;
