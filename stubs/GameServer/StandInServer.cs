@@ -120,6 +120,15 @@ namespace GameServerStandIn
             }
         }
 
+        /// <summary>Sends a message that the server pushes on its own to the account's game connection.</summary>
+        public void Push(string name, MsgId id, byte[] body)
+        {
+            lock (Sync)
+            {
+                _connections.Find(c => !c.Gate && c.Account != null && c.Account.Name == name).Send(id, body);
+            }
+        }
+
         private TcpListener Listen(int port, bool gate)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
