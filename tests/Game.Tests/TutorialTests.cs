@@ -1,5 +1,7 @@
 using System.IO;
+using Assets.Script.Network;
 using Example;
+using Msg;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -28,11 +30,22 @@ namespace Game.Tests
                 Directory.Delete(persistent, true);
             }
             Host.Configure(Host.FindSrc(), persistent, device);
+            // A new process has new sockets: the old ones still call the handlers of the last run.
+            NetworkMgr.GateSocket = new PackageSocket();
+            NetworkMgr.GameSocket = new PackageSocket();
             Host host = new Host(TextWriter.Null) { Speed = 0 };
             host.Start("127.0.0.1", server.GatePort);
             Assert.True(host.WaitFor(() => EngineHost.CurrentScene == "RoomScene" && Label("UI Root/FunctionPanel/topBg/CoinPanel/LabelCount") != null, 20));
             host.Step();
             return host;
+        }
+
+        // Sends what the server pushes and lets it arrive before the next frame: game time stands
+        // while the loopback delivers.
+        public static void Push(StandInServer server, string device, MsgId id, byte[] body)
+        {
+            server.Push(device, id, body);
+            System.Threading.Thread.Sleep(100);
         }
 
         public static bool Shown(string path)
@@ -73,6 +86,7 @@ namespace Game.Tests
 
                 host = Run.Lobby(server, "tutorial-new", true);
                 host.Wait(4);
+                Assert.Single(server.Accounts);
                 Assert.False(Run.Shown(Run.Wizard + "1(Clone)"));
             }
             finally
