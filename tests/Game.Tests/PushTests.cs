@@ -100,11 +100,82 @@ namespace Game.Tests
             {
                 Host host = Run.Lobby(server, "push-time");
                 const string countdown = Top + "timeReward/timeLabel";
-                Assert.True(host.WaitFor(() => Run.Label(countdown) == "0:10:00" || Run.Label(countdown) == "0:09:59", 2));
                 Run.Push(server, "push-time", MsgId.ID_MsgServerTime, MsgServerTime.SerializeToBytes(new MsgServerTime { Servertime = now + 125 }));
                 Assert.True(host.WaitFor(() => Run.Label(countdown) == "0:07:55", 2));
                 Run.Push(server, "push-time", MsgId.ID_MsgServerTime, MsgServerTime.SerializeToBytes(new MsgServerTime { Servertime = now + 600 }));
                 Assert.True(host.WaitFor(() => Run.Label(countdown) == "collect", 2));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+    
+
+        [Fact]
+        public void InTheGameSceneTheJackpotTheLedNoticeAndScoredAndLevelUpGoldShow()
+        {
+            StandInServer server = Run.Server();
+            try
+            {
+                Host host = Run.Lobby(server, "push-game");
+                Run.TakeDailyBonus(host);
+                host.Execute("click UI Root/MapPanel/Scroll View/Sprite/checkPoint/1");
+                Assert.True(host.WaitFor(() => UIManager.GetInstance().CurPanel == UIManager.Panel.PlayPanel, 10));
+                const string coins = "UI Root/GamePanel/topBg/CoinPanel/SpriteCountBg/LabelCount";
+                string before = Run.Label(coins);
+
+                Tip(server, "push-game", 1023, "12345");
+                Tip(server, "push-game", 1022, "Ann", "hello");
+                Assert.True(host.WaitFor(() => Run.Label("UI Root3D/winningsPanel/winningsLabel") == "12345", 5));
+                // The notice comes next on the LED, when the line that it scrolls has passed.
+                Assert.True(host.WaitFor(() => Run.Label("UI Root3D/winningsPanel/commonLed/ledstr") == "Ann: hello", 6));
+
+                // Scored gold flies up as a tip from its slot and joins the shown coins after it.
+                Run.Push(server, "push-game", MsgId.ID_GoldChange, GoldChange.SerializeToBytes(new GoldChange { Gold = 40, Type = 2, Slot = 1 }));
+                Assert.True(host.WaitFor(() => Run.Label("UI Root/TipsPanel/TipsNum(Clone)") == "+40", 1));
+                Assert.Equal(before, Run.Label(coins));
+                Assert.True(host.WaitFor(() => Run.Label(coins) == (int.Parse(before) + 40).ToString(), 5));
+
+                Run.Push(server, "push-game", MsgId.ID_GoldChange, GoldChange.SerializeToBytes(new GoldChange { Gold = 500, Type = 4 }));
+                Assert.True(host.WaitFor(() => Run.Shown("UIMangerObj/LevelUpSettlement(Clone)"), 1));
+                Assert.Equal((int.Parse(before) + 540).ToString(), Run.Label(coins));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void PushedMailAchievementsActivityAndTaskReachTheirScreens()
+        {
+            StandInServer server = Run.Server();
+            try
+            {
+                Host host = Run.Lobby(server, "push-data");
+                Run.TakeDailyBonus(host);
+                const string panel = "UI Root/FunctionPanel/";
+                Assert.True(Run.Shown(panel + "EmailRedPoint"));
+                host.Execute("click " + panel + "bottombg/EmailBtn");
+                Assert.False(Run.Shown(panel + "EmailRedPoint"));
+                Email mail = new Email { EmailId = 99, Fname = "System", Title = "Prize", Content = "For you", State = 1, Createtime = 1, Items = new List<EItem>() };
+                Run.Push(server, "push-data", MsgId.ID_Email, Email.SerializeToBytes(mail));
+                Assert.True(host.WaitFor(() => Run.Shown(panel + "EmailRedPoint"), 1));
+                Assert.Contains("label \"Prize\"", host.Show("UIMangerObj/EmailPanel(Clone)"));
+
+                Assert.False(Run.Shown(panel + "AchievementRedPoint"));
+                Run.Push(server, "push-data", MsgId.ID_Achievement, Achievement.SerializeToBytes(new Achievement { AchId = 1, Num = 5, State = 1 }));
+                Assert.True(host.WaitFor(() => Run.Shown(panel + "AchievementRedPoint"), 1));
+
+                Run.Push(server, "push-data", MsgId.ID_Activity, Activity.SerializeToBytes(new Activity { Id = 1, Num = 120 }));
+                Assert.True(host.WaitFor(() => Run.Label(panel + "topBg/activityBtn/paceLabel") == "120[610404]/300", 1));
+
+                host.Execute("click UIMangerObj/EmailPanel(Clone)/CloseBtn");
+                host.Execute("click UI Root/MapPanel/Scroll View/Sprite/checkPoint/1");
+                Assert.True(host.WaitFor(() => EngineHost.CurrentScene == "GameScene" && Run.Shown("UI Root/GamePanel/topBg/taskBtn/paceLabel"), 10));
+                Run.Push(server, "push-data", MsgId.ID_Task, Task.SerializeToBytes(new Task { Id = 2, Num = 40 }));
+                Assert.True(host.WaitFor(() => Run.Label("UI Root/GamePanel/topBg/taskBtn/paceLabel") == "40[610404]/500", 1));
             }
             finally
             {

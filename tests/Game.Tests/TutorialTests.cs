@@ -1,5 +1,4 @@
 using System.IO;
-using Assets.Script.Network;
 using Example;
 using Msg;
 using GameServerStandIn;
@@ -30,14 +29,20 @@ namespace Game.Tests
                 Directory.Delete(persistent, true);
             }
             Host.Configure(Host.FindSrc(), persistent, device);
-            // A new process has new sockets: the old ones still call the handlers of the last run.
-            NetworkMgr.GateSocket = new PackageSocket();
-            NetworkMgr.GameSocket = new PackageSocket();
             Host host = new Host(TextWriter.Null) { Speed = 0 };
             host.Start("127.0.0.1", server.GatePort);
             Assert.True(host.WaitFor(() => EngineHost.CurrentScene == "RoomScene" && Label("UI Root/FunctionPanel/topBg/CoinPanel/LabelCount") != null, 20));
             host.Step();
             return host;
+        }
+
+        // A new user's daily bonus, the first screen in the lobby.
+        public static void TakeDailyBonus(Host host)
+        {
+            host.Execute("click UIMangerObj/DailyBounsPanel(Clone)/DailyBounsBtn");
+            Assert.True(host.WaitFor(() => Shown("UIMangerObj/DailyBounsSettlement(Clone)"), 15));
+            host.Execute("click UIMangerObj/DailyBounsSettlement(Clone)/dailyBouns/dailyBounsBg/confirmBtn");
+            Assert.True(host.WaitFor(() => !Shown("UIMangerObj/DailyBounsSettlement(Clone)"), 5));
         }
 
         // Sends what the server pushes and lets it arrive before the next frame: game time stands
@@ -71,9 +76,7 @@ namespace Game.Tests
                 Host host = Run.Lobby(server, "tutorial-new");
                 Assert.False(Run.Shown(Run.Wizard + "1(Clone)"));
                 // The daily bonus comes first; the first step shows when it is taken.
-                host.Execute("click UIMangerObj/DailyBounsPanel(Clone)/DailyBounsBtn");
-                Assert.True(host.WaitFor(() => Run.Shown("UIMangerObj/DailyBounsSettlement(Clone)"), 15));
-                host.Execute("click UIMangerObj/DailyBounsSettlement(Clone)/dailyBouns/dailyBounsBg/confirmBtn");
+                Run.TakeDailyBonus(host);
                 Assert.True(host.WaitFor(() => Run.Shown(Run.Wizard + "1(Clone)"), 5));
 
                 host.Execute("click " + Run.Wizard + "1(Clone)/wizardBtn");
