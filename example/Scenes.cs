@@ -56,6 +56,11 @@ namespace Example
                 On("Dynamic", typeof(SkillManager)),
                 On("Dynamic/Roller", typeof(LuckyDrawManager)),
                 On("Dynamic/Roller/Lever", typeof(LuckyDrawFingerEvent)),
+                Box("Dynamic/Roller/Lever", "LuckyDrawBar", 5, 0),
+                Box("UI Root/TouchArea", "TouchLayer", 0, 0, 6, 4),
+                Box("collider/touchcollider", "MouseTouchLayer", 0, 0, 6, 4),
+                Box("Avatar/SummonList/Panda", "Summon", -8, 0),
+                Box("Avatar/SummonList/Cattle", "Summon", -8, 0),
                 On("Dynamic/progress", typeof(LuckyProgress)),
                 On("Dynamic/basket", typeof(BasketController)),
                 With<Balloon>("Dynamic/balloon", TagBalloons),
@@ -115,7 +120,21 @@ namespace Example
                 GameObject go = balloon.transform.Find("balloon" + i + "/balloon").gameObject;
                 go.tag = "balloon" + i;
                 go.layer = LayerMask.NameToLayer("Balloon");
+                Box(go, -5, i);
             }
+        }
+
+        // A collider that taps hit: the cameras sit at the origin and look along +z, so screen point
+        // (x, y) meets the box around world (x, y, 10).
+        static SceneObject Box(string path, string layer, float x, float y, float width = 1, float height = 1)
+        {
+            return new SceneObject(path, typeof(BoxCollider)) { Setup = go => { go.layer = LayerMask.NameToLayer(layer); Box(go, x, y, width, height); } };
+        }
+
+        static void Box(GameObject go, float x, float y, float width = 1, float height = 1)
+        {
+            go.transform.localPosition = new Vector3(x, y, 10);
+            go.GetComponent<BoxCollider>().size = new Vector3(width, height, 1);
         }
 
         // One texture per stage (17) or per instance map (3) in each list.

@@ -54,10 +54,16 @@ namespace GameServerStandIn
                 map.Slots = new List<Slot>();
                 for (uint slot = 1; slot <= 4; slot++)
                 {
-                    map.Slots.Add(new Slot { Id = slot, Power = 1 });
+                    map.Slots.Add(new Slot { Id = slot, Power = SlotPower(a, slot) });
                 }
             }
             return map;
+        }
+
+        /// <summary>Platform n pays the n-th multiplier the player unlocked (UnlockConf type 3), else 1.</summary>
+        private static uint SlotPower(Account a, uint slot)
+        {
+            return slot <= a.UnlockRate.Count ? a.UnlockRate[(int)slot - 1] : 1;
         }
 
         /// <summary>
@@ -182,15 +188,18 @@ namespace GameServerStandIn
                     AddStat(c, Stat.Collect, 1);
                     continue;
                 }
+                // The client sends no platform: it is the one the coin was put over (x from -2 to
+                // 2; a coin of the starting layout counts as the middle), paying its multiplier.
+                uint slot = taken.Slot > 0 ? taken.Slot : (uint)Math.Min(4, Math.Max(1, (int)Math.Floor(coin.X + 3)));
                 if (coin.Type == Put || coin.Type == Init || coin.Type == Shoot || coin.Type == 17)
                 {
-                    long won = coin.Gold * (Now < a.DoubleUntil ? 2 : 1);
-                    Gold(c, won, 2, taken.Slot);
+                    long won = coin.Gold * SlotPower(a, slot) * (Now < a.DoubleUntil ? 2 : 1);
+                    Gold(c, won, 2, slot);
                     AddStat(c, Stat.Win, won);
                 }
                 else
                 {
-                    Rainbow(c, coin.Gold, 2, taken.Slot);
+                    Rainbow(c, coin.Gold, 2, slot);
                     AddStat(c, Stat.Rainbow, coin.Gold);
                 }
                 if (a.Energy < MaxEnergy(a))
@@ -387,7 +396,7 @@ namespace GameServerStandIn
             }
             a.BallNum++;
             Info(c, 29, a.BallNum);
-            Gold(c, Tables.ExpValue(a.Lv, 8), 2);
+            Gold(c, Tables.ExpValue(a.Lv, 8));
             AddStat(c, Stat.Balloon, 1);
         }
 

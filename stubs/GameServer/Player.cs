@@ -709,7 +709,7 @@ namespace GameServerStandIn
                 return;
             }
             pet.ResetTime = Now;
-            Gold(c, gold, 2);
+            Gold(c, gold);
             c.Send(MsgId.ID_Pet, Pet.SerializeToBytes(PetMessage(pet)));
         }
 

@@ -219,14 +219,15 @@ namespace UnityEngine
             get { return Objects.Where(go => go.transform.parent == null).ToArray(); }
         }
 
-        // The object at a slash path from the roots, inactive ones too; null when there is none.
+        // The object at a slash path from the roots, inactive ones too (an active one first where
+        // several share a name); null when there is none.
         public static GameObject FindObject(string path)
         {
             string[] parts = path.Split('/');
             Transform t = Objects.FirstOrDefault(go => go.transform._parent == null && go.name == parts[0])?.transform;
             for (int i = 1; i < parts.Length && t != null; i++)
             {
-                t = t._children.Find(c => c.gameObject.name == parts[i]);
+                t = t._children.Where(c => c.gameObject.name == parts[i]).OrderBy(c => c.gameObject._activeSelf ? 0 : 1).FirstOrDefault();
             }
             return t?.gameObject;
         }

@@ -49,7 +49,6 @@ namespace Assets.Script.BaseClass
 
         public void OnCleanUp()
         {
-            _goldCoinId = 0;
             _isBullet = false;
             Rigidbody rig = GetComponent<Rigidbody>();
             if (rig != null)
