@@ -61,6 +61,7 @@ namespace Assets.Script.Control
             iTween.RotateAdd(gameObject, iTween.Hash("z", -36f, "time", 0.4f, "easetype", iTween.EaseType.linear,
                 "oncomplete", "LuckyDrawPushComplete", "oncompletetarget", gameObject));
             //网络
+            LuckyDrawManager.GetInstance().SetLuckyDrawStatus(LuckyDrawManager.LuckyDrawState.LuckyDrawRoll);
 
             if (WizardManager.GetInstance().CurrentWizardType == WizardManager.WizardType.Wizard4)
             {

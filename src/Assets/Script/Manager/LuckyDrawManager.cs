@@ -278,14 +278,15 @@ namespace Assets.Script.Manager
             if (!_rollerStatus[0] && !_rollerStatus[1] && !_rollerStatus[2])
             {
                 _luckyDrawStatus = LuckyDrawState.LuckyDrawReward;
+                SetLuckyDrawComplete();
                 PayLuckyDrawReward();
                 WizardManager.GetInstance().CheckWizardPanel(WizardManager.WizardType.Wizard4);
             }
         }
 
         /// <summary>
-        /// Ignored while a spin is animating, so a second result during a spin is dropped. Reels
-        /// stopping does not clear the flag; only SetLuckyDrawComplete does.
+        /// Ignored while a spin is animating, so a second result during a spin is dropped. The
+        /// flag is cleared by SetLuckyDrawComplete when the reels stop.
         /// </summary>
         public void LuckyDrawStart(RollerItem a = RollerItem.Unreturn, RollerItem b = RollerItem.Unreturn, RollerItem c = RollerItem.Unreturn)
         {

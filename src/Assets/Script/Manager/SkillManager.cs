@@ -713,6 +713,7 @@ namespace Assets.Script.Manager
                     {
                         // Arguments are passed to the server request as shown; their meaning is
                         // not set here.
+                        LuckyDrawManager.GetInstance().SetLuckyDrawStatus(LuckyDrawManager.LuckyDrawState.LuckyDrawRoll);
                         NetworkMgr.PSend.SEND_CG_REQ_ROTATE_START(3u, 0);
                     }
                     AvatarManager.GetInstance().PlayAvatarAni(AvatarManager.AnimationType.Maid);
