@@ -54,6 +54,8 @@ namespace Example
                 On("Stationary", typeof(PlatformManager)),
                 With<SceneTexture>("Stationary/SceneTexture", FillTextures),
                 On("Dynamic", typeof(SkillManager)),
+                On("Dynamic/Pusher", typeof(CoinPusher)),
+                On("Dynamic/Gun", typeof(GunController)),
                 On("Dynamic/Roller", typeof(LuckyDrawManager)),
                 On("Dynamic/Roller/Lever", typeof(LuckyDrawFingerEvent)),
                 Box("Dynamic/Roller/Lever", "LuckyDrawBar", 5, 0),
@@ -67,6 +69,9 @@ namespace Example
                 With<Boxmount>("collider/pushercollider", b => b.Mount = GameObject.Find("Dynamic/Pusher")),
                 On("collider/coinbound", typeof(BoxCollider), typeof(CoinBound)),
                 On("Effects", typeof(EffectsManager)));
+
+            // The lucky box prefab's crow takes the shot coins.
+            Resources.Load<GameObject>("Prefab/Crow/LuckyBox").transform.Find("Crow").gameObject.AddComponent<CrowController>();
 
             EngineHost.RegisterScene("ClothesScene",
                 On("UI Root", typeof(DisableTouchLayer)),

@@ -1,3 +1,5 @@
+using Assets.Script.Manager;
+using Assets.Script.Network;
 using UnityEngine;
 
 namespace Assets.Script.Control
@@ -5,7 +7,7 @@ namespace Assets.Script.Control
     /// <summary>
     /// The main pusher: sweeps its local z back and forth without pause, faster while the speed-up
     /// skill is on; PlayPushAll makes one deep, slow stroke (as InstancePusher's) that pushes the
-    /// coins over the edge, then the sweep goes on.
+    /// coins over the edge and closes the prize, then the sweep goes on.
     /// </summary>
     public class CoinPusher : MonoBehaviour
     {
@@ -28,11 +30,15 @@ namespace Assets.Script.Control
         void Update()
         {
             _time += Time.deltaTime * (_pushAll ? PushAllSpeed : _accelerate ? Speed * AccelerateRate : Speed);
-            // One full cycle of the deep stroke ends it.
+            // One full cycle of the deep stroke ends it, and with it the push-all prize, as the
+            // wall's end does in SkillManager.
             if (_pushAll && _time >= 2 * Mathf.PI)
             {
                 _pushAll = false;
                 _time = 0;
+                CoinManager.GetInstance().SetPushCoinStatus(true);
+                NetworkMgr.PSend.SEND_CG_REQ_LUCKY_DRAW_COMPLETE();
+                LuckyDrawManager.GetInstance().SetLuckyDrawStatus(LuckyDrawManager.LuckyDrawState.LuckyDrawFinish);
             }
             Vector3 a = transform.localPosition;
             a.z = (_pushAll ? PushAllOffset : PushOffset) * Mathf.Sin(_time) + _offset;

@@ -6,8 +6,8 @@ namespace Assets.Script.Control
 {
     /// <summary>
     /// The crow on the lucky box ("Crow" under Prefab/Crow/LuckyBox): each time the box is shown it
-    /// takes CoinCount shot coins; when the last one hits, the box goes away and the game is back
-    /// in basket mode.
+    /// takes CoinCount shot coins; when the last one hits, the box goes away, the game is back in
+    /// basket mode and the draw that gave the box is over.
     /// </summary>
     public class CrowController : MonoBehaviour
     {
@@ -18,6 +18,8 @@ namespace Assets.Script.Control
         public void SetCoinCount()
         {
             _coinCount = CoinCount;
+            // The box's prize stopped the pusher; shooting takes taps again.
+            CoinManager.GetInstance().SetPushCoinStatus(true);
         }
 
         void OnCollisionEnter(Collision collision)
@@ -32,6 +34,7 @@ namespace Assets.Script.Control
             if (_coinCount <= 0)
             {
                 CoinManager.GetInstance().SwitchGameModel(false);
+                LuckyDrawManager.GetInstance().SetLuckyDrawStatus(LuckyDrawManager.LuckyDrawState.LuckyDrawFinish);
                 transform.parent.gameObject.SetActive(false);
             }
         }
