@@ -41,6 +41,7 @@ namespace Example
                 On("UI Root/AchievementTips", typeof(AchievementController)),
                 Hidden("UI Root/GamePanel/TaskPanel", typeof(TaskPanel)),
                 With<GamePanel>("UI Root/GamePanel", TagSwitchItems),
+                Clicks("UI Root/GamePanel/BackBtn", go => go.transform.parent.GetComponent<GamePanel>().onBackClick()),
                 On("UI Root/GamePanel/topBg/ExpProgress", typeof(ExpProgress)),
                 On("UI Root/GamePanel/BuffPanel", typeof(BuffManager)),
                 With<Skill>("UI Root/GamePanel/SkillPanel/FreezeSkill", s => s.Type = CollectionManager.CollectionType.FreezeCollection),
@@ -107,6 +108,12 @@ namespace Example
         static SceneObject With<T>(string path, Action<T> setup) where T : Component
         {
             return new SceneObject(path, typeof(T)) { Setup = go => setup(go.GetComponent<T>()) };
+        }
+
+        // A button whose On Click list the inspector fills.
+        static SceneObject Clicks(string path, UIEventListener.VoidDelegate onClick)
+        {
+            return new SceneObject(path) { Setup = go => UIEventListener.Get(go).onClick = onClick };
         }
 
         // GamePanel reads the slot number of a coin or costume switch button from its tag.

@@ -130,6 +130,7 @@ public class LuckyProgress : MonoBehaviour
 
         WizardManager.GetInstance().StepWizard3();
         WizardManager.GetInstance().CheckWizardPanel(WizardManager.WizardType.Wizard3);
+        WizardManager.GetInstance().CheckWizardPanel(WizardManager.WizardType.Wizard6);
         RefreshStar();
     }
 

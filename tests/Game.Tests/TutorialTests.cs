@@ -1,4 +1,5 @@
 using System.IO;
+using Assets.Script.Manager;
 using Example;
 using Msg;
 using GameServerStandIn;
@@ -29,7 +30,8 @@ namespace Game.Tests
                 Directory.Delete(persistent, true);
             }
             Host.Configure(Host.FindSrc(), persistent, device);
-            Host host = new Host(TextWriter.Null) { Speed = 0 };
+            // Paced, so that a server's answer comes within the game seconds that a step waits.
+            Host host = new Host(TextWriter.Null) { Speed = 20 };
             host.Start("127.0.0.1", server.GatePort);
             Assert.True(host.WaitFor(() => EngineHost.CurrentScene == "RoomScene" && Label("UI Root/FunctionPanel/topBg/CoinPanel/LabelCount") != null, 20));
             host.Step();
@@ -61,7 +63,8 @@ namespace Game.Tests
 
         public static string Label(string path)
         {
-            return Shown(path) ? EngineHost.FindObject(path).GetComponents<UILabel>()[0].text : null;
+            UILabel[] labels = Shown(path) ? EngineHost.FindObject(path).GetComponents<UILabel>() : new UILabel[0];
+            return labels.Length > 0 ? labels[0].text : null;
         }
     }
 
@@ -91,6 +94,81 @@ namespace Game.Tests
                 host.Wait(4);
                 Assert.Single(server.Accounts);
                 Assert.False(Run.Shown(Run.Wizard + "1(Clone)"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+    
+
+        private const string Coin = "trigger exit \"CoinManagerObject/ParValue1(Clone)\" collider/coinbound";
+
+        // Puts a coin on the table and drops one off it, once a second, until the condition holds.
+        private static bool DropUntil(Host host, System.Func<bool> condition, int coins)
+        {
+            for (int i = 0; i < coins && !condition(); i++)
+            {
+                host.Execute("tap 0 0");
+                host.Execute(Coin);
+                host.WaitFor(condition, 1);
+            }
+            return condition();
+        }
+
+        // Taps the screen point, twice a second, until the condition holds.
+        private static bool TapUntil(Host host, string point, System.Func<bool> condition)
+        {
+            for (int i = 0; i < 20 && !condition(); i++)
+            {
+                host.Execute("tap " + point);
+                host.WaitFor(condition, 0.5f);
+            }
+            return condition();
+        }
+
+        [Fact]
+        public void TheStepsInTheGameSceneFollowEachOtherAndTheLobbyShowsTheNext()
+        {
+            StandInServer server = Run.Server();
+            try
+            {
+                const string device = "tutorial-game";
+                Host host = Run.Lobby(server, device);
+                Run.TakeDailyBonus(host);
+                Assert.True(host.WaitFor(() => Run.Shown(Run.Wizard + "1(Clone)"), 5));
+                host.Wait(3.5f);
+                host.Execute("click " + Run.Wizard + "1(Clone)/wizardBtn");
+                Assert.True(host.WaitFor(() => Run.Shown(Run.Wizard + "2(Clone)") && UIManager.GetInstance().CurPanel == UIManager.Panel.PlayPanel, 10));
+                uint Guide() => server.GetAccount(device).Guide;
+
+                // 2: a coin put on the table, once the table takes them.
+                Assert.True(TapUntil(host, "0 0", () => Guide() == 2));
+                Assert.False(Run.Shown(Run.Wizard + "2(Clone)"));
+
+                // 3: shows with the first coin off the table; a coin after its hint moves it on.
+                Assert.True(DropUntil(host, () => Run.Shown(Run.Wizard + "3(Clone)"), 3));
+                host.Wait(4.5f);
+                host.Execute(Coin);
+                // The typewriter writes the next hint.
+                Assert.True(host.WaitFor(() => Run.Label(Run.Wizard + "3(Clone)/talkBox/wizardLabel") == "Machine spins when the meter is full.", 3));
+                Assert.True(host.WaitFor(() => Guide() == 3 && !Run.Shown(Run.Wizard + "3(Clone)"), 6));
+
+                // 4: shows when the draw of the full meter ends; the lever finishes it.
+                Assert.True(DropUntil(host, () => Run.Shown(Run.Wizard + "4(Clone)"), 40));
+                Assert.True(TapUntil(host, "5 0", () => Guide() == 4));
+                Assert.False(Run.Shown(Run.Wizard + "4(Clone)"));
+
+                // 5: shows when the lever's draw ends and closes itself.
+                Assert.True(host.WaitFor(() => Run.Shown(Run.Wizard + "5(Clone)"), 20));
+                Assert.True(host.WaitFor(() => Guide() == 5 && !Run.Shown(Run.Wizard + "5(Clone)"), 6));
+
+                // 6: shows with the next coin; going back to the lobby finishes it and shows 7.
+                Assert.True(DropUntil(host, () => Run.Shown(Run.Wizard + "6(Clone)"), 3));
+                host.Execute("click UI Root/GamePanel/BackBtn");
+                Assert.True(host.WaitFor(() => Guide() == 6, 2));
+                host.Execute("click UIMangerObj/NoticePanel(Clone)/panelbg/button1");
+                Assert.True(host.WaitFor(() => EngineHost.CurrentScene == "RoomScene" && Run.Shown(Run.Wizard + "7(Clone)"), 10));
             }
             finally
             {

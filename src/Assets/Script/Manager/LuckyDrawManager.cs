@@ -281,6 +281,7 @@ namespace Assets.Script.Manager
                 SetLuckyDrawComplete();
                 PayLuckyDrawReward();
                 WizardManager.GetInstance().CheckWizardPanel(WizardManager.WizardType.Wizard4);
+                WizardManager.GetInstance().CheckWizardPanel(WizardManager.WizardType.Wizard5);
             }
         }
 
