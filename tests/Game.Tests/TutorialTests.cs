@@ -175,5 +175,55 @@ namespace Game.Tests
                 server.Stop();
             }
         }
+    
+
+        [Fact]
+        public void AfterStepSixTheClothesAndMapStepsFollow()
+        {
+            StandInServer server = Run.Server();
+            try
+            {
+                const string device = "tutorial-clothes";
+                Run.Lobby(server, device);
+                lock (server.Sync)
+                {
+                    server.GetAccount(device).Guide = 6;
+                    server.GetAccount(device).GetItem(2001).Num = 1;
+                    server.GetAccount(device).GetItem(2001).Lv = 1;
+                }
+                Host host = Run.Lobby(server, device, true);
+                uint Guide() => server.GetAccount(device).Guide;
+
+                // 7: leads to the clothes scene, where 8 shows (moved on: the rabbit is owned);
+                // dressing finishes it.
+                Assert.True(host.WaitFor(() => Run.Shown(Run.Wizard + "7(Clone)"), 2));
+                host.Wait(3.5f);
+                host.Execute("click " + Run.Wizard + "7(Clone)/ClothesBtn");
+                Assert.True(host.WaitFor(() => Guide() == 7 && EngineHost.CurrentScene == "ClothesScene" && Run.Shown(Run.Wizard + "8(Clone)"), 5));
+                Assert.False(Run.Shown(Run.Wizard + "7(Clone)"));
+                Assert.True(host.WaitFor(() => host.Show(Run.Wizard + "8(Clone)").Contains("\"You can use it now!\""), 3));
+                host.Execute("click UI Root/ClothesPanel/ClothesGridPanel/dressBtn");
+                Assert.True(host.WaitFor(() => Guide() == 8 && !Run.Shown(Run.Wizard + "8(Clone)"), 2));
+
+                // 9 waits for level 2; a bonus stage's button on the map (shown from its unlock level,
+                // 5 for the first) finishes it.
+                host.Execute("click UI Root/ClothesPanel/CloseBtn");
+                Assert.True(host.WaitFor(() => EngineHost.CurrentScene == "RoomScene" && Run.Shown("UI Root/FunctionPanel"), 5));
+                host.Wait(2);
+                Assert.False(Run.Shown(Run.Wizard + "9(Clone)"));
+                lock (server.Sync)
+                {
+                    server.GetAccount(device).Lv = 5;
+                }
+                host = Run.Lobby(server, device, true);
+                Assert.True(host.WaitFor(() => Run.Shown(Run.Wizard + "9(Clone)"), 2));
+                host.Execute("click UI Root/MapPanel/Scroll View/Sprite/checkPoint/101");
+                Assert.True(host.WaitFor(() => Guide() == 9 && !Run.Shown(Run.Wizard + "9(Clone)"), 2));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
     }
 }
