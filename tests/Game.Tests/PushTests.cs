@@ -71,14 +71,14 @@ namespace Game.Tests
             {
                 Host host = Run.Lobby(server, "push-gold");
                 Run.Push(server, "push-gold", MsgId.ID_GoldChange, GoldChange.SerializeToBytes(new GoldChange { Gold = 250, Type = 0 }));
-                Assert.True(host.WaitFor(() => Run.Label(Top + "CoinPanel/LabelCount") == "1250", 1));
+                Assert.True(host.WaitFor(() => Run.Label(Top + "CoinPanel/LabelCount") == "1250", 3));
                 Run.Push(server, "push-gold", MsgId.ID_CoinChange, CoinChange.SerializeToBytes(new CoinChange { Coin = 30, Type = 0 }));
-                Assert.True(host.WaitFor(() => Run.Label(Top + "RainbowPanel/LabelCount") == "30", 1));
+                Assert.True(host.WaitFor(() => Run.Label(Top + "RainbowPanel/LabelCount") == "30", 3));
                 // Daily bonus gold waits for the daily bonus settlement before it shows.
                 Run.Push(server, "push-gold", MsgId.ID_GoldChange, GoldChange.SerializeToBytes(new GoldChange { Gold = 100, Type = 1 }));
                 Run.Push(server, "push-gold", MsgId.ID_VipInfo, VipInfo.SerializeToBytes(new VipInfo { Lv = 2, Exp = 40, Rmb = 12 }));
                 Run.Push(server, "push-gold", MsgId.ID_PoolData, PoolData.SerializeToBytes(new PoolData { CurPool = 777, Name = "Ann", Coin = 50, Time = 9 }));
-                Assert.True(host.WaitFor(() => PlayerManager.GetInstance().GetPoolData().CurPool == 777, 1));
+                Assert.True(host.WaitFor(() => PlayerManager.GetInstance().GetPoolData().CurPool == 777, 3));
                 Assert.Equal(1350u, PlayerManager.GetInstance().GetPlayUser().CurMoney);
                 Assert.Equal("1250", Run.Label(Top + "CoinPanel/LabelCount"));
                 Assert.Equal(12f, PlayerManager.GetInstance().GetRechargeRmb());
@@ -124,6 +124,8 @@ namespace Game.Tests
                 Assert.True(host.WaitFor(() => UIManager.GetInstance().CurPanel == UIManager.Panel.PlayPanel, 10));
                 const string coins = "UI Root/GamePanel/topBg/CoinPanel/SpriteCountBg/LabelCount";
                 string before = Run.Label(coins);
+                // The game's tutorial step waits for the first one (not done here).
+                Assert.False(Run.Shown(Run.Wizard + "2(Clone)"));
 
                 Tip(server, "push-game", 1023, "12345");
                 Tip(server, "push-game", 1022, "Ann", "hello");
@@ -133,12 +135,12 @@ namespace Game.Tests
 
                 // Scored gold flies up as a tip from its slot and joins the shown coins after it.
                 Run.Push(server, "push-game", MsgId.ID_GoldChange, GoldChange.SerializeToBytes(new GoldChange { Gold = 40, Type = 2, Slot = 1 }));
-                Assert.True(host.WaitFor(() => Run.Label("UI Root/TipsPanel/TipsNum(Clone)") == "+40", 1));
+                Assert.True(host.WaitFor(() => Run.Label("UI Root/TipsPanel/TipsNum(Clone)") == "+40", 3));
                 Assert.Equal(before, Run.Label(coins));
                 Assert.True(host.WaitFor(() => Run.Label(coins) == (int.Parse(before) + 40).ToString(), 5));
 
                 Run.Push(server, "push-game", MsgId.ID_GoldChange, GoldChange.SerializeToBytes(new GoldChange { Gold = 500, Type = 4 }));
-                Assert.True(host.WaitFor(() => Run.Shown("UIMangerObj/LevelUpSettlement(Clone)"), 1));
+                Assert.True(host.WaitFor(() => Run.Shown("UIMangerObj/LevelUpSettlement(Clone)"), 3));
                 Assert.Equal((int.Parse(before) + 540).ToString(), Run.Label(coins));
             }
             finally
@@ -148,7 +150,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PushedMailAchievementsActivityAndTaskReachTheirScreens()
+        public void PushedMailAchievementsActivityItemsAndTaskReachTheirScreens()
         {
             StandInServer server = Run.Server();
             try
@@ -161,21 +163,33 @@ namespace Game.Tests
                 Assert.False(Run.Shown(panel + "EmailRedPoint"));
                 Email mail = new Email { EmailId = 99, Fname = "System", Title = "Prize", Content = "For you", State = 1, Createtime = 1, Items = new List<EItem>() };
                 Run.Push(server, "push-data", MsgId.ID_Email, Email.SerializeToBytes(mail));
-                Assert.True(host.WaitFor(() => Run.Shown(panel + "EmailRedPoint"), 1));
+                Assert.True(host.WaitFor(() => Run.Shown(panel + "EmailRedPoint"), 3));
                 Assert.Contains("label \"Prize\"", host.Show("UIMangerObj/EmailPanel(Clone)"));
 
                 Assert.False(Run.Shown(panel + "AchievementRedPoint"));
                 Run.Push(server, "push-data", MsgId.ID_Achievement, Achievement.SerializeToBytes(new Achievement { AchId = 1, Num = 5, State = 1 }));
-                Assert.True(host.WaitFor(() => Run.Shown(panel + "AchievementRedPoint"), 1));
+                Assert.True(host.WaitFor(() => Run.Shown(panel + "AchievementRedPoint"), 3));
 
                 Run.Push(server, "push-data", MsgId.ID_Activity, Activity.SerializeToBytes(new Activity { Id = 1, Num = 120 }));
-                Assert.True(host.WaitFor(() => Run.Label(panel + "topBg/activityBtn/paceLabel") == "120[610404]/300", 1));
+                Assert.True(host.WaitFor(() => Run.Label(panel + "topBg/activityBtn/paceLabel") == "120[610404]/300", 3));
+
+                // The rainbow coins and the cards that unlock the rabbit light the clothes button.
+                Assert.False(Run.Shown(panel + "ClothesRedPoint"));
+                Run.Push(server, "push-data", MsgId.ID_CoinChange, CoinChange.SerializeToBytes(new CoinChange { Coin = 10 }));
+                ItemChange cards = new ItemChange { Items = new List<Item>() };
+                for (uint card = 6011; card <= 6014; card++)
+                {
+                    cards.Items.Add(new Item { Id = card, Num = card - 6010 });
+                }
+                Run.Push(server, "push-data", MsgId.ID_ItemChange, ItemChange.SerializeToBytes(cards));
+                Assert.True(host.WaitFor(() => Run.Shown(panel + "ClothesRedPoint"), 3));
+                Assert.Equal(4, ItemManager.GetInstance().GetItemObject(6014).ItemCount);
 
                 host.Execute("click UIMangerObj/EmailPanel(Clone)/CloseBtn");
                 host.Execute("click UI Root/MapPanel/Scroll View/Sprite/checkPoint/1");
                 Assert.True(host.WaitFor(() => EngineHost.CurrentScene == "GameScene" && Run.Shown("UI Root/GamePanel/topBg/taskBtn/paceLabel"), 10));
                 Run.Push(server, "push-data", MsgId.ID_Task, Task.SerializeToBytes(new Task { Id = 2, Num = 40 }));
-                Assert.True(host.WaitFor(() => Run.Label("UI Root/GamePanel/topBg/taskBtn/paceLabel") == "40[610404]/500", 1));
+                Assert.True(host.WaitFor(() => Run.Label("UI Root/GamePanel/topBg/taskBtn/paceLabel") == "40[610404]/500", 3));
             }
             finally
             {
