@@ -43,13 +43,14 @@ namespace Example
                 With<GamePanel>("UI Root/GamePanel", TagSwitchItems),
                 On("UI Root/GamePanel/topBg/ExpProgress", typeof(ExpProgress)),
                 On("UI Root/GamePanel/BuffPanel", typeof(BuffManager)),
-                With<Skill>("UI Root/GamePanel/SkillPanel/FreezeSkill", s => s.Type = CollectionManager.CollectionType.FreezeCollection),
-                With<Skill>("UI Root/GamePanel/SkillPanel/AccelerateSkill", s => s.Type = CollectionManager.CollectionType.AccelerateCollection),
-                With<Skill>("UI Root/GamePanel/SkillPanel/SharkSkill", s => s.Type = CollectionManager.CollectionType.SharkCollection),
+                With<Skill>("UI Root/GamePanel/SkillPanel/FreezeSkill", s => { s.Type = CollectionManager.CollectionType.FreezeCollection; OnClick(s, s.OnSkillButton1Click); }),
+                With<Skill>("UI Root/GamePanel/SkillPanel/AccelerateSkill", s => { s.Type = CollectionManager.CollectionType.AccelerateCollection; OnClick(s, s.OnSkillButton2Click); }),
+                With<Skill>("UI Root/GamePanel/SkillPanel/SharkSkill", s => { s.Type = CollectionManager.CollectionType.SharkCollection; OnClick(s, s.OnSkillButton3Click); }),
+                With<UIButton>("UI Root/GamePanel/BackBtn", b => OnClick(b, GameObject.Find("UI Root/GamePanel").GetComponent<GamePanel>().onBackClick)),
                 On("UI Root3D/winningsPanel", typeof(LedManager)),
                 On("UI Root3D/winningsPanel/winningsLabel", typeof(WinningsEventNotify)),
-                On("Avatar/SummonSpawnCoin", typeof(SummonSpawnCoin)),
                 On("Avatar", typeof(AvatarManager)),
+                new SceneObject("Avatar/SummonSpawnCoin", typeof(SummonSpawnCoin)) { Setup = AfterAvatar },
                 On("Avatar/AvatarCamera", typeof(Camera), typeof(Blur)),
                 On("Stationary", typeof(PlatformManager)),
                 With<SceneTexture>("Stationary/SceneTexture", FillTextures),
@@ -107,6 +108,21 @@ namespace Example
             return new SceneObject(path, typeof(T)) { Setup = go => setup(go.GetComponent<T>()) };
         }
 
+        // The pet's coin effect starts after the avatar, which holds the pet it plays on; it takes
+        // the place of the bare copy that the avatar's field was given.
+        static void AfterAvatar(GameObject go)
+        {
+            SummonSpawnCoin[] scripts = go.GetComponents<SummonSpawnCoin>();
+            UnityEngine.Object.DestroyImmediate(scripts[0]);
+            go.transform.parent.GetComponent<AvatarManager>().SummonSpawnCoin = scripts[1];
+        }
+
+        // A button whose click the inspector points at a script's method.
+        static void OnClick(Component button, Action method)
+        {
+            UIEventListener.Get(button.gameObject).onClick = go => method();
+        }
+
         // GamePanel reads the slot number of a coin or costume switch button from its tag.
         static void TagSwitchItems(GamePanel panel)
         {
@@ -117,7 +133,8 @@ namespace Example
             }
         }
 
-        // A tap on the Balloon layer breaks the balloon named by the hit object's tag.
+        // A tap on the Balloon layer breaks the balloon named by the hit object's tag; none is up
+        // before the first comes.
         static void TagBalloons(Balloon balloon)
         {
             for (int i = 1; i <= 3; i++)
@@ -126,6 +143,7 @@ namespace Example
                 go.tag = "balloon" + i;
                 go.layer = LayerMask.NameToLayer("Balloon");
                 Box(go, -5, i);
+                go.SetActive(false);
             }
         }
 

@@ -128,6 +128,7 @@ namespace GameServerStandIn
             c.Send(MsgId.ID_AddCoins, AddCoins.SerializeToBytes(new AddCoins { Type = coin.Type, Coins = new List<Coin> { coin } }));
             Gold(c, -value);
             Pool += value;
+            SendJackpot();
             AddExp(c, value);
             AddStat(c, Stat.Drop, 1);
         }
@@ -143,6 +144,8 @@ namespace GameServerStandIn
                 a.Exp -= need;
                 a.Lv++;
                 int reward = Tables.ExpValue(a.Lv, 3);
+                // The level first: the level-up panel that the reward opens shows it.
+                SendLevel(c);
                 Gold(c, reward + (int)Math.Floor(reward * Tables.VipValue(a.VipLv, 6) / 100.0 + 0.5), 4);
                 for (int i = 0; i < Tables.Map.Rows.Count; i++)
                 {
@@ -211,6 +214,22 @@ namespace GameServerStandIn
                 {
                     state.RotateScore++;
                     c.Send(MsgId.ID_Map, Map.SerializeToBytes(MapMessage(a, a.CurMap, false)));
+                }
+            }
+        }
+
+        /// <summary>Tells the players at a table the jackpot (tip 1023), after a notice (tip 1022) if any.</summary>
+        private void SendJackpot(string notice = null)
+        {
+            foreach (Connection other in _connections)
+            {
+                if (other.Account != null && IsStage(other.Account.CurMap))
+                {
+                    if (notice != null)
+                    {
+                        Tip(other, 1022, "Jackpot", notice);
+                    }
+                    Tip(other, 1023, Pool.ToString());
                 }
             }
         }
@@ -342,6 +361,7 @@ namespace GameServerStandIn
             a.PoolPrize = 0;
             DropCoins(c, SuperDraw, RainbowCoins(PoolWin));
             SendPool(c);
+            SendJackpot(PoolWinner + " won " + PoolWin + " coins of the jackpot");
         }
 
         /// <summary>The daily wheel, once a day: DailyBouns' reward of the segment plus the level and VIP bonuses.</summary>

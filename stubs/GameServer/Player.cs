@@ -136,9 +136,9 @@ namespace GameServerStandIn
             c.Send(MsgId.ID_PoolData, PoolData.SerializeToBytes(new PoolData { CurPool = (uint)Pool, Name = PoolWinner, Coin = (uint)PoolWin, Time = PoolTime }));
         }
 
-        private void Tip(Connection c, uint tip)
+        private void Tip(Connection c, uint tip, params string[] values)
         {
-            c.Send(MsgId.ID_MsgTip, MsgTip.SerializeToBytes(new MsgTip { Tip = tip, Value = new List<string>() }));
+            c.Send(MsgId.ID_MsgTip, MsgTip.SerializeToBytes(new MsgTip { Tip = tip, Value = new List<string>(values) }));
         }
 
         /// <summary>

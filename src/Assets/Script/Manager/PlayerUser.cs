@@ -171,7 +171,7 @@ namespace Assets.Script.Manager
                 _prizePool = value;
                 if (oldValue == value)
                     return;
-                NotificationCenter.DefaultCenter().PostNotification(null, "OnPrizePoolChange", value);
+                NotificationCenter.DefaultCenter().PostNotification(null, "OnWinningsChange", value);
             }
         }
 
