@@ -91,7 +91,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheServerClockSetsTheFreeGoldCountdown()
+        public void TheServerClockSetsTheCountdowns()
         {
             StandInServer server = Run.Server();
             const uint now = 2000000000;
@@ -104,13 +104,32 @@ namespace Game.Tests
                 Assert.True(host.WaitFor(() => Run.Label(countdown) == "0:07:55", 2));
                 Run.Push(server, "push-time", MsgId.ID_MsgServerTime, MsgServerTime.SerializeToBytes(new MsgServerTime { Servertime = now + 600 }));
                 Assert.True(host.WaitFor(() => Run.Label(countdown) == "collect", 2));
+
+                // An activity that starts in 30 s of server time: its info is asked for then.
+                CsvActivity activity = new CsvActivity { Id = 1, Num = 500, StartTime = now + 630, OverTime = now + 9000 };
+                Run.Push(server, "push-time", MsgId.ID_CsvActivityData, CsvActivityData.SerializeToBytes(new CsvActivityData { Activitys = new List<CsvActivity> { activity } }));
+                const string pace = Top + "activityBtn/paceLabel";
+                host.Wait(29);
+                Assert.Equal("0[610404]/300", Run.Label(pace));
+                Assert.True(host.WaitFor(() => Run.Label(pace) == "0[610404]/500", 2));
+
+                // The bonus stage's refresh, at the server's next midnight (2000073600).
+                lock (server.Sync)
+                {
+                    server.GetAccount("push-time").Lv = 5;
+                }
+                host = Run.Lobby(server, "push-time", true);
+                host.Execute("click UI Root/MapPanel/Scroll View/Sprite/checkPoint/101");
+                const string refresh = "UI Root/MapPanel/InstancePreviewPanel/TimeLabel";
+                Assert.True(host.WaitFor(() => Run.Label(refresh) == "20:26:40", 2));
+                Run.Push(server, "push-time", MsgId.ID_MsgServerTime, MsgServerTime.SerializeToBytes(new MsgServerTime { Servertime = now + 3600 }));
+                Assert.True(host.WaitFor(() => Run.Label(refresh) == "19:26:40", 2));
             }
             finally
             {
                 server.Stop();
             }
         }
-    
 
         [Fact]
         public void InTheGameSceneTheJackpotTheLedNoticeAndScoredAndLevelUpGoldShow()

@@ -85,6 +85,7 @@ namespace Assets.Script.Manager
                         Msg.CsvActivityData msg = new Msg.CsvActivityData();
                         Msg.CsvActivityData.Deserialize(body, msg);
                         this.Deserialize(msg);
+                        RefreshActivityTimer();
                     }
                     break;
 
@@ -167,7 +168,7 @@ namespace Assets.Script.Manager
         {
             uint time = (uint)TimeManager.GetInstance().GetServerTime();
             timerHandle.Cancel();
-            uint interTime = 0;
+            uint interTime = uint.MaxValue;
             foreach (KeyValuePair<uint, ActivityConf> kvp in ActivityConfs)
             {
                 ActivityConf ac_conf = kvp.Value;
