@@ -1,8 +1,8 @@
 using System.IO;
 using Assets.Script.Manager;
 using Example;
-using Msg;
 using GameServerStandIn;
+using Msg;
 using UnityEngine;
 using Xunit;
 
