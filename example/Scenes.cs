@@ -44,19 +44,27 @@ namespace Example
                 With<GamePanel>("UI Root/GamePanel", TagSwitchItems),
                 On("UI Root/GamePanel/topBg/ExpProgress", typeof(ExpProgress)),
                 On("UI Root/GamePanel/BuffPanel", typeof(BuffManager)),
-                With<Skill>("UI Root/GamePanel/SkillPanel/FreezeSkill", s => s.Type = CollectionManager.CollectionType.FreezeCollection),
-                With<Skill>("UI Root/GamePanel/SkillPanel/AccelerateSkill", s => s.Type = CollectionManager.CollectionType.AccelerateCollection),
-                With<Skill>("UI Root/GamePanel/SkillPanel/SharkSkill", s => s.Type = CollectionManager.CollectionType.SharkCollection),
+                With<Skill>("UI Root/GamePanel/SkillPanel/FreezeSkill", s => { s.Type = CollectionManager.CollectionType.FreezeCollection; OnClick(s, s.OnSkillButton1Click); }),
+                With<Skill>("UI Root/GamePanel/SkillPanel/AccelerateSkill", s => { s.Type = CollectionManager.CollectionType.AccelerateCollection; OnClick(s, s.OnSkillButton2Click); }),
+                With<Skill>("UI Root/GamePanel/SkillPanel/SharkSkill", s => { s.Type = CollectionManager.CollectionType.SharkCollection; OnClick(s, s.OnSkillButton3Click); }),
+                With<UIButton>("UI Root/GamePanel/BackBtn", b => OnClick(b, GameObject.Find("UI Root/GamePanel").GetComponent<GamePanel>().onBackClick)),
                 On("UI Root3D/winningsPanel", typeof(LedManager)),
                 On("UI Root3D/winningsPanel/winningsLabel", typeof(WinningsEventNotify)),
-                On("Avatar/SummonSpawnCoin", typeof(SummonSpawnCoin)),
                 On("Avatar", typeof(AvatarManager)),
+                new SceneObject("Avatar/SummonSpawnCoin", typeof(SummonSpawnCoin)) { Setup = AfterAvatar },
                 On("Avatar/AvatarCamera", typeof(Camera), typeof(Blur)),
                 On("Stationary", typeof(PlatformManager)),
                 With<SceneTexture>("Stationary/SceneTexture", FillTextures),
                 On("Dynamic", typeof(SkillManager)),
+                On("Dynamic/Pusher", typeof(CoinPusher)),
+                On("Dynamic/Gun", typeof(GunController)),
                 On("Dynamic/Roller", typeof(LuckyDrawManager)),
                 On("Dynamic/Roller/Lever", typeof(LuckyDrawFingerEvent)),
+                Box("Dynamic/Roller/Lever", "LuckyDrawBar", 5, 0),
+                Box("UI Root/TouchArea", "TouchLayer", 0, 0, 6, 4),
+                Box("collider/touchcollider", "MouseTouchLayer", 0, 0, 6, 4),
+                Box("Avatar/SummonList/Panda", "Summon", -8, 0),
+                Box("Avatar/SummonList/Cattle", "Summon", -8, 0),
                 On("Dynamic/progress", typeof(LuckyProgress)),
                 On("Dynamic/basket", typeof(BasketController)),
                 With<Balloon>("Dynamic/balloon", TagBalloons),
@@ -64,6 +72,9 @@ namespace Example
                 On("collider/platformcollider/GameObject", typeof(BoxCollider)),
                 On("collider/coinbound", typeof(BoxCollider), typeof(CoinBound)),
                 On("Effects", typeof(EffectsManager)));
+
+            // The lucky box prefab's crow takes the shot coins.
+            Resources.Load<GameObject>("Prefab/Crow/LuckyBox").transform.Find("Crow").gameObject.AddComponent<CrowController>();
 
             EngineHost.RegisterScene("ClothesScene",
                 On("UI Root", typeof(DisableTouchLayer)),
@@ -100,6 +111,21 @@ namespace Example
             return new SceneObject(path, typeof(T)) { Setup = go => setup(go.GetComponent<T>()) };
         }
 
+        // The pet's coin effect starts after the avatar, which holds the pet it plays on; it takes
+        // the place of the bare copy that the avatar's field was given.
+        static void AfterAvatar(GameObject go)
+        {
+            SummonSpawnCoin[] scripts = go.GetComponents<SummonSpawnCoin>();
+            UnityEngine.Object.DestroyImmediate(scripts[0]);
+            go.transform.parent.GetComponent<AvatarManager>().SummonSpawnCoin = scripts[1];
+        }
+
+        // A button whose click the inspector points at a script's method.
+        static void OnClick(Component button, Action method)
+        {
+            UIEventListener.Get(button.gameObject).onClick = go => method();
+        }
+
         // GamePanel reads the slot number of a coin or costume switch button from its tag.
         static void TagSwitchItems(GamePanel panel)
         {
@@ -110,7 +136,8 @@ namespace Example
             }
         }
 
-        // A tap on the Balloon layer breaks the balloon named by the hit object's tag.
+        // A tap on the Balloon layer breaks the balloon named by the hit object's tag; none is up
+        // before the first comes.
         static void TagBalloons(Balloon balloon)
         {
             for (int i = 1; i <= 3; i++)
@@ -118,7 +145,22 @@ namespace Example
                 GameObject go = balloon.transform.Find("balloon" + i + "/balloon").gameObject;
                 go.tag = "balloon" + i;
                 go.layer = LayerMask.NameToLayer("Balloon");
+                Box(go, -5, i);
+                go.SetActive(false);
             }
+        }
+
+        // A collider that taps hit: the cameras sit at the origin and look along +z, so screen point
+        // (x, y) meets the box around world (x, y, 10).
+        static SceneObject Box(string path, string layer, float x, float y, float width = 1, float height = 1)
+        {
+            return new SceneObject(path, typeof(BoxCollider)) { Setup = go => { go.layer = LayerMask.NameToLayer(layer); Box(go, x, y, width, height); } };
+        }
+
+        static void Box(GameObject go, float x, float y, float width = 1, float height = 1)
+        {
+            go.transform.localPosition = new Vector3(x, y, 10);
+            go.GetComponent<BoxCollider>().size = new Vector3(width, height, 1);
         }
 
         // One texture per stage (17) or per instance map (3) in each list.

@@ -54,10 +54,16 @@ namespace GameServerStandIn
                 map.Slots = new List<Slot>();
                 for (uint slot = 1; slot <= 4; slot++)
                 {
-                    map.Slots.Add(new Slot { Id = slot, Power = 1 });
+                    map.Slots.Add(new Slot { Id = slot, Power = SlotPower(a, slot) });
                 }
             }
             return map;
+        }
+
+        /// <summary>Platform n pays the n-th multiplier the player unlocked (UnlockConf type 3), else 1.</summary>
+        private static uint SlotPower(Account a, uint slot)
+        {
+            return slot <= a.UnlockRate.Count ? a.UnlockRate[(int)slot - 1] : 1;
         }
 
         /// <summary>
@@ -122,6 +128,7 @@ namespace GameServerStandIn
             c.Send(MsgId.ID_AddCoins, AddCoins.SerializeToBytes(new AddCoins { Type = coin.Type, Coins = new List<Coin> { coin } }));
             Gold(c, -value);
             Pool += value;
+            SendJackpot();
             AddExp(c, value);
             AddStat(c, Stat.Drop, 1);
         }
@@ -137,6 +144,8 @@ namespace GameServerStandIn
                 a.Exp -= need;
                 a.Lv++;
                 int reward = Tables.ExpValue(a.Lv, 3);
+                // The level first: the level-up panel that the reward opens shows it.
+                SendLevel(c);
                 Gold(c, reward + (int)Math.Floor(reward * Tables.VipValue(a.VipLv, 6) / 100.0 + 0.5), 4);
                 for (int i = 0; i < Tables.Map.Rows.Count; i++)
                 {
@@ -182,15 +191,18 @@ namespace GameServerStandIn
                     AddStat(c, Stat.Collect, 1);
                     continue;
                 }
+                // The client sends no platform: it is the one the coin was put over (x from -2 to
+                // 2; a coin of the starting layout counts as the middle), paying its multiplier.
+                uint slot = taken.Slot > 0 ? taken.Slot : (uint)Math.Min(4, Math.Max(1, (int)Math.Floor(coin.X + 3)));
                 if (coin.Type == Put || coin.Type == Init || coin.Type == Shoot || coin.Type == 17)
                 {
-                    long won = coin.Gold * (Now < a.DoubleUntil ? 2 : 1);
-                    Gold(c, won, 2, taken.Slot);
+                    long won = coin.Gold * SlotPower(a, slot) * (Now < a.DoubleUntil ? 2 : 1);
+                    Gold(c, won, 2, slot);
                     AddStat(c, Stat.Win, won);
                 }
                 else
                 {
-                    Rainbow(c, coin.Gold, 2, taken.Slot);
+                    Rainbow(c, coin.Gold, 2, slot);
                     AddStat(c, Stat.Rainbow, coin.Gold);
                 }
                 if (a.Energy < MaxEnergy(a))
@@ -202,6 +214,22 @@ namespace GameServerStandIn
                 {
                     state.RotateScore++;
                     c.Send(MsgId.ID_Map, Map.SerializeToBytes(MapMessage(a, a.CurMap, false)));
+                }
+            }
+        }
+
+        /// <summary>Tells the players at a table the jackpot (tip 1023), after a notice (tip 1022) if any.</summary>
+        private void SendJackpot(string notice = null)
+        {
+            foreach (Connection other in _connections)
+            {
+                if (other.Account != null && IsStage(other.Account.CurMap))
+                {
+                    if (notice != null)
+                    {
+                        Tip(other, 1022, "Jackpot", notice);
+                    }
+                    Tip(other, 1023, Pool.ToString());
                 }
             }
         }
@@ -333,6 +361,7 @@ namespace GameServerStandIn
             a.PoolPrize = 0;
             DropCoins(c, SuperDraw, RainbowCoins(PoolWin));
             SendPool(c);
+            SendJackpot(PoolWinner + " won " + PoolWin + " coins of the jackpot");
         }
 
         /// <summary>The daily wheel, once a day: DailyBouns' reward of the segment plus the level and VIP bonuses.</summary>
@@ -387,7 +416,7 @@ namespace GameServerStandIn
             }
             a.BallNum++;
             Info(c, 29, a.BallNum);
-            Gold(c, Tables.ExpValue(a.Lv, 8), 2);
+            Gold(c, Tables.ExpValue(a.Lv, 8));
             AddStat(c, Stat.Balloon, 1);
         }
 
