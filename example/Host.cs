@@ -59,6 +59,9 @@ namespace Example
         public void Start(string gateIp, int gatePort)
         {
             EngineHost.Reset();
+            // Sockets as a new process has them: NetworkMgr adds to their events on each start.
+            NetworkMgr.GateSocket = new PackageSocket();
+            NetworkMgr.GameSocket = new PackageSocket();
             Scenes.Register();
             EngineHost.LoadScene(FirstScene);
             NetworkMgr.GetInstance().GateIp = gateIp;
@@ -164,7 +167,7 @@ namespace Example
         }
 
         // The active objects under the path (all roots without one), one a line with its labels'
-        // text and its sprites' names.
+        // text, its sprites' names and its sliders' values (the load bar).
         public string Show(string path)
         {
             StringBuilder screen = new StringBuilder();
@@ -199,6 +202,10 @@ namespace Example
             foreach (UISprite sprite in go.GetComponents<UISprite>())
             {
                 screen.Append(" sprite ").Append(sprite.spriteName);
+            }
+            foreach (UISlider slider in go.GetComponents<UISlider>())
+            {
+                screen.Append(" slider ").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture));
             }
             screen.Append('\n');
             for (int i = 0; i < go.transform.childCount; i++)
