@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Assets.Script.BaseClass;
 using Assets.Script.Manager;
-using Assets.Script.Network;
 using Example;
 using GameServerStandIn;
 using Pet = Msg.Pet;
@@ -59,15 +58,6 @@ namespace Game.Tests
         public void Dispose()
         {
             _server.Stop();
-            EngineHost.Reset();
-            NewSockets();
-        }
-
-        // The sockets are static: a game started earlier in this process keeps its handlers on them.
-        private static void NewSockets()
-        {
-            NetworkMgr.GateSocket = new PackageSocket();
-            NetworkMgr.GameSocket = new PackageSocket();
         }
 
         // Starts the game, waits for the lobby and clicks the stage on MapPanel.
@@ -81,7 +71,6 @@ namespace Game.Tests
             Host.Configure(Host.FindSrc(), persistent, Device);
             _host = new Host(TextWriter.Null) { Speed = 20 };
             _host.Start("127.0.0.1", _server.GatePort);
-            NewSockets();
             Assert.True(_host.WaitFor(() => EngineHost.CurrentScene == "RoomScene" && Label("UI Root/FunctionPanel/topBg/CoinPanel/LabelCount") != null, 60));
             Do("click UI Root/MapPanel/Scroll View/Sprite/checkPoint/" + stage);
             Assert.True(_host.WaitFor(() => EngineHost.CurrentScene == "GameScene" && Coins("ParValue") == 27, 60));
