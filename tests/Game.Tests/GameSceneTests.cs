@@ -222,6 +222,7 @@ namespace Game.Tests
             Assert.True(Until(() => LuckyDrawManager.GetInstance().GetLuckyDrawState() == LuckyDrawManager.LuckyDrawState.LuckyDrawRoll));
             Assert.True(Until(() => Label(Notice) == "You get 50 coins" && Coins("Rainbow50") == 1, 15));
             Assert.Equal(960, Server(a => a.Gold));
+            Assert.True(Until(() => Label(Led) == "You get 50 coins", 15));
             Assert.True(Until(DrawOver, 5));
 
             Pull(1);
