@@ -128,7 +128,7 @@ namespace GameServerStandIn
             c.Send(MsgId.ID_AddCoins, AddCoins.SerializeToBytes(new AddCoins { Type = coin.Type, Coins = new List<Coin> { coin } }));
             Gold(c, -value);
             Pool += value;
-            SendJackpot();
+            SendJackpot(c);
             AddExp(c, value);
             AddStat(c, Stat.Drop, 1);
         }
@@ -218,20 +218,14 @@ namespace GameServerStandIn
             }
         }
 
-        /// <summary>Tells the players at a table the jackpot (tip 1023), after a notice (tip 1022) if any.</summary>
-        private void SendJackpot(string notice = null)
+        /// <summary>Tells the player at the table the jackpot (tip 1023), after a notice (tip 1022) if any.</summary>
+        private void SendJackpot(Connection c, string notice = null)
         {
-            foreach (Connection other in _connections)
+            if (notice != null)
             {
-                if (other.Account != null && IsStage(other.Account.CurMap))
-                {
-                    if (notice != null)
-                    {
-                        Tip(other, 1022, "Jackpot", notice);
-                    }
-                    Tip(other, 1023, Pool.ToString());
-                }
+                Tip(c, 1022, "Jackpot", notice);
             }
+            Tip(c, 1023, Pool.ToString());
         }
 
         /// <summary>Puts reward coins on the table: rainbow coins of the given values, or collection items.</summary>
@@ -361,7 +355,7 @@ namespace GameServerStandIn
             a.PoolPrize = 0;
             DropCoins(c, SuperDraw, RainbowCoins(PoolWin));
             SendPool(c);
-            SendJackpot(PoolWinner + " won " + PoolWin + " coins of the jackpot");
+            SendJackpot(c, PoolWinner + " won " + PoolWin + " coins of the jackpot");
         }
 
         /// <summary>The daily wheel, once a day: DailyBouns' reward of the segment plus the level and VIP bonuses.</summary>
