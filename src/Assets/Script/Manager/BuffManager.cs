@@ -145,8 +145,8 @@ namespace Assets.Script.Manager
 
             index = 0;
             // Counts down after drawing, so a freshly added buff shows its full time for one
-            // frame; values never go below zero. A copy is walked, since .NET's list forbids
-            // setting its items while it is enumerated (Unity's Mono list allowed it).
+            // frame; values never go below zero. A copy is walked: .NET's list throws when an item
+            // is set while it is enumerated.
             foreach (var time in _buffRemainTime.ToArray())
             {
                 if (time > 0)
