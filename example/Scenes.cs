@@ -76,6 +76,12 @@ namespace Example
             // The lucky box prefab's crow takes the shot coins.
             Resources.Load<GameObject>("Prefab/Crow/LuckyBox").transform.Find("Crow").gameObject.AddComponent<CrowController>();
 
+            // The tutorial's panels are saved hidden; WizardManager shows each in its turn.
+            for (int i = 1; i <= 9; i++)
+            {
+                Resources.Load<GameObject>("Prefab/Wizard/WizardPanel" + i).SetActive(false);
+            }
+
             EngineHost.RegisterScene("ClothesScene",
                 On("UI Root", typeof(DisableTouchLayer)),
                 Hidden("UI Root/ClothesPanel/ShopPanel", typeof(ClothesShop)),

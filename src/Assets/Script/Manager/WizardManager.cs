@@ -170,15 +170,6 @@ public class WizardManager : MonoBehaviour
         _wizard1Panel7.transform.parent = transform;
         _wizard1Panel8.transform.parent = transform;
         _wizard1Panel9.transform.parent = transform;
-        _wizard1Panel1.SetActive(false);
-        _wizard1Panel2.SetActive(false);
-        _wizard1Panel3.SetActive(false);
-        _wizard1Panel4.SetActive(false);
-        _wizard1Panel5.SetActive(false);
-        _wizard1Panel6.SetActive(false);
-        _wizard1Panel7.SetActive(false);
-        _wizard1Panel8.SetActive(false);
-        _wizard1Panel9.SetActive(false);
         // Registers for the "OnWizardChange" notification, which calls the method of that name to
         // reload progress.
         NotificationCenter.DefaultCenter().AddObserver(this, "OnWizardChange");
