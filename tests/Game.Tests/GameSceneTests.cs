@@ -8,6 +8,7 @@ using GameServerStandIn;
 using Pet = Msg.Pet;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Session;
 
 namespace Game.Tests
 {
@@ -16,18 +17,15 @@ namespace Game.Tests
     // Coins leave the table by the host's trigger, as the physics engine would tell it.
     public class GameSceneTests : IDisposable
     {
-        private const string Device = "game-test-device";
-        private const string Hud = "UIMangerObj/HUdPanel(Clone)/HudTips";
         private const string Gold = "UI Root/GamePanel/topBg/CoinPanel/SpriteCountBg/LabelCount";
         private const string Rainbow = "UI Root/GamePanel/topBg/CoinPanel/RainbowBg/LabelCount";
         private const string Led = "UI Root3D/winningsPanel/commonLed/ledstr";
         private const string Notice = "Effects/NoticeLabel";
         private const string Bound = "collider/coinbound";
 
-        private readonly StandInServer _server;
-        private readonly Account _account;
         private readonly Dice _dice = new Dice();
-        private Host _host;
+        private readonly Session _s;
+        private readonly Account _account;
 
         // The server's dice: a lucky draw gives Result, the super draw's wheel Slot; none is lost.
         private class Dice : System.Random
@@ -48,96 +46,47 @@ namespace Game.Tests
 
         public GameSceneTests()
         {
-            _server = new StandInServer(Path.Combine(Host.FindSrc(), "Assets", "Config"));
-            _server.Start(0, 0);
-            _server.Random = _dice;
-            _account = new Account { Id = 1, Name = Device, Nickname = "Tester", Guide = 10, SignDay = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 };
-            _server.Accounts.Add(Device, _account);
+            _s = new Session("game-test-device", a => a.Nickname = "Tester", server => server.Random = _dice, start: false);
+            _account = _s.Account;
         }
 
         public void Dispose()
         {
-            _server.Stop();
+            _s.Dispose();
         }
 
-        // Starts the game, waits for the lobby and clicks the stage on MapPanel.
+        // Starts the game into the lobby and clicks the stage on MapPanel.
         private void Enter(int stage = 1)
         {
-            string persistent = Path.Combine(Path.GetTempPath(), "game-scene-test");
-            if (Directory.Exists(persistent))
-            {
-                Directory.Delete(persistent, true);
-            }
-            Host.Configure(Host.FindSrc(), persistent, Device);
-            _host = new Host(TextWriter.Null) { Speed = 20 };
-            _host.Start("127.0.0.1", _server.GatePort);
-            Assert.True(_host.WaitFor(() => EngineHost.CurrentScene == "RoomScene" && Label("UI Root/FunctionPanel/topBg/CoinPanel/LabelCount") != null, 60));
-            Do("click UI Root/MapPanel/Scroll View/Sprite/checkPoint/" + stage);
-            Assert.True(_host.WaitFor(() => EngineHost.CurrentScene == "GameScene" && Coins("ParValue") == 27, 60));
-        }
-
-        private void Do(params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                _host.Execute(command);
-            }
-        }
-
-        private bool Until(Func<bool> condition, float seconds = 30)
-        {
-            return _host.WaitFor(condition, seconds);
-        }
-
-        private T Server<T>(Func<Account, T> read)
-        {
-            lock (_server.Sync)
-            {
-                return read(_account);
-            }
-        }
-
-        private static string Label(string path)
-        {
-            GameObject go = EngineHost.FindObject(path);
-            return go != null && go.activeInHierarchy ? go.GetComponents<UILabel>()[0].text : null;
-        }
-
-        private static bool Shown(string path)
-        {
-            GameObject go = EngineHost.FindObject(path);
-            return go != null && go.activeInHierarchy;
-        }
-
-        private string Tips()
-        {
-            return _host.Show(Hud);
+            _s.Start(true);
+            _s.Do("click UI Root/MapPanel/Scroll View/Sprite/checkPoint/" + stage);
+            Assert.True(_s.Until(() => EngineHost.CurrentScene == "GameScene" && Coins("ParValue") == 27, 60));
         }
 
         // The coins on the table whose prefab name starts so, as the screen lists them.
         private int Coins(string prefab)
         {
-            return _host.Show("CoinManagerObject").Split('\n').Count(line => line.StartsWith("CoinManagerObject/" + prefab));
+            return _s.Host.Show("CoinManagerObject").Split('\n').Count(line => line.StartsWith("CoinManagerObject/" + prefab));
         }
 
         private void Off(string coin = "ParValue1(Clone)")
         {
-            Do("trigger exit " + Bound + " CoinManagerObject/" + coin);
+            _s.Do("trigger exit " + Bound + " CoinManagerObject/" + coin);
         }
 
         // The lever, then the reels until the prize's notice is up.
         private void Pull(int result)
         {
             _dice.Result = result;
-            long draws = Server(a => a.GetStat(Stat.Lucky));
-            Do("tap 5 0");
-            Assert.True(Until(() => Server(a => a.GetStat(Stat.Lucky)) == draws + 1));
-            Assert.True(Until(() => LuckyDrawManager.GetInstance().GetLuckyDrawState() != LuckyDrawManager.LuckyDrawState.LuckyDrawRoll, 15));
+            long draws = _s.Read(a => a.GetStat(Stat.Lucky));
+            _s.Do("tap 5 0");
+            Assert.True(_s.Until(() => _s.Read(a => a.GetStat(Stat.Lucky)) == draws + 1));
+            Assert.True(_s.Until(() => LuckyDrawManager.GetInstance().GetLuckyDrawState() != LuckyDrawManager.LuckyDrawState.LuckyDrawRoll, 15));
         }
 
         private bool DrawOver()
         {
-            return LuckyDrawManager.GetInstance().CheckLuckyDrawStatus() && Server(a => a.Rotating) == 0;
+            return LuckyDrawManager.GetInstance().CheckLuckyDrawStatus() && _s.Read(a => a.Rotating) == 0;
         }
 
         [Fact]
@@ -145,7 +94,7 @@ namespace Game.Tests
         {
             Enter();
 
-            Assert.Equal(1u, Server(a => a.CurMap));
+            Assert.Equal(1u, _s.Read(a => a.CurMap));
             Assert.Equal("You are at stage 1 now", Label(Led));
             Assert.Equal("1000", Label(Gold));
             Assert.False(Shown("Dynamic/Gun"));
@@ -157,11 +106,11 @@ namespace Game.Tests
         {
             Enter();
 
-            Do("tap 1.5 0");
+            _s.Do("tap 1.5 0");
 
-            Assert.True(Until(() => Label(Gold) == "999" && Coins("ParValue1") == 28));
-            Assert.Equal(999, Server(a => a.Gold));
-            Assert.Contains(Server(a => a.GetMap(1).Coins), c => c.Type == 1 && c.Gold == 1 && c.X == 1.5f);
+            Assert.True(_s.Until(() => Label(Gold) == "999" && Coins("ParValue1") == 28));
+            Assert.Equal(999, _s.Read(a => a.Gold));
+            Assert.Contains(_s.Read(a => a.GetMap(1).Coins), c => c.Type == 1 && c.Gold == 1 && c.X == 1.5f);
         }
 
         [Fact]
@@ -170,16 +119,16 @@ namespace Game.Tests
             Enter();
 
             Off();
-            Assert.True(Until(() => Server(a => a.Gold) == 1001));
+            Assert.True(_s.Until(() => _s.Read(a => a.Gold) == 1001));
             Assert.Equal("1000", Label(Gold));
-            Assert.True(Until(() => Label(Gold) == "1001", 5));
-            Assert.Equal(26, Server(a => a.GetMap(1).Coins.Count));
+            Assert.True(_s.Until(() => Label(Gold) == "1001", 5));
+            Assert.Equal(26, _s.Read(a => a.GetMap(1).Coins.Count));
 
             Pull(7);
-            Assert.True(Until(() => Coins("Rainbow50") == 1, 5));
+            Assert.True(_s.Until(() => Coins("Rainbow50") == 1, 5));
             Off("Rainbow50(Clone)");
-            Assert.True(Until(() => Label(Rainbow) == "50", 10));
-            Assert.Equal(50, Server(a => a.Coin));
+            Assert.True(_s.Until(() => Label(Rainbow) == "50", 10));
+            Assert.Equal(50, _s.Read(a => a.Coin));
         }
 
         [Fact]
@@ -188,11 +137,11 @@ namespace Game.Tests
             _account.UnlockGold.Add(2);
             Enter();
 
-            Do("click UI Root/GamePanel/CoinSwitch/GoldTypeIcon", "wait 1", "click UI Root/GamePanel/CoinSwitch/switchBg3/switchItem1/GoldIcon", "wait 1");
-            Assert.Contains("sprite parValue2", _host.Show("UI Root/GamePanel/CoinSwitch/GoldTypeIcon"));
+            _s.Do("click UI Root/GamePanel/CoinSwitch/GoldTypeIcon", "wait 1", "click UI Root/GamePanel/CoinSwitch/switchBg3/switchItem1/GoldIcon", "wait 1");
+            Assert.Contains("sprite parValue2", _s.Host.Show("UI Root/GamePanel/CoinSwitch/GoldTypeIcon"));
 
-            Do("tap 0 0");
-            Assert.True(Until(() => Server(a => a.Gold) == 998 && Coins("ParValue2") == 1));
+            _s.Do("tap 0 0");
+            Assert.True(_s.Until(() => _s.Read(a => a.Gold) == 998 && Coins("ParValue2") == 1));
         }
 
         [Fact]
@@ -202,15 +151,15 @@ namespace Game.Tests
             Enter();
 
             Off();
-            Assert.True(Until(() => Server(a => a.GetStat(Stat.Lucky)) == 1));
-            Assert.True(Until(() => Label(Notice) == "You get 50 coins" && Coins("Rainbow50") == 1, 15));
-            Assert.True(Until(DrawOver, 5));
+            Assert.True(_s.Until(() => _s.Read(a => a.GetStat(Stat.Lucky)) == 1));
+            Assert.True(_s.Until(() => Label(Notice) == "You get 50 coins" && Coins("Rainbow50") == 1, 15));
+            Assert.True(_s.Until(DrawOver, 5));
 
             for (int i = 0; i < 20; i++)
             {
                 Off();
             }
-            Assert.True(Until(() => Server(a => a.GetStat(Stat.Lucky)) == 2, 10));
+            Assert.True(_s.Until(() => _s.Read(a => a.GetStat(Stat.Lucky)) == 2, 10));
         }
 
         [Fact]
@@ -218,15 +167,15 @@ namespace Game.Tests
         {
             Enter();
 
-            Do("tap 5 0");
-            Assert.True(Until(() => LuckyDrawManager.GetInstance().GetLuckyDrawState() == LuckyDrawManager.LuckyDrawState.LuckyDrawRoll));
-            Assert.True(Until(() => Label(Notice) == "You get 50 coins" && Coins("Rainbow50") == 1, 15));
-            Assert.Equal(960, Server(a => a.Gold));
-            Assert.True(Until(() => Label(Led) == "You get 50 coins", 15));
-            Assert.True(Until(DrawOver, 5));
+            _s.Do("tap 5 0");
+            Assert.True(_s.Until(() => LuckyDrawManager.GetInstance().GetLuckyDrawState() == LuckyDrawManager.LuckyDrawState.LuckyDrawRoll));
+            Assert.True(_s.Until(() => Label(Notice) == "You get 50 coins" && Coins("Rainbow50") == 1, 15));
+            Assert.Equal(960, _s.Read(a => a.Gold));
+            Assert.True(_s.Until(() => Label(Led) == "You get 50 coins", 15));
+            Assert.True(_s.Until(DrawOver, 5));
 
             Pull(1);
-            Assert.True(Until(() => Coins("Rainbow100") == 1, 5));
+            Assert.True(_s.Until(() => Coins("Rainbow100") == 1, 5));
         }
 
         [Fact]
@@ -237,25 +186,25 @@ namespace Game.Tests
 
             Pull(20);
             Assert.Equal("Push Forward", Label(Notice));
-            Assert.True(Until(() => pusher.transform.localPosition.z > 2, 5));
-            Assert.True(Until(DrawOver, 15));
+            Assert.True(_s.Until(() => pusher.transform.localPosition.z > 2, 5));
+            Assert.True(_s.Until(DrawOver, 15));
 
             Pull(23);
-            Assert.True(Until(() => EngineHost.FindObject("Dynamic/Wall").transform.localPosition.z > 5 && Label("UI Root/GamePanel/BuffPanel/BuffItem1") != null, 5));
-            Assert.True(Until(DrawOver, 5));
+            Assert.True(_s.Until(() => EngineHost.FindObject("Dynamic/Wall").transform.localPosition.z > 5 && Label("UI Root/GamePanel/BuffPanel/BuffItem1") != null, 5));
+            Assert.True(_s.Until(DrawOver, 5));
 
             Pull(7);
-            Assert.True(Until(() => Coins("Rainbow50") == 1 && DrawOver(), 5));
+            Assert.True(_s.Until(() => Coins("Rainbow50") == 1 && DrawOver(), 5));
 
             Pull(11);
-            Assert.True(Until(() => Coins("Rainbow1(") == 15 && DrawOver(), 10));
+            Assert.True(_s.Until(() => Coins("Rainbow1(") == 15 && DrawOver(), 10));
             Assert.NotNull(Label("UI Root/GamePanel/BuffPanel/BuffItem2"));
 
             Pull(1);
-            Assert.True(Until(() => Coins("Rainbow100") == 1 && DrawOver(), 5));
+            Assert.True(_s.Until(() => Coins("Rainbow100") == 1 && DrawOver(), 5));
 
             Pull(22);
-            Assert.True(Until(() => Shown("CollectionManagerObject/CarnationsCollection(Clone)") && DrawOver(), 5));
+            Assert.True(_s.Until(() => Shown("CollectionManagerObject/CarnationsCollection(Clone)") && DrawOver(), 5));
             Assert.Empty(EngineHost.Errors);
         }
 
@@ -266,18 +215,18 @@ namespace Game.Tests
             const string panel = "UIMangerObj/SuperDrawPanel(Clone)";
 
             Pull(16);
-            Assert.True(Until(() => Shown(panel), 5));
+            Assert.True(_s.Until(() => Shown(panel), 5));
             Assert.Equal("10000", Label(panel + "/PoolPrizeLabel"));
 
-            Do("click " + panel + "/SpinBtn");
-            Assert.True(Until(() => Coins("Rainbow300") == 1, 20));
-            Assert.True(Until(() => !Shown(panel), 1));
+            _s.Do("click " + panel + "/SpinBtn");
+            Assert.True(_s.Until(() => Coins("Rainbow300") == 1, 20));
+            Assert.True(_s.Until(() => !Shown(panel), 1));
             float angle = EngineHost.FindObject(panel + "/SpinGameObject").transform.localEulerAngles.z % 360;
             Assert.Equal(45 * 3 + 22.5f, angle, 1);
             Assert.Equal(UIManager.Panel.PlayPanel, UIManager.GetInstance().CurPanel);
-            Assert.Equal(9700, _server.Pool);
-            Assert.True(Until(() => Label(Led) == "Jackpot: Tester won 300 coins of the jackpot", 30));
-            Assert.True(Until(DrawOver, 5));
+            Assert.Equal(9700, _s.Server.Pool);
+            Assert.True(_s.Until(() => Label(Led) == "Jackpot: Tester won 300 coins of the jackpot", 30));
+            Assert.True(_s.Until(DrawOver, 5));
         }
 
         [Fact]
@@ -287,25 +236,25 @@ namespace Game.Tests
             const string box = "Dynamic/LuckyBox(Clone)";
 
             Pull(15);
-            Assert.True(Until(() => Shown(box) && !Shown("Dynamic/basket"), 5));
-            Assert.True(Until(() => Coins("Rainbow10") == 5, 5));
+            Assert.True(_s.Until(() => Shown(box) && !Shown("Dynamic/basket"), 5));
+            Assert.True(_s.Until(() => Coins("Rainbow10") == 5, 5));
 
             for (int shot = 0; shot < 30 && Shown(box); shot++)
             {
-                Do("tap 0 0");
+                _s.Do("tap 0 0");
                 GameObject bullet = null;
-                Until(() => (bullet = CoinManager.GetInstance().GetUseCoinList().FirstOrDefault(go => go.GetComponent<Coin>().GetBullet())) != null, 5);
+                _s.Until(() => (bullet = CoinManager.GetInstance().GetUseCoinList().FirstOrDefault(go => go.GetComponent<Coin>().GetBullet())) != null, 5);
                 if (bullet != null)
                 {
                     EngineHost.CollisionEnter(EngineHost.FindObject(box + "/Crow"), bullet);
-                    _host.Step();
+                    _s.Host.Step();
                 }
             }
 
             Assert.False(Shown(box));
             Assert.True(Shown("Dynamic/basket"));
-            Assert.True(Server(a => a.GetMap(1).Coins.Count(c => c.Type == 16)) >= 10);
-            Assert.True(Until(DrawOver, 5));
+            Assert.True(_s.Read(a => a.GetMap(1).Coins.Count(c => c.Type == 16)) >= 10);
+            Assert.True(_s.Until(DrawOver, 5));
         }
 
         [Fact]
@@ -317,25 +266,25 @@ namespace Game.Tests
             Enter();
             PhysicMaterial table = EngineHost.FindObject("collider/platformcollider/GameObject").GetComponent<BoxCollider>().material;
 
-            Do("click UI Root/GamePanel/SkillPanel/FreezeSkill");
-            Assert.True(Until(() => Label("UI Root/GamePanel/BuffPanel/BuffItem3") != null));
+            _s.Do("click UI Root/GamePanel/SkillPanel/FreezeSkill");
+            Assert.True(_s.Until(() => Label("UI Root/GamePanel/BuffPanel/BuffItem3") != null));
             Assert.Equal(0.2f, table.dynamicFriction, 3);
             Assert.True(Shown("Stationary/platformIce"));
             Assert.Equal("0", Label("UI Root/GamePanel/SkillPanel/FreezeSkill/UiLabelCount"));
 
-            Do("click UI Root/GamePanel/SkillPanel/AccelerateSkill");
-            Assert.True(Until(() => Label("UI Root/GamePanel/BuffPanel/BuffItem4") != null));
-            Do("click UI Root/GamePanel/SkillPanel/SharkSkill");
-            Assert.True(Until(() => Server(a => a.Count(4003)) == 0 && Label("UI Root/GamePanel/SkillPanel/SharkSkill/UiLabelCount") == "0"));
+            _s.Do("click UI Root/GamePanel/SkillPanel/AccelerateSkill");
+            Assert.True(_s.Until(() => Label("UI Root/GamePanel/BuffPanel/BuffItem4") != null));
+            _s.Do("click UI Root/GamePanel/SkillPanel/SharkSkill");
+            Assert.True(_s.Until(() => _s.Read(a => a.Count(4003)) == 0 && Label("UI Root/GamePanel/SkillPanel/SharkSkill/UiLabelCount") == "0"));
 
-            Do("wait 16");
+            _s.Do("wait 16");
             Assert.Null(Label("UI Root/GamePanel/BuffPanel/BuffItem3"));
             Assert.Equal(0.4f, table.dynamicFriction, 3);
             Assert.False(Shown("Stationary/platformIce"));
 
-            Do("click UI Root/GamePanel/SkillPanel/FreezeSkill", "wait 1");
+            _s.Do("click UI Root/GamePanel/SkillPanel/FreezeSkill", "wait 1");
             Assert.Null(Label("UI Root/GamePanel/BuffPanel/BuffItem3"));
-            Assert.Equal(1u, Server(a => a.Count(4002)));
+            Assert.Equal(1u, _s.Read(a => a.Count(4002)));
         }
 
         [Fact]
@@ -348,11 +297,11 @@ namespace Game.Tests
             Enter();
             Assert.Equal("[ffffff]12[ffffff]/10", Label("UI Root/GamePanel/skillbg/diamondsBg/Label"));
 
-            Do("click UI Root/GamePanel/SkillBtn");
-            Assert.True(Until(() => Server(a => a.GetStat(Stat.Lucky)) == 1));
-            Assert.Equal(2u, Server(a => a.Energy));
-            Assert.True(Until(() => Label(Notice) == "You get 50 coins", 15));
-            Assert.True(Until(() => Label("UI Root/GamePanel/skillbg/diamondsBg/Label") == "[ff0000]2[ffffff]/10", 5));
+            _s.Do("click UI Root/GamePanel/SkillBtn");
+            Assert.True(_s.Until(() => _s.Read(a => a.GetStat(Stat.Lucky)) == 1));
+            Assert.Equal(2u, _s.Read(a => a.Energy));
+            Assert.True(_s.Until(() => Label(Notice) == "You get 50 coins", 15));
+            Assert.True(_s.Until(() => Label("UI Root/GamePanel/skillbg/diamondsBg/Label") == "[ff0000]2[ffffff]/10", 5));
         }
 
         [Fact]
@@ -366,13 +315,13 @@ namespace Game.Tests
             Enter();
             Assert.True(Shown("Avatar/AvatarList/Maid"));
 
-            Do("click UI Root/GamePanel/DiamonsBtn", "wait 1");
-            Assert.Contains("sprite RabbitIcon", _host.Show("UI Root/GamePanel/skillbg/switchBg/switchItem1/clothesIcon"));
-            Do("click UI Root/GamePanel/skillbg/switchBg/switchItem1/clothesIcon");
+            _s.Do("click UI Root/GamePanel/DiamonsBtn", "wait 1");
+            Assert.Contains("sprite RabbitIcon", _s.Host.Show("UI Root/GamePanel/skillbg/switchBg/switchItem1/clothesIcon"));
+            _s.Do("click UI Root/GamePanel/skillbg/switchBg/switchItem1/clothesIcon");
 
-            Assert.True(Until(() => Server(a => a.Dress) == 2001 && Shown("Avatar/AvatarList/Rabbit")));
+            Assert.True(_s.Until(() => _s.Read(a => a.Dress) == 2001 && Shown("Avatar/AvatarList/Rabbit")));
             Assert.False(Shown("Avatar/AvatarList/Maid"));
-            Assert.Contains("sprite 2001", _host.Show("UI Root/GamePanel/SkillBtn"));
+            Assert.Contains("sprite 2001", _s.Host.Show("UI Root/GamePanel/SkillBtn"));
         }
 
         [Fact]
@@ -388,16 +337,16 @@ namespace Game.Tests
             Enter();
             Assert.False(Shown("Dynamic/balloon/balloon1/balloon"));
 
-            Assert.True(Until(() => Shown("Dynamic/balloon/balloon1/balloon"), 30));
-            Do("tap -5 1", "wait 0.5");
+            Assert.True(_s.Until(() => Shown("Dynamic/balloon/balloon1/balloon"), 30));
+            _s.Do("tap -5 1", "wait 0.5");
             Assert.False(Shown("Dynamic/balloon/balloon1/balloon"));
-            Assert.True(Until(() => Server(a => a.BallNum) == 1, 10));
-            Assert.Equal(1012, Server(a => a.Gold));
-            Assert.True(Until(() => Label(Gold) == "1012", 5));
+            Assert.True(_s.Until(() => _s.Read(a => a.BallNum) == 1, 10));
+            Assert.Equal(1012, _s.Read(a => a.Gold));
+            Assert.True(_s.Until(() => Label(Gold) == "1012", 5));
 
-            Do("tap -8 0");
-            Assert.True(Until(() => Server(a => a.Gold) > 1012, 10));
-            Assert.True(Until(() => Label(Gold) == Server(a => a.Gold).ToString(), 5));
+            _s.Do("tap -8 0");
+            Assert.True(_s.Until(() => _s.Read(a => a.Gold) > 1012, 10));
+            Assert.True(_s.Until(() => Label(Gold) == _s.Read(a => a.Gold).ToString(), 5));
         }
 
         [Fact]
@@ -407,14 +356,14 @@ namespace Game.Tests
             Enter();
             const string panel = "UIMangerObj/LevelUpSettlement(Clone)/LevelUp/levelUpBg";
 
-            Do("tap 0 0");
+            _s.Do("tap 0 0");
 
-            Assert.True(Until(() => Shown(panel)));
+            Assert.True(_s.Until(() => Shown(panel)));
             Assert.Equal("2", Label(panel + "/Sprite/level"));
             Assert.Equal("200", Label(panel + "/reward1/total"));
             Assert.Equal("200", Label(panel + "/settlement/totalGoldLabel"));
-            Assert.Equal(1199, Server(a => a.Gold));
-            Do("click " + panel + "/confirmBtn");
+            Assert.Equal(1199, _s.Read(a => a.Gold));
+            _s.Do("click " + panel + "/confirmBtn");
             Assert.False(Shown(panel));
             Assert.Equal(UIManager.Panel.PlayPanel, UIManager.GetInstance().CurPanel);
             Assert.Equal("2", Label("UI Root/GamePanel/topBg/ExpProgress/levelLabel"));
@@ -426,18 +375,18 @@ namespace Game.Tests
             _account.UnlockRate.Add(3);
             Enter();
 
-            Assert.True(Until(() => Label("UI Root3D/PowerPanel/powerLabel1") == "X3", 5));
+            Assert.True(_s.Until(() => Label("UI Root3D/PowerPanel/powerLabel1") == "X3", 5));
             Assert.True(Shown("Stationary/power/postaimian1/taimianxx"));
             Assert.False(Shown("Stationary/platformNormal/taimian1"));
             Assert.Null(Label("UI Root3D/PowerPanel/powerLabel2"));
 
-            Do("tap -1.8 0");
-            Assert.True(Until(() => Coins("ParValue1") == 28));
+            _s.Do("tap -1.8 0");
+            Assert.True(_s.Until(() => Coins("ParValue1") == 28));
             Coin put = CoinManager.GetInstance().GetUseCoinList().Select(go => go.GetComponent<Coin>()).Last();
             EngineHost.TriggerExit(EngineHost.FindObject(Bound), put.gameObject);
-            Assert.True(Until(() => Server(a => a.Gold) == 1002));
+            Assert.True(_s.Until(() => _s.Read(a => a.Gold) == 1002));
 
-            Assert.True(Until(() => Label(Led) == "Jackpot: 10001", 30));
+            Assert.True(_s.Until(() => Label(Led) == "Jackpot: 10001", 30));
         }
 
         [Fact]
@@ -446,16 +395,16 @@ namespace Game.Tests
             Enter();
             const string notice = "UIMangerObj/NoticePanel(Clone)/panelbg";
 
-            Do("click UI Root/GamePanel/BackBtn");
+            _s.Do("click UI Root/GamePanel/BackBtn");
             Assert.Equal("Back to lobby?", Label(notice + "/contentBg/noticeLabel"));
-            Do("click " + notice + "/button2");
+            _s.Do("click " + notice + "/button2");
             Assert.False(Shown(notice));
             Assert.Equal(UIManager.Panel.PlayPanel, UIManager.GetInstance().CurPanel);
 
-            Do("key Escape");
+            _s.Do("key Escape");
             Assert.Equal("Back to lobby?", Label(notice + "/contentBg/noticeLabel"));
-            Do("click " + notice + "/button1");
-            Assert.True(Until(() => EngineHost.CurrentScene == "RoomScene" && Server(a => a.CurMap) == 0));
+            _s.Do("click " + notice + "/button1");
+            Assert.True(_s.Until(() => EngineHost.CurrentScene == "RoomScene" && _s.Read(a => a.CurMap) == 0));
         }
 
         [Fact]
@@ -467,7 +416,7 @@ namespace Game.Tests
             Enter();
             Animator maid = EngineHost.FindObject("Avatar/AvatarList/Maid").GetComponent<Animator>();
 
-            Assert.True(Until(() => maid.GetCurrentAnimatorStateInfo(0).IsName("PlaceGold"), 25));
+            Assert.True(_s.Until(() => maid.GetCurrentAnimatorStateInfo(0).IsName("PlaceGold"), 25));
         }
 
         [Fact]
@@ -475,11 +424,11 @@ namespace Game.Tests
         {
             Enter();
 
-            Do("tap 0 0");
+            _s.Do("tap 0 0");
 
-            Assert.True(Until(() => PlayerManager.GetInstance().GetPlayUser().PrizePool == 10001));
-            Assert.True(Until(() => Label("UI Root3D/winningsPanel/winningsLabel") == "10001", 1));
-            Assert.True(Until(() => Label(Led) == "Jackpot: 10001", 30));
+            Assert.True(_s.Until(() => PlayerManager.GetInstance().GetPlayUser().PrizePool == 10001));
+            Assert.True(_s.Until(() => Label("UI Root3D/winningsPanel/winningsLabel") == "10001", 1));
+            Assert.True(_s.Until(() => Label(Led) == "Jackpot: 10001", 30));
         }
 
         [Fact]
@@ -491,24 +440,24 @@ namespace Game.Tests
             _account.GetItem(2002).Lv = 1;
             Enter();
 
-            Do("tap 0 0");
-            Assert.Contains("Your coins are insufficient", Tips());
-            Do("tap 5 0");
-            Assert.Contains("Coin not enough", Tips());
-            Do("click UI Root/GamePanel/SkillBtn");
-            Assert.Contains("DIAMONDS ARE NOT ENOUGH", Tips());
-            Do("click UI Root/GamePanel/CoinSwitch/GoldTypeIcon", "wait 1", "click UI Root/GamePanel/CoinSwitch/switchBg3/switchItem1/GoldIcon");
-            Assert.Contains("It's locked", Tips());
-            Do("wait 2", "click UI Root/GamePanel/DiamonsBtn", "wait 1", "click UI Root/GamePanel/skillbg/switchBg/switchItem1/clothesIcon");
-            Assert.Contains("It's locked", Tips());
-            Do("wait 1");
-            Assert.Equal(0L, Server(a => a.GetStat(Stat.Lucky) + a.GetStat(Stat.Drop) + a.GetStat(Stat.Skill)));
-            Assert.Equal(2002u, Server(a => a.Dress));
+            _s.Do("tap 0 0");
+            Assert.Contains("Your coins are insufficient", _s.Tips());
+            _s.Do("tap 5 0");
+            Assert.Contains("Coin not enough", _s.Tips());
+            _s.Do("click UI Root/GamePanel/SkillBtn");
+            Assert.Contains("DIAMONDS ARE NOT ENOUGH", _s.Tips());
+            _s.Do("click UI Root/GamePanel/CoinSwitch/GoldTypeIcon", "wait 1", "click UI Root/GamePanel/CoinSwitch/switchBg3/switchItem1/GoldIcon");
+            Assert.Contains("It's locked", _s.Tips());
+            _s.Do("wait 2", "click UI Root/GamePanel/DiamonsBtn", "wait 1", "click UI Root/GamePanel/skillbg/switchBg/switchItem1/clothesIcon");
+            Assert.Contains("It's locked", _s.Tips());
+            _s.Do("wait 1");
+            Assert.Equal(0L, _s.Read(a => a.GetStat(Stat.Lucky) + a.GetStat(Stat.Drop) + a.GetStat(Stat.Skill)));
+            Assert.Equal(2002u, _s.Read(a => a.Dress));
 
-            Do("key Escape", "click UIMangerObj/NoticePanel(Clone)/panelbg/button1");
-            Assert.True(Until(() => EngineHost.CurrentScene == "RoomScene" && Label("UI Root/FunctionPanel/topBg/CoinPanel/LabelCount") != null));
-            Do("wait 1", "click UI Root/MapPanel/Scroll View/Sprite/checkPoint/2");
-            Assert.Contains("Your level is too low \n to unlock this stage", Tips());
+            _s.Do("key Escape", "click UIMangerObj/NoticePanel(Clone)/panelbg/button1");
+            Assert.True(_s.Until(() => EngineHost.CurrentScene == "RoomScene" && Label("UI Root/FunctionPanel/topBg/CoinPanel/LabelCount") != null));
+            _s.Do("wait 1", "click UI Root/MapPanel/Scroll View/Sprite/checkPoint/2");
+            Assert.Contains("Your level is too low \n to unlock this stage", _s.Tips());
             Assert.Equal("RoomScene", EngineHost.CurrentScene);
         }
     }

@@ -144,14 +144,14 @@ namespace Game.Tests
                 Assert.Equal("0", Session.Label("Dynamic/CostMoney"));
                 Assert.False(Session.Shown("Dynamic/RollerPs"));
                 Pull(s);
-                Assert.Equal("Times is over", Session.Label(Session.Tip));
+                Assert.Equal("Times is over", Session.Label(Session.Hud + "/HudText"));
                 s.Do("wait 1", "click " + Top + "/BackBtn");
                 Assert.True(s.Until(() => EngineHost.CurrentScene == "RoomScene" && !string.IsNullOrEmpty(Session.Label(Session.Coins))));
 
                 Enter(s, 102);
                 Assert.Equal("500", Session.Label("Dynamic/CostMoney"));
                 Pull(s);
-                Assert.Equal("Rainbow chip not enough", Session.Label(Session.Tip));
+                Assert.Equal("Rainbow chip not enough", Session.Label(Session.Hud + "/HudText"));
                 s.Do("wait 1");
                 Assert.Equal(2u, s.Read(a => a.Instances[102].Times));
                 Assert.Equal(499, s.Read(a => a.Coin));

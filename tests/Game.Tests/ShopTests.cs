@@ -9,8 +9,8 @@ namespace Game.Tests
     // server stand-in and handed to the Android bridge, which has no device, so it stays unpaid.
     public class ShopTests : IDisposable
     {
-        private const string F = Lobby.Function;
-        private const string Shop = Lobby.Panels + "ShopPanel(Clone)/";
+        private const string F = Session.Function;
+        private const string Shop = Session.Panels + "ShopPanel(Clone)/";
         private const string Packs = Shop + "shopcotent/rechargePanel/Scroll View/Grid/";
         private const string Vip = Shop + "shopcotent/vipPanel/";
 
@@ -35,26 +35,26 @@ namespace Game.Tests
         [Fact]
         public void ShopListsThePacksWithTheirPricesAndHidesTheVipPacks()
         {
-            using (Lobby lobby = new Lobby(a => { }))
+            using (Session lobby = new Session("lobby", a => { }, speed: 4))
             {
                 lobby.Click(F + "topBg/CoinPanel/LabelCount");
                 // ShopConf.csv's packs 0 to 6.
-                Assert.Equal("0.99$", Lobby.Label(Packs + "0/buyBtn/priceLabel"));
-                Assert.Equal("100", Lobby.Label(Packs + "0/rechargeCount"));
-                Assert.False(lobby.Shown(Packs + "0/discount"));
-                Assert.Equal("9.99$", Lobby.Label(Packs + "3/buyBtn/priceLabel"));
-                Assert.Equal("1300", Lobby.Label(Packs + "3/rechargeCount"));
-                Assert.Equal("12", Lobby.Label(Packs + "3/rainbowCount"));
-                Assert.Equal("30%off", Lobby.Label(Packs + "3/discount/Label"));
-                Assert.Equal("99.99$", Lobby.Label(Packs + "6/buyBtn/priceLabel"));
+                Assert.Equal("0.99$", Session.Label(Packs + "0/buyBtn/priceLabel"));
+                Assert.Equal("100", Session.Label(Packs + "0/rechargeCount"));
+                Assert.False(Session.Shown(Packs + "0/discount"));
+                Assert.Equal("9.99$", Session.Label(Packs + "3/buyBtn/priceLabel"));
+                Assert.Equal("1300", Session.Label(Packs + "3/rechargeCount"));
+                Assert.Equal("12", Session.Label(Packs + "3/rainbowCount"));
+                Assert.Equal("30%off", Session.Label(Packs + "3/discount/Label"));
+                Assert.Equal("99.99$", Session.Label(Packs + "6/buyBtn/priceLabel"));
                 for (int pack = 7; pack <= 12; pack++)
                 {
-                    Assert.False(lobby.Shown(Packs + pack));
+                    Assert.False(Session.Shown(Packs + pack));
                 }
 
                 lobby.Click(Shop + "CloaseBtn");
                 lobby.Wait(1);
-                Assert.False(lobby.Shown(Shop));
+                Assert.False(Session.Shown(Shop));
             }
         }
 
@@ -62,24 +62,24 @@ namespace Game.Tests
         [Fact]
         public void VipPacksShowUpToThePlayersLevelUnlessTheirGiftBitIsSet()
         {
-            using (Lobby lobby = new Lobby(a =>
+            using (Session lobby = new Session("lobby", a =>
             {
                 a.VipLv = 2;
                 a.VipGift = 1;
-            }))
+            }, speed: 4))
             {
                 lobby.Click(F + "bottombg/ShopBtn");
-                Assert.False(lobby.Shown(Packs + "7"));
-                Assert.Equal("4.99$", Lobby.Label(Packs + "8/buyBtn/priceLabel"));
-                Assert.False(lobby.Shown(Packs + "9"));
-                Assert.True(lobby.Shown(Packs + "0"));
+                Assert.False(Session.Shown(Packs + "7"));
+                Assert.Equal("4.99$", Session.Label(Packs + "8/buyBtn/priceLabel"));
+                Assert.False(Session.Shown(Packs + "9"));
+                Assert.True(Session.Shown(Packs + "0"));
             }
         }
 
         [Fact]
         public void BuyingAPackIsBilledAndStaysUnpaid()
         {
-            using (Lobby lobby = new Lobby(a => { }))
+            using (Session lobby = new Session("lobby", a => { }, speed: 4))
             {
                 lobby.Click(F + "bottombg/ShopBtn");
                 lobby.Click(Packs + "3/buyBtn");
@@ -91,18 +91,18 @@ namespace Game.Tests
                 lobby.Wait(2);
                 Assert.Equal(1000, lobby.Account.Gold);
                 Assert.Equal(0, lobby.Account.Coin);
-                Assert.Equal("1000", Lobby.Label(Lobby.Coins));
+                Assert.Equal("1000", Session.Label(Session.Coins));
             }
         }
 
         [Fact]
         public void VipTabWalksTheTiersFromThePlayersOwn()
         {
-            using (Lobby lobby = new Lobby(a =>
+            using (Session lobby = new Session("lobby", a =>
             {
                 a.VipLv = 3;
                 a.VipExp = 30;
-            }))
+            }, speed: 4))
             {
                 lobby.Click(F + "bottombg/ShopBtn");
                 lobby.Click(Shop + "VipToggle");
@@ -110,9 +110,9 @@ namespace Game.Tests
                 UICenterOnChild center = EngineHost.FindObject(Vip + "Scroll View/Grid").GetComponent<UICenterOnChild>();
                 Assert.Equal("3", center.centeredObject.name);
                 // VIPConf.csv: VIP 4 needs 100, 30 paid.
-                Assert.Equal("3", Lobby.Label(Shop + "shopcotent/sliderpanel/vip/vipLabel"));
-                Assert.Equal("4", Lobby.Label(Shop + "shopcotent/sliderpanel/vipIcon/vipLevel"));
-                Assert.Equal("to purchase [ffff00ff]70.00$ [ffffffff]you can become", Lobby.Label(Shop + "shopcotent/sliderpanel/NoticeLabel"));
+                Assert.Equal("3", Session.Label(Shop + "shopcotent/sliderpanel/vip/vipLabel"));
+                Assert.Equal("4", Session.Label(Shop + "shopcotent/sliderpanel/vipIcon/vipLevel"));
+                Assert.Equal("to purchase [ffff00ff]70.00$ [ffffffff]you can become", Session.Label(Shop + "shopcotent/sliderpanel/NoticeLabel"));
                 Assert.Contains("vipSlider slider 0.50", lobby.Show(Shop + "shopcotent/sliderpanel/vipSlider"));
 
                 string walked = "";
@@ -133,17 +133,17 @@ namespace Game.Tests
         public void LimitedSaleIsBilledAndStaysUnpaid()
         {
             const string sale = F + "LimitSalePanel";
-            using (Lobby lobby = new Lobby(a => { }))
+            using (Session lobby = new Session("lobby", a => { }, speed: 4))
             {
                 lobby.Click(F + "topBg/LimitSale/LimitSaleBtn");
                 lobby.Wait(1);
-                Assert.True(lobby.Shown(sale + "/BuyBtn"));
+                Assert.True(Session.Shown(sale + "/BuyBtn"));
                 lobby.Click(sale + "/BuyBtn");
                 Assert.True(lobby.Host.WaitFor(() => _logs.Contains(Pay), 5));
                 Assert.Contains("iabId:limit_pack", _logs);
                 Assert.Equal(13u, lobby.Account.Orders[0].Buyid);
                 lobby.Wait(1);
-                Assert.False(lobby.Shown(sale));
+                Assert.False(Session.Shown(sale));
                 Assert.Equal(1000, lobby.Account.Gold);
             }
         }
@@ -151,10 +151,10 @@ namespace Game.Tests
         [Fact]
         public void LimitedSaleButtonHidesOnceItsGiftBitIsSet()
         {
-            using (Lobby lobby = new Lobby(a => a.VipGift = 1u << 15))
+            using (Session lobby = new Session("lobby", a => a.VipGift = 1u << 15, speed: 4))
             {
-                Assert.False(lobby.Shown(F + "topBg/LimitSale"));
-                Assert.True(lobby.Shown(F + "topBg/CoinPanel"));
+                Assert.False(Session.Shown(F + "topBg/LimitSale"));
+                Assert.True(Session.Shown(F + "topBg/CoinPanel"));
             }
         }
     }
