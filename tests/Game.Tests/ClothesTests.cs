@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using Example;
-using Assets.Script.Manager;
 using GameServerStandIn;
 using Msg;
 using UnityEngine;

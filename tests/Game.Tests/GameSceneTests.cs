@@ -1,9 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using Assets.Script.BaseClass;
 using Assets.Script.Manager;
-using Example;
 using GameServerStandIn;
 using Pet = Msg.Pet;
 using UnityEngine;

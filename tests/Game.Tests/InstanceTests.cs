@@ -2,7 +2,6 @@ using System.Linq;
 using Assets.Script.Common;
 using Assets.Script.Instance;
 using Assets.Script.Manager;
-using GameServerStandIn;
 using Msg;
 using UnityEngine;
 using Xunit;

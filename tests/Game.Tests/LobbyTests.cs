@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Script.Manager;
-using GameServerStandIn;
 using Msg;
 using UnityEngine;
 using Xunit;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Assets.Script.Load;
 using Assets.Script.Manager;
-using Example;
 using GameServerStandIn;
 using Msg;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.Linq;
 using Assets.Script.Manager;
 using Example;
-using GameServerStandIn;
 using Msg;
 using UnityEngine;
 using Xunit;

@@ -1,8 +1,5 @@
-using System.IO;
 using Assets.Script.Manager;
 using Example;
-using GameServerStandIn;
-using Msg;
 using UnityEngine;
 using Xunit;
 
