@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using Example;
-using Assets.Script.Manager;
 using GameServerStandIn;
 using Msg;
 using UnityEngine;
@@ -9,85 +5,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // A returning player's run: the server stand-in holds the account as the test sets it, the
-    // program starts to the lobby and takes the host's commands.
-    internal sealed class Session : IDisposable
-    {
-        public const string Tip = "UIMangerObj/HUdPanel(Clone)/HudTips/HudText";
-        public const string Coins = "UI Root/FunctionPanel/topBg/CoinPanel/LabelCount";
-
-        public readonly StandInServer Server;
-        public readonly Host Host;
-        private readonly Account _account;
-
-        public Session(string device, Action<Account> seed, Action<StandInServer> setup = null)
-        {
-            Server = new StandInServer(Path.Combine(Host.FindSrc(), "Assets", "Config"));
-            setup?.Invoke(Server);
-            _account = new Account { Id = 1, Name = device, Nickname = device };
-            seed(_account);
-            Server.Accounts.Add(device, _account);
-            Server.Start(0, 0);
-            string persistent = Path.Combine(Path.GetTempPath(), "game-" + device);
-            if (Directory.Exists(persistent))
-            {
-                Directory.Delete(persistent, true);
-            }
-            Host.Configure(Host.FindSrc(), persistent, device);
-            Host = new Host(TextWriter.Null) { Speed = 20 };
-            Host.Start("127.0.0.1", Server.GatePort);
-            // The bonus stages come after the items and pets the server sends on login.
-            Assert.True(Until(() => EngineHost.CurrentScene == "RoomScene" && !string.IsNullOrEmpty(Label(Coins)) && MapManager.GetInstance().InstanceObjects.Count > 0));
-        }
-
-        public void Do(params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                Host.Execute(command);
-            }
-        }
-
-        public bool Until(Func<bool> condition, float seconds = 20)
-        {
-            return Host.WaitFor(condition, seconds);
-        }
-
-        public T Read<T>(Func<Account, T> read)
-        {
-            lock (Server.Sync)
-            {
-                return read(_account);
-            }
-        }
-
-        public static bool Shown(string path)
-        {
-            GameObject go = EngineHost.FindObject(path);
-            return go != null && go.activeInHierarchy;
-        }
-
-        public static string Label(string path)
-        {
-            return Shown(path) ? EngineHost.FindObject(path).GetComponent<UILabel>().text : null;
-        }
-
-        public static string Sprite(string path)
-        {
-            return Shown(path) ? EngineHost.FindObject(path).GetComponent<UISprite>().spriteName : null;
-        }
-
-        public static bool Enabled(string path)
-        {
-            return EngineHost.FindObject(path).GetComponent<UIButton>().isEnabled;
-        }
-
-        public void Dispose()
-        {
-            Server.Stop();
-        }
-    }
-
     public class ClothesTests
     {
         private const string Panel = "UI Root/ClothesPanel";
