@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using Assets.Script.Network;
 using GameServerStandIn;
 using Msg;
@@ -80,27 +79,15 @@ namespace Game.Tests
             mgr.OnPreloadingResources();
             mgr.AddDelegatePacketProc((id, body) => _received.Add((id, ((MemoryStream)body).ToArray())));
             mgr.ConnectGateWayServer();
-            StepUntil(() => !mgr.IsGameOffline);
+            NetworkTests.StepUntil(() => !mgr.IsGameOffline);
             NetworkMgr.PSend.SEND_CG_REQ_LOGIN();
             return Login.Deserialize(WaitFor(MsgId.ID_Login));
         }
 
         private byte[] WaitFor(MsgId id)
         {
-            StepUntil(() => _received.Exists(r => r.Item1 == (int)id));
+            NetworkTests.StepUntil(() => _received.Exists(r => r.Item1 == (int)id));
             return _received.Find(r => r.Item1 == (int)id).Item2;
-        }
-
-        // Steps frames until done holds, for at most 5 s.
-        private static void StepUntil(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(5);
-            while (!done())
-            {
-                Assert.True(DateTime.Now < end, "timed out");
-                EngineHost.Step();
-                Thread.Sleep(2);
-            }
         }
     }
 }

@@ -135,7 +135,7 @@ namespace Game.Tests
         }
 
         // Steps frames until done holds, for at most 5 s.
-        private static void StepUntil(Func<bool> done)
+        internal static void StepUntil(Func<bool> done)
         {
             DateTime end = DateTime.Now.AddSeconds(5);
             while (!done())
