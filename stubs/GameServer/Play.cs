@@ -43,6 +43,11 @@ namespace GameServerStandIn
             return mapId >= 1 && mapId < 100;
         }
 
+        private static bool IsInstance(uint mapId)
+        {
+            return mapId >= 101 && mapId <= 103;
+        }
+
         /// <summary>A stage's state; Lock 1 means unlocked (MapManager.MapStatus), Flag 0 a normal table.</summary>
         private Map MapMessage(Account a, uint mapId, bool withCoins)
         {
@@ -73,7 +78,7 @@ namespace GameServerStandIn
         private void EnterMap(Connection c, uint id)
         {
             Account a = c.Account;
-            if (id >= 101 && id <= 103)
+            if (IsInstance(id))
             {
                 int row = Tables.Instance.Find((int)id);
                 if (row < 0 || a.Lv < Tables.Instance.Int(row, 2))
@@ -146,7 +151,7 @@ namespace GameServerStandIn
                 int reward = Tables.ExpValue(a.Lv, 3);
                 // The level first: the level-up panel that the reward opens shows it.
                 SendLevel(c);
-                Gold(c, reward + (int)Math.Floor(reward * Tables.VipValue(a.VipLv, 6) / 100.0 + 0.5), 4);
+                Gold(c, reward + Bonus(reward, Tables.VipValue(a.VipLv, 6)), 4);
                 for (int i = 0; i < Tables.Map.Rows.Count; i++)
                 {
                     uint mapId = (uint)Tables.Map.Int(i, 0);
@@ -486,7 +491,7 @@ namespace GameServerStandIn
             Account a = c.Account;
             uint id = a.CurMap;
             int row = Tables.InstanceReward.FindLevel((int)id, (int)a.Lv);
-            if (id < 101 || id > 103 || row < 0)
+            if (!IsInstance(id) || row < 0)
             {
                 return;
             }
@@ -498,7 +503,7 @@ namespace GameServerStandIn
             }
             int baseCost = Tables.InstanceReward.Int(row, 2);
             int used = Tables.InstanceReward.Int(row, 4) - (int)instance.Times;
-            int cost = baseCost + (int)Math.Floor(baseCost * used * Tables.InstanceReward.Int(row, 3) / 100.0 + 0.5);
+            int cost = baseCost + Bonus(baseCost * used, Tables.InstanceReward.Int(row, 3));
             if (a.Coin < cost)
             {
                 Tip(c, TipRainbow);

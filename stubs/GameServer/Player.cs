@@ -88,7 +88,7 @@ namespace GameServerStandIn
             };
             foreach (Item item in a.Items.Values)
             {
-                if (item.Id >= 2001 && item.Id <= 2006 && item.Num > 0)
+                if (IsCostume(item.Id) && item.Num > 0)
                 {
                     p.UnlockClothes.Add(item.Id);
                 }
@@ -130,6 +130,11 @@ namespace GameServerStandIn
             SendActivity(c);
             // Last: the client opens the lobby on it, and the lobby reads the data pushed above.
             c.Send(MsgId.ID_PlayerInfo, PlayerInfo.SerializeToBytes(p));
+        }
+
+        private static bool IsCostume(uint id)
+        {
+            return id >= 2001 && id <= 2006;
         }
 
         private void SendPool(Connection c)
@@ -219,7 +224,7 @@ namespace GameServerStandIn
             }
             Item item = c.Account.GetItem(id);
             item.Num += (uint)count;
-            if (id >= 2001 && id <= 2006 && item.Lv == 0)
+            if (IsCostume(id) && item.Lv == 0)
             {
                 item.Lv = 1;
             }
@@ -332,7 +337,7 @@ namespace GameServerStandIn
                 {
                     c.Send(MsgId.ID_Achievement, Achievement.SerializeToBytes(achievement));
                     c.Send(MsgId.ID_AchTip, AchTip.SerializeToBytes(new AchTip { Id = (uint)id }));
-                    c.Send(MsgId.ID_MsgTip, MsgTip.SerializeToBytes(new MsgTip { Tip = TipAchievement, Value = new List<string> { id.ToString() } }));
+                    Tip(c, TipAchievement, id.ToString());
                 }
             }
         }
@@ -477,7 +482,7 @@ namespace GameServerStandIn
             Account a = c.Account;
             uint num = Math.Max(request.Num, 1);
             bool used = a.Count(request.Id) >= num;
-            if (used && request.Id >= 2001 && request.Id <= 2006)
+            if (used && IsCostume(request.Id))
             {
                 a.Dress = request.Id;
                 Info(c, 11, a.Dress);
