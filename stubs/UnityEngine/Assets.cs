@@ -100,7 +100,6 @@ namespace UnityEngine
         }
 
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
 
         public override string ToString() => text;
     }
@@ -155,8 +154,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public T LoadAsset<T>(string name) where T : Object => LoadAsset(name) as T;
-
         // With true the assets loaded from the bundle are destroyed too.
         public void Unload(bool unloadAllLoadedObjects)
         {
@@ -209,7 +206,6 @@ namespace UnityEngine
         public float progress => 1;
 
         public string text => error == null && File.Exists(_path) ? File.ReadAllText(_path) : "";
-        public byte[] bytes => error == null && File.Exists(_path) ? File.ReadAllBytes(_path) : new byte[0];
 
         public AssetBundle assetBundle => error == null ? new AssetBundle(_path, _assetsRoot) : null;
     }

@@ -29,11 +29,6 @@ namespace UnityEngine
             set { _gameObject.tag = value; }
         }
 
-        public bool CompareTag(string t)
-        {
-            return _gameObject.tag == t;
-        }
-
         public T GetComponent<T>() where T : Component
         {
             return _gameObject.GetComponent<T>();
@@ -59,29 +54,9 @@ namespace UnityEngine
             return _gameObject.GetComponentsInChildren<T>();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return _gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            _gameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            _gameObject.SendMessage(methodName, value);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             _gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            _gameObject.BroadcastMessage(methodName, value, options);
         }
     }
 
@@ -100,11 +75,6 @@ namespace UnityEngine
                     EngineHost.EnabledChanged(this);
                 }
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && _gameObject.activeInHierarchy; }
         }
     }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
 
         // Set by Application.Quit; the host ends its loop on it.
         public static bool QuitRequested { get; internal set; }
-        public static readonly List<string> OpenedUrls = new List<string>();
         // Exceptions thrown by the game's messages, coroutines and invokes (each is also logged).
         public static readonly List<Exception> Errors = new List<Exception>();
         public static string CurrentScene { get; private set; }
@@ -128,7 +127,6 @@ namespace UnityEngine
             RunInvokes();
             Resume(null);
             Each("LateUpdate");
-            Resume(typeof(WaitForEndOfFrame));
             RunDestroys();
             if (_pendingScene != null)
             {
@@ -224,12 +222,18 @@ namespace UnityEngine
         public static GameObject FindObject(string path)
         {
             string[] parts = path.Split('/');
-            Transform t = Objects.FirstOrDefault(go => go.transform._parent == null && go.name == parts[0])?.transform;
+            Transform t = Root(parts[0])?.transform;
             for (int i = 1; i < parts.Length && t != null; i++)
             {
                 t = t._children.Where(c => c.gameObject.name == parts[i]).OrderBy(c => c.gameObject._activeSelf ? 0 : 1).FirstOrDefault();
             }
             return t?.gameObject;
+        }
+
+        // The root object of that name, an active one first.
+        static GameObject Root(string name)
+        {
+            return Objects.Where(go => go.transform._parent == null && go.name == name).OrderBy(go => go._activeSelf ? 0 : 1).FirstOrDefault();
         }
 
         // Clears the whole world, kept objects too, with time, input, loaded resources and quit;
@@ -264,7 +268,6 @@ namespace UnityEngine
             Input.Clear();
             QuitRequested = false;
             _quitSent = false;
-            OpenedUrls.Clear();
             Errors.Clear();
             PlayerPrefs.Reload();
             Resources.Clear();
@@ -327,10 +330,19 @@ namespace UnityEngine
                 mb._awoken = true;
                 Call(mb, "Awake");
             }
-            if (mb._enabled && !mb._onEnabled && mb && mb._gameObject.activeInHierarchy)
+            if (mb._enabled && mb && mb._gameObject.activeInHierarchy)
             {
-                mb._onEnabled = true;
-                Call(mb, "OnEnable");
+                SetOnEnabled(mb, true);
+            }
+        }
+
+        // Calls OnEnable or OnDisable when the state changes.
+        static void SetOnEnabled(MonoBehaviour mb, bool on)
+        {
+            if (mb._onEnabled != on)
+            {
+                mb._onEnabled = on;
+                Call(mb, on ? "OnEnable" : "OnDisable");
             }
         }
 
@@ -356,15 +368,10 @@ namespace UnityEngine
         {
             foreach (Component c in go._components.ToArray())
             {
-                if (c is MonoBehaviour mb && mb._onEnabled)
+                if (c is MonoBehaviour mb)
                 {
-                    mb._onEnabled = false;
-                    Call(mb, "OnDisable");
+                    SetOnEnabled(mb, false);
                     StopCoroutines(co => co._owner == mb);
-                }
-                else if (c is MonoBehaviour other)
-                {
-                    StopCoroutines(co => co._owner == other);
                 }
             }
             foreach (Transform child in go.transform._children.ToArray())
@@ -407,16 +414,7 @@ namespace UnityEngine
         {
             if (b is MonoBehaviour mb && mb._awoken && mb && mb._gameObject.activeInHierarchy)
             {
-                if (mb._enabled && !mb._onEnabled)
-                {
-                    mb._onEnabled = true;
-                    Call(mb, "OnEnable");
-                }
-                else if (!mb._enabled && mb._onEnabled)
-                {
-                    mb._onEnabled = false;
-                    Call(mb, "OnDisable");
-                }
+                SetOnEnabled(mb, mb._enabled);
             }
         }
 
@@ -542,7 +540,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { _owner = owner, _root = routine };
+            Coroutine c = new Coroutine { _owner = owner };
             c._stack.Push(routine);
             _coroutines.Add(c);
             Advance(c);
@@ -599,8 +597,8 @@ namespace UnityEngine
             }
         }
 
-        // Resumes the coroutines whose wait ends in this phase: after FixedUpdate, after Update
-        // (phase null: null, seconds, WWW, another coroutine) or at the end of the frame.
+        // Resumes the coroutines whose wait ends in this phase: after FixedUpdate, or after Update
+        // (phase null: null, seconds, WWW, another coroutine).
         static void Resume(Type phase)
         {
             foreach (Coroutine c in _coroutines.ToArray())
@@ -612,9 +610,9 @@ namespace UnityEngine
                 }
                 object w = c._wait;
                 bool ready;
-                if (w is WaitForFixedUpdate || w is WaitForEndOfFrame)
+                if (w is WaitForFixedUpdate)
                 {
-                    ready = w.GetType() == phase && (phase == typeof(WaitForEndOfFrame) || c._frame < Time.frameCount);
+                    ready = phase == typeof(WaitForFixedUpdate) && c._frame < Time.frameCount;
                 }
                 else if (phase != null)
                 {
@@ -647,11 +645,6 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour owner, string method)
         {
             _invokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _invokes.Exists(i => i.Owner == owner && i.Method == method);
         }
 
         static void RunInvokes()
@@ -727,10 +720,9 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is MonoBehaviour mb && mb._onEnabled)
+                if (c is MonoBehaviour mb)
                 {
-                    mb._onEnabled = false;
-                    Call(mb, "OnDisable");
+                    SetOnEnabled(mb, false);
                 }
                 c._gameObject._components.Remove(c);
                 DisposeComponent(c);
@@ -743,6 +735,10 @@ namespace UnityEngine
 
         static void Dispose(GameObject go)
         {
+            if (go._destroyed)
+            {
+                return;
+            }
             foreach (Transform child in go.transform._children.ToArray())
             {
                 Dispose(child.gameObject);
@@ -776,7 +772,7 @@ namespace UnityEngine
         internal static GameObject FindPath(string path, bool activeOnly)
         {
             string[] parts = path.Split('/');
-            GameObject root = Objects.Where(go => go.transform._parent == null && go.name == parts[0]).OrderBy(go => go._activeSelf ? 0 : 1).FirstOrDefault() ?? new GameObject(parts[0]);
+            GameObject root = Root(parts[0]) ?? new GameObject(parts[0]);
             Transform t = root.transform;
             for (int i = 1; i < parts.Length; i++)
             {
@@ -789,7 +785,7 @@ namespace UnityEngine
             return activeOnly && !t.gameObject.activeInHierarchy ? null : t.gameObject;
         }
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             if (!original)
             {
@@ -814,15 +810,8 @@ namespace UnityEngine
                         CopyFields(from, (Component)kv.Value, map);
                     }
                 }
-                if (parent != null)
-                {
-                    copy.transform.SetParent(parent, false);
-                }
-                else
-                {
-                    copy.transform.position = src.transform.position;
-                    copy.transform.rotation = src.transform.rotation;
-                }
+                copy.transform.position = src.transform.position;
+                copy.transform.rotation = src.transform.rotation;
             }
             finally
             {
@@ -850,11 +839,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Component n = (Component)Activator.CreateInstance(c.GetType());
-                n._gameObject = go;
-                go._components.Add(n);
-                Added(n);
-                map[c] = n;
+                map[c] = go.AddComponent(c.GetType());
             }
             foreach (Transform child in src.transform._children)
             {

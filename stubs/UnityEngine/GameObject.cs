@@ -26,14 +26,6 @@ namespace UnityEngine
             EngineHost.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         public Transform transform
         {
             get { return _transform; }
@@ -56,11 +48,6 @@ namespace UnityEngine
         public bool activeInHierarchy
         {
             get { return _activeSelf && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy); }
-        }
-
-        public bool CompareTag(string t)
-        {
-            return tag == t;
         }
 
         public void SetActive(bool value)
@@ -164,21 +151,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!EngineHost.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
@@ -187,45 +159,10 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object value)
-        {
-            BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            foreach (Transform t in GetComponentsInChildren<Transform>())
-            {
-                any |= EngineHost.Send(t.gameObject, methodName, value);
-            }
-            if (!any && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
         // Finds an active object by path from the roots; the missing objects along the path are made.
         public static GameObject Find(string name)
         {
             return EngineHost.FindPath(name, true);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in EngineHost.Objects)
-            {
-                if (go.activeInHierarchy && go.tag == tag)
-                {
-                    return go;
-                }
-            }
-            return null;
         }
     }
 

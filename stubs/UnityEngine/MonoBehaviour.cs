@@ -15,16 +15,6 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            EngineHost.StopCoroutines(c => c == routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineHost.StopCoroutines(c => c._root == routine);
-        }
-
         public void StopAllCoroutines()
         {
             EngineHost.StopCoroutines(c => c._owner == this);
@@ -49,16 +39,6 @@ namespace UnityEngine
         {
             EngineHost.CancelInvokes(this, methodName);
         }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineHost.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public class YieldInstruction
@@ -79,15 +59,10 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     // A running coroutine: a stack of nested enumerators and what the top one waits for.
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour _owner;
-        internal IEnumerator _root;
         internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal object _wait;
         internal float _wakeTime;

@@ -45,11 +45,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID()
-        {
-            return _id;
-        }
-
         public static implicit operator bool(Object o)
         {
             return !ReferenceEquals(o, null) && !o._destroyed;
@@ -114,22 +109,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return EngineHost.Clone(original, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return EngineHost.Clone(original, parent);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)EngineHost.Clone(original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)EngineHost.Clone(original, parent);
+            return EngineHost.Clone(original);
         }
 
         // Plain assets (materials, textures) are copied member by member.

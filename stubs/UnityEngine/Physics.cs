@@ -107,7 +107,6 @@ namespace UnityEngine
         }
 
         public static int NameToLayer(string layerName) => Array.IndexOf(Names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < Names.Length ? Names[layer] : "";
 
         public static implicit operator int(LayerMask mask) => mask._mask;
         public static implicit operator LayerMask(int mask) => new LayerMask { _mask = mask };
@@ -115,8 +114,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~4;
-
         // The nearest enabled box on the asked layers that the ray crosses within maxDistance.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
@@ -138,16 +135,6 @@ namespace UnityEngine
                 }
             }
             return hitInfo.collider != null;
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
         }
 
         // Slab test of a ray against an axis-aligned box.

@@ -19,8 +19,6 @@ namespace UnityEngine
     {
         internal static System.Random _rng = new System.Random(0);
 
-        public static float value => (float)_rng.NextDouble();
-
         // The maximum is included.
         public static float Range(float min, float max)
         {
@@ -137,10 +135,9 @@ namespace UnityEngine
             EngineHost.QuitRequested = true;
         }
 
-        // No browser: the host can read what was opened.
+        // No browser: the URL is logged.
         public static void OpenURL(string url)
         {
-            EngineHost.OpenedUrls.Add(url);
             Debug.Log("OpenURL " + url);
         }
     }
@@ -213,8 +210,6 @@ namespace UnityEngine
         }
 
         public static void SetString(string key, string value) => Set(key, value);
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
 
         public static void Save()
         {
