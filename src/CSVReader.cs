@@ -10,13 +10,19 @@ using UnityEngine;
 /// </summary>
 public class CSVReader
 {
-    private List<string[]> _rows = new List<string[]>();
+    private List<string[]> _rows;
 
     public CSVReader(string path)
     {
-        TextAsset asset = (TextAsset)ResourceManager.loadAsset(path);
+        _rows = ReadRows(((TextAsset)ResourceManager.loadAsset(path)).text);
+    }
+
+    // The rows of a table's text; the server stand-in reads its files through this too.
+    public static List<string[]> ReadRows(string text)
+    {
+        List<string[]> rows = new List<string[]>();
         bool header = true;
-        foreach (string line in asset.text.Split('\n'))
+        foreach (string line in text.Split('\n'))
         {
             if (line.Trim().Length == 0)
             {
@@ -27,8 +33,9 @@ public class CSVReader
                 header = false;
                 continue;
             }
-            _rows.Add(SplitLine(line.TrimEnd('\r')));
+            rows.Add(SplitLine(line.TrimEnd('\r')));
         }
+        return rows;
     }
 
     public int getRowCount()

@@ -6,33 +6,15 @@ using System.IO;
 namespace GameServerStandIn
 {
     /// <summary>
-    /// One table: the header line and blank lines dropped, cells split at commas. A missing file
-    /// is an empty table.
+    /// One table, its rows as the client's CSVReader splits them. A missing file is an empty table.
     /// </summary>
     public class Table
     {
-        public readonly List<string[]> Rows = new List<string[]>();
+        public readonly List<string[]> Rows;
 
         public Table(string path)
         {
-            if (!File.Exists(path))
-            {
-                return;
-            }
-            bool header = true;
-            foreach (string line in File.ReadAllLines(path))
-            {
-                if (line.Trim().Length == 0)
-                {
-                    continue;
-                }
-                if (header)
-                {
-                    header = false;
-                    continue;
-                }
-                Rows.Add(line.Split(','));
-            }
+            Rows = File.Exists(path) ? CSVReader.ReadRows(File.ReadAllText(path)) : new List<string[]>();
         }
 
         public string Str(int row, int col)
