@@ -62,7 +62,7 @@ namespace Game.Tests
                 Assert.True(Session.Shown(Panel + "/SummonGameObject/Panda"));
 
                 s.Do("click " + Panel + "/CloseBtn");
-                Assert.True(s.Until(() => EngineHost.CurrentScene == "RoomScene" && !string.IsNullOrEmpty(Session.Label(Session.Coins))));
+                Assert.True(s.Until(Session.InLobby));
             }
         }
 

@@ -1,6 +1,6 @@
-using System;
 using System.IO;
 using Assets.Script.Manager;
+using Example;
 using UnityEngine;
 using Xunit;
 
@@ -11,12 +11,7 @@ namespace Game.Tests
         // Loads the bundle as Load does, a frame at a time, then lets the managers read the tables.
         private static void Preload()
         {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "Game.sln")))
-            {
-                dir = Path.GetDirectoryName(dir);
-            }
-            EngineHost.DataPath = Path.Combine(dir, "src");
+            EngineHost.DataPath = Host.FindSrc();
             EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-config");
             EngineHost.Reset();
             SceneManager.GetInstance().StartCoroutine(ResourceManager.LoadAssetBundle());

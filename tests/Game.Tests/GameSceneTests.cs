@@ -19,7 +19,6 @@ namespace Game.Tests
         private const string Rainbow = "UI Root/GamePanel/topBg/CoinPanel/RainbowBg/LabelCount";
         private const string Led = "UI Root3D/winningsPanel/commonLed/ledstr";
         private const string Notice = "Effects/NoticeLabel";
-        private const string Bound = "collider/coinbound";
 
         private readonly Dice _dice = new Dice();
         private readonly Session _s;
@@ -57,7 +56,7 @@ namespace Game.Tests
         private void Enter(int stage = 1)
         {
             _s.Start(true);
-            _s.Do("click UI Root/MapPanel/Scroll View/Sprite/checkPoint/" + stage);
+            _s.Do("click " + Stages + stage);
             Assert.True(_s.Until(() => EngineHost.CurrentScene == "GameScene" && Coins("ParValue") == 27, 60));
         }
 
@@ -65,11 +64,6 @@ namespace Game.Tests
         private int Coins(string prefab)
         {
             return _s.Host.Show("CoinManagerObject").Split('\n').Count(line => line.StartsWith("CoinManagerObject/" + prefab));
-        }
-
-        private void Off(string coin = "ParValue1(Clone)")
-        {
-            _s.Do("trigger exit " + Bound + " CoinManagerObject/" + coin);
         }
 
         // The lever, then the reels until the prize's notice is up.
@@ -80,6 +74,14 @@ namespace Game.Tests
             _s.Do("tap 5 0");
             Assert.True(_s.Until(() => _s.Read(a => a.GetStat(Stat.Lucky)) == draws + 1));
             Assert.True(_s.Until(() => LuckyDrawManager.GetInstance().GetLuckyDrawState() != LuckyDrawManager.LuckyDrawState.LuckyDrawRoll, 15));
+        }
+
+        // Owns the costume at level 1 and wears it.
+        private void Wear(uint costume)
+        {
+            _account.GetItem(costume).Num = 1;
+            _account.GetItem(costume).Lv = 1;
+            _account.Dress = costume;
         }
 
         private bool DrawOver()
@@ -116,7 +118,7 @@ namespace Game.Tests
         {
             Enter();
 
-            Off();
+            _s.CoinOff();
             Assert.True(_s.Until(() => _s.Read(a => a.Gold) == 1001));
             Assert.Equal("1000", Label(Gold));
             Assert.True(_s.Until(() => Label(Gold) == "1001", 5));
@@ -124,7 +126,7 @@ namespace Game.Tests
 
             Pull(7);
             Assert.True(_s.Until(() => Coins("Rainbow50") == 1, 5));
-            Off("Rainbow50(Clone)");
+            _s.CoinOff("Rainbow50(Clone)");
             Assert.True(_s.Until(() => Label(Rainbow) == "50", 10));
             Assert.Equal(50, _s.Read(a => a.Coin));
         }
@@ -148,14 +150,14 @@ namespace Game.Tests
             _account.GetMap(1).RotateScore = 19;
             Enter();
 
-            Off();
+            _s.CoinOff();
             Assert.True(_s.Until(() => _s.Read(a => a.GetStat(Stat.Lucky)) == 1));
             Assert.True(_s.Until(() => Label(Notice) == "You get 50 coins" && Coins("Rainbow50") == 1, 15));
             Assert.True(_s.Until(DrawOver, 5));
 
             for (int i = 0; i < 20; i++)
             {
-                Off();
+                _s.CoinOff();
             }
             Assert.True(_s.Until(() => _s.Read(a => a.GetStat(Stat.Lucky)) == 2, 10));
         }
@@ -288,10 +290,8 @@ namespace Game.Tests
         [Fact]
         public void TheMaidsSkillSpendsEnergyOnADraw()
         {
-            _account.Dress = 2002;
+            Wear(2002);
             _account.Energy = 12;
-            _account.GetItem(2002).Num = 1;
-            _account.GetItem(2002).Lv = 1;
             Enter();
             Assert.Equal("[ffffff]12[ffffff]/10", Label("UI Root/GamePanel/skillbg/diamondsBg/Label"));
 
@@ -305,9 +305,7 @@ namespace Game.Tests
         [Fact]
         public void TheCostumeMenuDressesAnOwnedCostume()
         {
-            _account.Dress = 2002;
-            _account.GetItem(2002).Num = 1;
-            _account.GetItem(2002).Lv = 1;
+            Wear(2002);
             _account.GetItem(2001).Num = 1;
             _account.GetItem(2001).Lv = 1;
             Enter();
@@ -326,9 +324,7 @@ namespace Game.Tests
         public void BalloonsAndThePetPayGold()
         {
             // The avatar shows the pet beside the worn costume.
-            _account.Dress = 2001;
-            _account.GetItem(2001).Num = 1;
-            _account.GetItem(2001).Lv = 1;
+            Wear(2001);
             _account.CurPet = 9001;
             _account.GetItem(9001).Num = 1;
             _account.Pets.Add(9001, new Pet { PetId = 9001, Lv = 1 });
@@ -408,9 +404,7 @@ namespace Game.Tests
         [Fact]
         public void TenSecondsWithoutADropRemindTheAvatar()
         {
-            _account.Dress = 2002;
-            _account.GetItem(2002).Num = 1;
-            _account.GetItem(2002).Lv = 1;
+            Wear(2002);
             Enter();
             Animator maid = EngineHost.FindObject("Avatar/AvatarList/Maid").GetComponent<Animator>();
 
@@ -433,9 +427,7 @@ namespace Game.Tests
         public void RefusalsShowTheirTips()
         {
             _account.Gold = 0;
-            _account.Dress = 2002;
-            _account.GetItem(2002).Num = 1;
-            _account.GetItem(2002).Lv = 1;
+            Wear(2002);
             Enter();
 
             _s.Do("tap 0 0");
@@ -453,8 +445,8 @@ namespace Game.Tests
             Assert.Equal(2002u, _s.Read(a => a.Dress));
 
             _s.Do("key Escape", "click UIMangerObj/NoticePanel(Clone)/panelbg/button1");
-            Assert.True(_s.Until(() => EngineHost.CurrentScene == "RoomScene" && Label("UI Root/FunctionPanel/topBg/CoinPanel/LabelCount") != null));
-            _s.Do("wait 1", "click UI Root/MapPanel/Scroll View/Sprite/checkPoint/2");
+            Assert.True(_s.Until(InLobby));
+            _s.Do("wait 1", "click " + Stages + "2");
             Assert.Contains("Your level is too low \n to unlock this stage", _s.Tips());
             Assert.Equal("RoomScene", EngineHost.CurrentScene);
         }

@@ -10,14 +10,13 @@ namespace Game.Tests
 {
     public class InstanceTests
     {
-        private const string Stages = "UI Root/MapPanel/Scroll View/Sprite/checkPoint/";
         private const string Preview = "UI Root/MapPanel/InstancePreviewPanel";
         private const string Settlement = "UI Root/InstanceSettlement";
         private const string Top = "UI Root/InstancePanel";
 
         private static void Enter(Session s, int stage)
         {
-            s.Do("click " + Stages + stage, "click " + Preview + "/PlayBtn");
+            s.Do("click " + Session.Stages + stage, "click " + Preview + "/PlayBtn");
             Assert.True(s.Until(() => EngineHost.CurrentScene == "InstanceScene" && !string.IsNullOrEmpty(Session.Label(Top + "/CurTimesLabel"))));
         }
 
@@ -37,14 +36,14 @@ namespace Game.Tests
         {
             using (Session s = new Session("instance-preview", a => a.Lv = 10, server => server.Clock = () => 1700000000))
             {
-                Assert.True(Session.Shown(Stages + "101"));
-                Assert.Equal("2/2", Session.Label(Stages + "102/Sprite/Label"));
-                Assert.False(Session.Shown(Stages + "103"));
+                Assert.True(Session.Shown(Session.Stages + "101"));
+                Assert.Equal("2/2", Session.Label(Session.Stages + "102/Sprite/Label"));
+                Assert.False(Session.Shown(Session.Stages + "103"));
 
-                s.Do("click " + Stages + "103");
+                s.Do("click " + Session.Stages + "103");
                 Assert.False(Session.Shown(Preview));
 
-                s.Do("click " + Stages + "102");
+                s.Do("click " + Session.Stages + "102");
                 Assert.True(Session.Shown(Preview));
                 Assert.Equal("Merchant ship", Session.Label(Preview + "/TitleLabel"));
                 Assert.Equal("2/2", Session.Label(Preview + "/TimesLabel"));
@@ -94,7 +93,7 @@ namespace Game.Tests
                 Assert.Equal("1110", Session.Label(Top + "/CoinLabel"));
 
                 s.Do("click " + Top + "/BackBtn");
-                Assert.True(s.Until(() => EngineHost.CurrentScene == "RoomScene" && Session.Label(Stages + "101/Sprite/Label") == "0/1"));
+                Assert.True(s.Until(() => EngineHost.CurrentScene == "RoomScene" && Session.Label(Session.Stages + "101/Sprite/Label") == "0/1"));
                 Assert.True(s.Until(() => s.Read(a => a.CurMap) == 0, 5));
             }
         }
@@ -117,7 +116,7 @@ namespace Game.Tests
                 Assert.Equal(ItemManager.GetInstance().GetItemEntry((int)won.Id).AtlasName, Session.Sprite(Settlement + "/MerchantShipPanel/item" + slot + "/Sprite"));
                 Assert.Equal((int)won.Num, ItemManager.GetInstance().GetItemObject((int)won.Id).ItemCount);
                 s.Do("click " + Settlement + "/ConfirmBtn", "click " + Top + "/BackBtn");
-                Assert.True(s.Until(() => EngineHost.CurrentScene == "RoomScene" && !string.IsNullOrEmpty(Session.Label(Session.Coins))));
+                Assert.True(s.Until(Session.InLobby));
 
                 Enter(s, 103);
                 Pull(s);
@@ -145,7 +144,7 @@ namespace Game.Tests
                 Pull(s);
                 Assert.Equal("Times is over", Session.Label(Session.Hud + "/HudText"));
                 s.Do("wait 1", "click " + Top + "/BackBtn");
-                Assert.True(s.Until(() => EngineHost.CurrentScene == "RoomScene" && !string.IsNullOrEmpty(Session.Label(Session.Coins))));
+                Assert.True(s.Until(Session.InLobby));
 
                 Enter(s, 102);
                 Assert.Equal("500", Session.Label("Dynamic/CostMoney"));

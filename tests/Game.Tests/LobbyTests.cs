@@ -12,7 +12,6 @@ namespace Game.Tests
     {
         private const string F = Session.Function;
         private const string P = Session.Panels;
-        private const string Map = "UI Root/MapPanel/Scroll View/Sprite/checkPoint/";
         private const string Profile = P + "ProfilePanel(Clone)/";
         private const string Setting = P + "SettingPanel(Clone)/";
         private const string Switches = Setting + "SettingCotent/ScrollPanel/Scroll View/Grid/8/";
@@ -32,7 +31,7 @@ namespace Game.Tests
                 a.Mails.Add(new Email { EmailId = 1, Title = "Hello", State = 1, Items = new List<EItem>() });
             }, speed: 4))
             {
-                Assert.Equal("1234", Session.Label(F + "topBg/CoinPanel/LabelCount"));
+                Assert.Equal("1234", Session.Label(Session.Coins));
                 Assert.Equal("56", Session.Label(F + "topBg/RainbowPanel/LabelCount"));
                 Assert.Equal("3", Session.Label(F + "topBg/ExpProgress/levelLabel"));
                 Assert.Equal("150/300", Session.Label(F + "topBg/ExpProgress/expLabel"));
@@ -51,8 +50,8 @@ namespace Game.Tests
         {
             using (Session lobby = new Session("lobby", a => a.MapId = 2, speed: 4))
             {
-                Assert.True(Session.Shown(Map + "2/reward"));
-                lobby.Click(Map + "2");
+                Assert.True(Session.Shown(Session.Stages + "2/reward"));
+                lobby.Click(Session.Stages + "2");
                 lobby.Wait(3);
                 // UnlockConf.csv, stage 2: item 4003 x1, multiplier x2, 200 gold.
                 const string gifts = P + "UnlockPanel(Clone)/unlockBg/";
@@ -65,7 +64,7 @@ namespace Game.Tests
                 lobby.Wait(3);
                 Assert.False(Session.Shown(P + "UnlockPanel(Clone)"));
                 Assert.Equal(1u, lobby.Account.Maps[2].Reward);
-                Assert.False(Session.Shown(Map + "2/reward"));
+                Assert.False(Session.Shown(Session.Stages + "2/reward"));
                 Assert.Equal("1200", Session.Label(Session.Coins));
             }
         }
@@ -75,7 +74,7 @@ namespace Game.Tests
         {
             using (Session lobby = new Session("lobby", a => { }, speed: 4))
             {
-                lobby.Click(Map + "2");
+                lobby.Click(Session.Stages + "2");
                 Assert.Contains("Your level is too low \n to unlock this stage", lobby.Tips());
                 Assert.False(Session.Shown(P + "UnlockPanel(Clone)"));
             }
@@ -256,7 +255,7 @@ namespace Game.Tests
                 Assert.Equal("1000", rewards[12]);
 
                 lobby.Click(wheel + "DailyBounsBtn");
-                Assert.True(lobby.Host.WaitFor(() => Session.Label(bill + "DailyBounsGold") != null, 20));
+                Assert.True(lobby.Until(() => Session.Label(bill + "DailyBounsGold") != null, 20));
                 long won = lobby.Account.Gold - gold;
                 uint segment = PlayerManager.GetInstance().GetPlayUser().DailyBouns;
                 float angle = EngineHost.FindObject(wheel + "DailyBouns").transform.eulerAngles.z;
@@ -314,7 +313,7 @@ namespace Game.Tests
         {
             using (Session lobby = new Session("lobby", a => { }, speed: 4))
             {
-                lobby.Host.Execute("key Escape");
+                lobby.Do("key Escape");
                 Assert.Equal("Do you want to quit Bunny Dozer?", Session.Label(Notice + "contentBg/noticeLabel"));
                 lobby.Click(Notice + "button2");
                 lobby.Wait(1);
@@ -334,13 +333,13 @@ namespace Game.Tests
             using (Session lobby = new Session("lobby", a => { }, speed: 4))
             {
                 lobby.Server.Stop();
-                Assert.True(lobby.Host.WaitFor(() => Session.Shown(Notice + "button1"), 10));
+                Assert.True(lobby.Until(() => Session.Shown(Notice + "button1"), 10));
                 Assert.Equal("Retry", Session.Label(Notice + "button1/Label"));
 
                 lobby.Server.Start(lobby.Server.GatePort, lobby.Server.GamePort);
                 lobby.Account.Gold = 4321;
                 lobby.Click(Notice + "button1");
-                Assert.True(lobby.Host.WaitFor(() => Session.Label(Session.Coins) == "4321", 10));
+                Assert.True(lobby.Until(() => Session.Label(Session.Coins) == "4321", 10));
                 lobby.Wait(1);
                 Assert.False(Session.Shown(Notice));
             }

@@ -14,9 +14,6 @@ namespace Game.Tests
     // from the start through the example's host with the server stand-in on free loopback ports.
     public class ProgressTests : IDisposable
     {
-        private const string Lobby = "UI Root/FunctionPanel/";
-        private const string Ui = "UIMangerObj/";
-
         private readonly Session _s = new Session("progress-test-device");
 
         public void Dispose()
@@ -27,7 +24,7 @@ namespace Game.Tests
         // Stage 1 from the lobby's map, with its coins set out on the table.
         private void Play()
         {
-            _s.Click("UI Root/MapPanel/Scroll View/Sprite/checkPoint/1");
+            _s.Click(Stages + "1");
             Assert.True(_s.Until(() => EngineHost.CurrentScene == "GameScene" && UIManager.GetInstance().CurPanel == UIManager.Panel.PlayPanel));
             _s.Wait(1);
         }
@@ -37,9 +34,9 @@ namespace Game.Tests
         {
             _s.DailyBonus();
             _s.Seed(a => a.Lv = 5);
-            const string grid = Ui + "AchievementPanel(Clone)/Scroll View/Grid/";
+            const string grid = Panels + "AchievementPanel(Clone)/Scroll View/Grid/";
 
-            _s.Click(Lobby + "bottombg/AchievementBtn");
+            _s.Click(Function + "bottombg/AchievementBtn");
             Assert.True(_s.Until(() => Label(grid + "1/achievementBg/achSlider/SliderLabel") == "5/5"));
             Assert.Equal("Growing up I", Label(grid + "1/achievementBg/achNameLabel"));
             Assert.Equal("0/1000", Label(grid + "4/achievementBg/achSlider/SliderLabel"));
@@ -66,16 +63,16 @@ namespace Game.Tests
             Assert.False(Shown(popup + "AchievementAnimation"));
 
             // A coin falls off the table: one more coin won reaches "Millionaire I" (10000).
-            _s.Host.Execute("trigger exit collider/coinbound CoinManagerObject/ParValue1(Clone)");
+            _s.CoinOff();
             Assert.True(_s.Until(() => Shown(popup + "AchievementAnimation") && Label(popup + "AchievementName") == "Millionaire I"));
             Assert.Equal("ach_win", Sprite(popup + "AchievementIcon"));
             Assert.True(_s.Until(() => TipCount("Achievement reached: Millionaire I") > 0));
             Assert.True(_s.Until(() => !Shown(popup + "AchievementAnimation")));
 
-            _s.Host.Execute("key Escape");
-            _s.Click(Ui + "NoticePanel(Clone)/panelbg/button1");
+            _s.Do("key Escape");
+            _s.Click(Panels + "NoticePanel(Clone)/panelbg/button1");
             Assert.True(_s.Until(() => EngineHost.CurrentScene == "RoomScene" && Shown(Coins)));
-            Assert.True(Shown(Lobby + "AchievementRedPoint"));
+            Assert.True(Shown(Function + "AchievementRedPoint"));
         }
 
         [Fact]
@@ -88,12 +85,12 @@ namespace Game.Tests
             }
             string me = _s.Read(a => a.Nickname);
             long gold = _s.Read(a => a.Gold);
-            const string panel = Ui + "RankingPanel(Clone)/";
+            const string panel = Panels + "RankingPanel(Clone)/";
             const string rows = panel + "Scroll View/Grid/";
             const string mine = panel + "RankingBg/MyRankingInfo/";
 
             // Gold spent: both 0, the earlier account first.
-            _s.Click(Lobby + "bottombg/RankingBtn");
+            _s.Click(Function + "bottombg/RankingBtn");
             Assert.True(_s.Until(() => Label(rows + "1/nameLabel") == "Rival"));
             Assert.Equal(me, Label(rows + "0/nameLabel"));
             Assert.True(Shown(rows + "0/Sprite"));
@@ -127,10 +124,10 @@ namespace Game.Tests
         public void AMailOpensReadAndItsAttachmentsAreClaimed()
         {
             _s.DailyBonus();
-            const string row = Ui + "EmailPanel(Clone)/Grid/1/";
-            const string content = Ui + "EmailContentPanel(Clone)/";
+            const string row = Panels + "EmailPanel(Clone)/Grid/1/";
+            const string content = Panels + "EmailContentPanel(Clone)/";
 
-            _s.Click(Lobby + "bottombg/EmailBtn");
+            _s.Click(Function + "bottombg/EmailBtn");
             Assert.True(_s.Until(() => Label(row + "emailTitle") == "Welcome"));
             Assert.Equal("sender:System", Label(row + "nameLabel"));
             Assert.Equal("email1", Sprite(row + "mailIcon"));
@@ -164,10 +161,10 @@ namespace Game.Tests
             });
             _s.Start();
             long gold = _s.Read(a => a.Gold);
-            const string rows = Ui + "EmailPanel(Clone)/Grid/";
-            const string content = Ui + "EmailContentPanel(Clone)/";
+            const string rows = Panels + "EmailPanel(Clone)/Grid/";
+            const string content = Panels + "EmailContentPanel(Clone)/";
 
-            _s.Click(Lobby + "bottombg/EmailBtn");
+            _s.Click(Function + "bottombg/EmailBtn");
             Assert.True(_s.Until(() => Label(rows + "100/emailTitle") == "Coins"));
             _s.Click(rows + "100/emailBg");
             Assert.True(_s.Until(() => Sprite(content + "RewardItemGameObject/item1") == "Coin"));
@@ -219,7 +216,7 @@ namespace Game.Tests
 
             // 199 coins won so far; a coin falling off the table is the 200th.
             _s.Seed(a => a.Stats[Stat.Win] = a.TaskStart + 199);
-            _s.Host.Execute("trigger exit collider/coinbound CoinManagerObject/ParValue1(Clone)");
+            _s.CoinOff();
             Assert.True(_s.Until(() => Label(panel + "TaskProgressLabel") == "200/200"));
             Assert.True(Enabled(panel + "CollectBtn"));
             _s.Click(panel + "CollectBtn");
@@ -252,13 +249,13 @@ namespace Game.Tests
                 a.ActivityState = 1;
             });
             _s.Start();
-            const string panel = Ui + "ActivityPanel(Clone)/activityBg/";
+            const string panel = Panels + "ActivityPanel(Clone)/activityBg/";
 
-            Assert.Equal("300/300", Label(Lobby + "topBg/activityBtn/paceLabel"));
-            Assert.Equal("item_freeze", Sprite(Lobby + "topBg/activityBtn/activityIcon"));
-            Assert.True(Shown(Lobby + "ActivityPs"));
+            Assert.Equal("300/300", Label(Function + "topBg/activityBtn/paceLabel"));
+            Assert.Equal("item_freeze", Sprite(Function + "topBg/activityBtn/activityIcon"));
+            Assert.True(Shown(Function + "ActivityPs"));
 
-            _s.Click(Lobby + "topBg/activityBtn");
+            _s.Click(Function + "topBg/activityBtn");
             Assert.True(_s.Until(() => Label(panel + "title/titleLabel") == "Coin drop week"));
             Assert.Equal("Drop 300 coins this week.", Label(panel + "content/contentLabel"));
             Assert.Equal("[610404]300/300", Label(panel + "activityPace/paceLabel"));
@@ -274,11 +271,11 @@ namespace Game.Tests
         public void AnActivityUnderWayCannotBeClaimed()
         {
             _s.DailyBonus();
-            const string panel = Ui + "ActivityPanel(Clone)/activityBg/";
+            const string panel = Panels + "ActivityPanel(Clone)/activityBg/";
 
-            Assert.Equal("0[610404]/300", Label(Lobby + "topBg/activityBtn/paceLabel"));
-            Assert.False(Shown(Lobby + "ActivityPs"));
-            _s.Click(Lobby + "topBg/activityBtn");
+            Assert.Equal("0[610404]/300", Label(Function + "topBg/activityBtn/paceLabel"));
+            Assert.False(Shown(Function + "ActivityPs"));
+            _s.Click(Function + "topBg/activityBtn");
             Assert.True(_s.Until(() => Label(panel + "activityPace/paceLabel") == "0[610404]/300"));
             Assert.True(Shown(panel + "winnerBtn"));
             Assert.False(Enabled(panel + "winnerBtn"));
@@ -295,10 +292,10 @@ namespace Game.Tests
         public void TheShareRewardIsCollectedOnlyOnceShared()
         {
             _s.DailyBonus();
-            const string panel = Lobby + "FacebookPanel/";
+            const string panel = Function + "FacebookPanel/";
             long gold = _s.Read(a => a.Gold);
 
-            EngineHost.FindObject(Lobby.TrimEnd('/')).GetComponent<FunctionPanel>().FacebookPanel.PlayOpenAnim();
+            EngineHost.FindObject(Function.TrimEnd('/')).GetComponent<FunctionPanel>().FacebookPanel.PlayOpenAnim();
             Assert.True(_s.Until(() => Label(panel + "ProgressLabel") == "0/1"));
             Assert.False(Enabled(panel + "CollectBtn"));
             _s.Click(panel + "CollectBtn");
@@ -308,12 +305,12 @@ namespace Game.Tests
 
             _s.Seed(a => a.ShareFb = 1);
             _s.Start();
-            EngineHost.FindObject(Lobby.TrimEnd('/')).GetComponent<FunctionPanel>().FacebookPanel.PlayOpenAnim();
+            EngineHost.FindObject(Function.TrimEnd('/')).GetComponent<FunctionPanel>().FacebookPanel.PlayOpenAnim();
             Assert.True(_s.Until(() => Label(panel + "ProgressLabel") == "1/1"));
             Assert.Equal("60", Label(panel + "GoldLabel"));
             Assert.Equal("1", Label(panel + "RainbowLabel"));
             _s.Click(panel + "CollectBtn");
-            Assert.True(_s.Until(() => Label(Lobby + "topBg/RainbowPanel/LabelCount") == "1" && !Shown(panel)));
+            Assert.True(_s.Until(() => Label(Function + "topBg/RainbowPanel/LabelCount") == "1" && !Shown(panel)));
             Assert.Equal(2u, _s.Read(a => a.ShareFb));
             Assert.Equal(gold + 60, _s.Read(a => a.Gold));
         }

@@ -20,6 +20,8 @@ namespace Game.Tests
         public const string Coins = Function + "topBg/CoinPanel/LabelCount";
         public const string Hud = Panels + "HUdPanel(Clone)/HudTips";
         public const string Wizard = "WizardManagerObject/WizardPanel";
+        public const string Stages = "UI Root/MapPanel/Scroll View/Sprite/checkPoint/";
+        public const string Bound = "collider/coinbound";
 
         public readonly string Device;
         public readonly StandInServer Server;
@@ -76,7 +78,7 @@ namespace Game.Tests
         public Host Start(bool fresh = false)
         {
             Host = Launch(Device, Server.GatePort, _speed, fresh, Output);
-            Assert.True(Until(() => EngineHost.CurrentScene == "RoomScene" && !string.IsNullOrEmpty(Label(Coins)) && MapManager.GetInstance().InstanceObjects.Count > 0));
+            Assert.True(Until(() => InLobby() && MapManager.GetInstance().InstanceObjects.Count > 0));
             Host.Step();
             return Host;
         }
@@ -103,6 +105,12 @@ namespace Game.Tests
             {
                 Host.Execute(command);
             }
+        }
+
+        // A coin off the table, as the physics engine tells the bound.
+        public void CoinOff(string coin = "ParValue1(Clone)")
+        {
+            Do("trigger exit " + Bound + " CoinManagerObject/" + coin);
         }
 
         public void Click(string path)
@@ -169,6 +177,12 @@ namespace Game.Tests
         public static int TipCount(string text)
         {
             return EngineHost.FindObject(Hud).GetComponentsInChildren<UILabel>().Count(l => l.text == text);
+        }
+
+        // The lobby with the player's gold in its header.
+        public static bool InLobby()
+        {
+            return EngineHost.CurrentScene == "RoomScene" && !string.IsNullOrEmpty(Label(Coins));
         }
 
         public static bool Shown(string path)

@@ -37,7 +37,7 @@ namespace Game.Tests
         {
             using (Session lobby = new Session("lobby", a => { }, speed: 4))
             {
-                lobby.Click(F + "topBg/CoinPanel/LabelCount");
+                lobby.Click(Session.Coins);
                 // ShopConf.csv's packs 0 to 6.
                 Assert.Equal("0.99$", Session.Label(Packs + "0/buyBtn/priceLabel"));
                 Assert.Equal("100", Session.Label(Packs + "0/rechargeCount"));
@@ -83,7 +83,7 @@ namespace Game.Tests
             {
                 lobby.Click(F + "bottombg/ShopBtn");
                 lobby.Click(Packs + "3/buyBtn");
-                Assert.True(lobby.Host.WaitFor(() => _logs.Contains(Pay), 5));
+                Assert.True(lobby.Until(() => _logs.Contains(Pay), 5));
                 Assert.Contains("iabId:coins_3", _logs);
                 Assert.Single(lobby.Account.Orders);
                 Assert.Equal(3u, lobby.Account.Orders[0].Buyid);
@@ -139,7 +139,7 @@ namespace Game.Tests
                 lobby.Wait(1);
                 Assert.True(Session.Shown(sale + "/BuyBtn"));
                 lobby.Click(sale + "/BuyBtn");
-                Assert.True(lobby.Host.WaitFor(() => _logs.Contains(Pay), 5));
+                Assert.True(lobby.Until(() => _logs.Contains(Pay), 5));
                 Assert.Contains("iabId:limit_pack", _logs);
                 Assert.Equal(13u, lobby.Account.Orders[0].Buyid);
                 lobby.Wait(1);

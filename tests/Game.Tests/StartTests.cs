@@ -31,7 +31,7 @@ namespace Game.Tests
             Host host = Session.Launch("start-test-device", port, 4, true, TextWriter.Null);
             const string panel = "UI Root/LoadPanel/QuitGamePanel";
 
-            Assert.True(host.WaitFor(() => EngineHost.FindObject(panel).activeInHierarchy, 10));
+            Assert.True(host.WaitFor(() => Session.Shown(panel), 10));
             Assert.True(Time.time > 4);
 
             host.Execute("click " + panel + "/ConfirmBtn");
