@@ -151,6 +151,9 @@ namespace Example
                 case "show":
                     _output.Write(Show(rest));
                     break;
+                case "type":
+                    Type(words);
+                    break;
                 case "trigger":
                 case "collide":
                     Touch(words);
@@ -161,13 +164,14 @@ namespace Example
                     Step();
                     break;
                 default:
-                    _output.WriteLine("commands: click PATH | key NAME | tap X Y | wait SECONDS | show [PATH] | trigger|collide enter|exit PATH PATH | quit");
+                    _output.WriteLine("commands: click PATH | key NAME | tap X Y | wait SECONDS | show [PATH] | type PATH TEXT | trigger|collide enter|exit PATH PATH | quit");
                     break;
             }
         }
 
         // The active objects under the path (all roots without one), one a line with its labels'
-        // text, its sprites' names and its sliders' values (the load bar).
+        // text, its sprites' names, its sliders' values (the load bar) and the child that a
+        // centre-on-child centres.
         public string Show(string path)
         {
             StringBuilder screen = new StringBuilder();
@@ -207,12 +211,29 @@ namespace Example
             {
                 screen.Append(" slider ").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture));
             }
+            foreach (UICenterOnChild center in go.GetComponents<UICenterOnChild>())
+            {
+                screen.Append(" centred ").Append(center.centeredObject != null ? center.centeredObject.name : "none");
+            }
             screen.Append('\n');
             for (int i = 0; i < go.transform.childCount; i++)
             {
                 GameObject child = go.transform.GetChild(i).gameObject;
                 Show(child, path + "/" + child.name, screen);
             }
+        }
+
+        // type PATH TEXT: what the user types into the NGUI input whose label is at the path; the
+        // input writes it into that label.
+        private void Type(List<string> words)
+        {
+            GameObject go = words.Count > 1 ? EngineHost.FindObject(words[1]) : null;
+            if (go == null || !go.activeInHierarchy)
+            {
+                _output.WriteLine("usage: type PATH TEXT, PATH an input's label on screen (quote a path with spaces)");
+                return;
+            }
+            go.GetComponent<UILabel>().text = string.Join(" ", words.GetRange(2, words.Count - 2));
         }
 
         // trigger|collide enter|exit PATH PATH

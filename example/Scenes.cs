@@ -41,6 +41,7 @@ namespace Example
                 On("UI Root/AchievementTips", typeof(AchievementController)),
                 Hidden("UI Root/AchievementTips/AchievementAnimation"),
                 Hidden("UI Root/GamePanel/TaskPanel", typeof(TaskPanel)),
+                Hidden("UI Root/GamePanel/TaskPanel/RefreshPanel"),
                 With<GamePanel>("UI Root/GamePanel", TagSwitchItems),
                 On("UI Root/GamePanel/topBg/ExpProgress", typeof(ExpProgress)),
                 On("UI Root/GamePanel/BuffPanel", typeof(BuffManager)),
@@ -48,12 +49,14 @@ namespace Example
                 With<Skill>("UI Root/GamePanel/SkillPanel/AccelerateSkill", s => { s.Type = CollectionManager.CollectionType.AccelerateCollection; OnClick(s, s.OnSkillButton2Click); }),
                 With<Skill>("UI Root/GamePanel/SkillPanel/SharkSkill", s => { s.Type = CollectionManager.CollectionType.SharkCollection; OnClick(s, s.OnSkillButton3Click); }),
                 With<UIButton>("UI Root/GamePanel/BackBtn", b => OnClick(b, GameObject.Find("UI Root/GamePanel").GetComponent<GamePanel>().onBackClick)),
+                With<UIButton>("UI Root/GamePanel/HeadPanel/SpriteHeadBg", b => OnClick(b, GameObject.Find("UI Root/GamePanel").GetComponent<GamePanel>().HeadIconClick)),
                 On("UI Root3D/winningsPanel", typeof(LedManager)),
                 On("UI Root3D/winningsPanel/winningsLabel", typeof(WinningsEventNotify)),
-                On("Avatar", typeof(AvatarManager)),
+                With<AvatarManager>("Avatar", AvatarBoxes),
                 new SceneObject("Avatar/SummonSpawnCoin", typeof(SummonSpawnCoin)) { Setup = AfterAvatar },
                 On("Avatar/AvatarCamera", typeof(Camera), typeof(Blur)),
                 On("Stationary", typeof(PlatformManager)),
+                Hidden("Stationary/platformIce"),
                 With<SceneTexture>("Stationary/SceneTexture", FillTextures),
                 On("Dynamic", typeof(SkillManager)),
                 On("Dynamic/Pusher", typeof(CoinPusher)),
@@ -75,6 +78,9 @@ namespace Example
 
             // The lucky box prefab's crow takes the shot coins.
             Resources.Load<GameObject>("Prefab/Crow/LuckyBox").transform.Find("Crow").gameObject.AddComponent<CrowController>();
+
+            // The name input is saved hidden; ChangeNameBtn shows it.
+            Resources.Load<GameObject>("Prefab/UI/Profile/ProfilePanel").GetComponent<ProfilePanel>().InputUserName.SetActive(false);
 
             // The tutorial's panels are saved hidden; WizardManager shows each in its turn.
             for (int i = 1; i <= 9; i++)
@@ -132,9 +138,12 @@ namespace Example
             UIEventListener.Get(button.gameObject).onClick = go => method();
         }
 
-        // GamePanel reads the slot number of a coin or costume switch button from its tag.
+        // GamePanel reads the slot number of a coin or costume switch button from its tag. The worn
+        // costume's skill button and the diamonds button are part of the costume switch area.
         static void TagSwitchItems(GamePanel panel)
         {
+            panel.SkillBtn.transform.parent = panel.transform.Find("skillbg");
+            panel.DiamonsBtn.transform.parent = panel.transform.Find("skillbg");
             for (int i = 1; i <= 5; i++)
             {
                 panel.transform.Find("CoinSwitch/switchBg3/switchItem" + i + "/GoldIcon").gameObject.tag = i.ToString();
@@ -153,6 +162,21 @@ namespace Example
                 go.layer = LayerMask.NameToLayer("Balloon");
                 Box(go, -5, i);
                 go.SetActive(false);
+            }
+        }
+
+        // Each costume's head, body and foot: boxes on their layers, left of the pet (-8, 0).
+        static void AvatarBoxes(AvatarManager avatar)
+        {
+            string[] parts = { "AvatarHead", "AvatarBody", "AvatarFoot" };
+            for (ClothesManager.Clothes costume = ClothesManager.Clothes.Rabbit; costume <= ClothesManager.Clothes.Shaman; costume++)
+            {
+                for (int i = 0; i < parts.Length; i++)
+                {
+                    GameObject part = avatar.transform.Find("AvatarList/" + costume + "/" + parts[i]).gameObject;
+                    part.layer = LayerMask.NameToLayer(parts[i]);
+                    Box(part, -10, 1 - i);
+                }
             }
         }
 

@@ -98,6 +98,13 @@ namespace Game.Tests
             Assert.Equal("You are at stage 1 now", Label(Led));
             Assert.Equal("1000", Label(Gold));
             Assert.False(Shown("Dynamic/Gun"));
+            Assert.False(Shown("UI Root/GamePanel/skillbg/SkillBtn"));
+            Assert.False(Shown("Stationary/platformIce"));
+            Assert.Equal(UIManager.Panel.PlayPanel, UIManager.GetInstance().CurPanel);
+
+            _s.Do("click UI Root/GamePanel/HeadPanel/SpriteHeadBg");
+            Assert.True(_s.Until(() => Label(Panels + "ProfilePanel(Clone)/NameLabel") == "Tester"));
+            _s.Do("click " + Panels + "ProfilePanel(Clone)/CloseBtn", "wait 1");
             Assert.Equal(UIManager.Panel.PlayPanel, UIManager.GetInstance().CurPanel);
         }
 
@@ -295,7 +302,7 @@ namespace Game.Tests
             Enter();
             Assert.Equal("[ffffff]12[ffffff]/10", Label("UI Root/GamePanel/skillbg/diamondsBg/Label"));
 
-            _s.Do("click UI Root/GamePanel/SkillBtn");
+            _s.Do("click UI Root/GamePanel/skillbg/SkillBtn");
             Assert.True(_s.Until(() => _s.Read(a => a.GetStat(Stat.Lucky)) == 1));
             Assert.Equal(2u, _s.Read(a => a.Energy));
             Assert.True(_s.Until(() => Label(Notice) == "You get 50 coins", 15));
@@ -311,13 +318,13 @@ namespace Game.Tests
             Enter();
             Assert.True(Shown("Avatar/AvatarList/Maid"));
 
-            _s.Do("click UI Root/GamePanel/DiamonsBtn", "wait 1");
+            _s.Do("click UI Root/GamePanel/skillbg/DiamonsBtn", "wait 1");
             Assert.Contains("sprite RabbitIcon", _s.Host.Show("UI Root/GamePanel/skillbg/switchBg/switchItem1/clothesIcon"));
             _s.Do("click UI Root/GamePanel/skillbg/switchBg/switchItem1/clothesIcon");
 
             Assert.True(_s.Until(() => _s.Read(a => a.Dress) == 2001 && Shown("Avatar/AvatarList/Rabbit")));
             Assert.False(Shown("Avatar/AvatarList/Maid"));
-            Assert.Contains("sprite 2001", _s.Host.Show("UI Root/GamePanel/SkillBtn"));
+            Assert.Contains("sprite 2001", _s.Host.Show("UI Root/GamePanel/skillbg/SkillBtn"));
         }
 
         [Fact]
@@ -409,6 +416,13 @@ namespace Game.Tests
             Animator maid = EngineHost.FindObject("Avatar/AvatarList/Maid").GetComponent<Animator>();
 
             Assert.True(_s.Until(() => maid.GetCurrentAnimatorStateInfo(0).IsName("PlaceGold"), 25));
+
+            // A tap on the head, as the tap command gives it, with the frame that plays it read.
+            EngineHost.SetMousePosition(-10, 1);
+            EngineHost.MouseDown(0);
+            _s.Host.Step();
+            EngineHost.MouseUp(0);
+            Assert.True(maid.GetCurrentAnimatorStateInfo(0).IsName("TouchingHead"));
         }
 
         [Fact]
@@ -434,11 +448,11 @@ namespace Game.Tests
             Assert.Contains("Your coins are insufficient", _s.Tips());
             _s.Do("tap 5 0");
             Assert.Contains("Coin not enough", _s.Tips());
-            _s.Do("click UI Root/GamePanel/SkillBtn");
+            _s.Do("click UI Root/GamePanel/skillbg/SkillBtn");
             Assert.Contains("DIAMONDS ARE NOT ENOUGH", _s.Tips());
             _s.Do("click UI Root/GamePanel/CoinSwitch/GoldTypeIcon", "wait 1", "click UI Root/GamePanel/CoinSwitch/switchBg3/switchItem1/GoldIcon");
             Assert.Contains("It's locked", _s.Tips());
-            _s.Do("wait 2", "click UI Root/GamePanel/DiamonsBtn", "wait 1", "click UI Root/GamePanel/skillbg/switchBg/switchItem1/clothesIcon");
+            _s.Do("wait 2", "click UI Root/GamePanel/skillbg/DiamonsBtn", "wait 1", "click UI Root/GamePanel/skillbg/switchBg/switchItem1/clothesIcon");
             Assert.Contains("It's locked", _s.Tips());
             _s.Do("wait 1");
             Assert.Equal(0L, _s.Read(a => a.GetStat(Stat.Lucky) + a.GetStat(Stat.Drop) + a.GetStat(Stat.Skill)));

@@ -132,9 +132,10 @@ namespace Game.Tests
             using (Session lobby = new Session("lobby", a => { }, speed: 4))
             {
                 lobby.Click(F + "HeadPanel/SpriteHeadBg");
+                Assert.False(Session.Shown(Profile + "InputUserName"));
                 lobby.Click(Profile + "ChangeNameBtn");
                 Assert.True(Session.Shown(Profile + "InputUserName"));
-                Session.Type(Profile + "NameLabel", "Carrot");
+                lobby.Type(Profile + "NameLabel", "Carrot");
                 lobby.Click(Profile + "ConfirmChangeNameBtn");
                 lobby.Wait(1);
                 Assert.False(Session.Shown(Profile + "InputUserName"));
@@ -156,7 +157,7 @@ namespace Game.Tests
             {
                 lobby.Click(F + "HeadPanel/SpriteHeadBg");
                 lobby.Click(Profile + "ChangeNameBtn");
-                Session.Type(Profile + "NameLabel", "");
+                lobby.Type(Profile + "NameLabel", "");
                 lobby.Click(Profile + "ConfirmChangeNameBtn");
                 lobby.Wait(1);
                 Assert.Equal("", Session.Label(Profile + "NameLabel"));
@@ -228,7 +229,7 @@ namespace Game.Tests
                 lobby.Click(F + "bottombg/SettingBtn");
                 lobby.Click(Setting + "SettingCotent/ScrollPanel/Scroll View/Grid/10/Redeem");
                 Assert.Equal("pls input cdkey", Session.Label(cdkey + "cdkeyInputbg/cdkeyInput"));
-                Session.Type(cdkey + "cdkeyInputbg/cdkeyInput", "WELCOME");
+                lobby.Type(cdkey + "cdkeyInputbg/cdkeyInput", "WELCOME");
                 lobby.Click(cdkey + "confirmBtn");
                 lobby.Wait(1);
                 Assert.Contains("WELCOME", lobby.Account.GiftWordsUsed);

@@ -195,6 +195,7 @@ namespace Game.Tests
 
             _s.Click("UI Root/GamePanel/topBg/taskBtn");
             Assert.True(_s.Until(() => Label(panel + "TaskContentLabel") == "Drop 100 coins"));
+            Assert.False(Shown(panel + "RefreshPanel"));
             Assert.Equal("0/100", Label(panel + "TaskProgressLabel"));
             Assert.Equal("100", Label(panel + "RewardCount"));
             Assert.Equal("10", Label(panel + "RefreshLabel"));

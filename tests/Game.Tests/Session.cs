@@ -207,11 +207,11 @@ namespace Game.Tests
             return EngineHost.FindObject(path).GetComponent<UIButton>().isEnabled;
         }
 
-        // Stands in for typing into an NGUI input field, which writes what is typed into its label;
-        // the host has no text entry.
-        public static void Type(string labelPath, string text)
+        // Typing into the NGUI input whose label is at the path.
+        public void Type(string labelPath, string text)
         {
-            EngineHost.FindObject(labelPath).GetComponent<UILabel>().text = text;
+            Host.Execute("type \"" + labelPath + "\" " + text);
+            Assert.Equal("", Output.ToString());
         }
     }
 }

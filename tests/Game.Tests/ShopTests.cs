@@ -105,10 +105,12 @@ namespace Game.Tests
             }, speed: 4))
             {
                 lobby.Click(F + "bottombg/ShopBtn");
+                UICenterOnChild center = EngineHost.FindObject(Vip + "Scroll View/Grid").GetComponent<UICenterOnChild>();
+                lobby.Click(Vip + "nextBtn");
+                Assert.Equal("2", center.centeredObject.name);
                 lobby.Click(Shop + "VipToggle");
                 lobby.Wait(0.5f);
-                UICenterOnChild center = EngineHost.FindObject(Vip + "Scroll View/Grid").GetComponent<UICenterOnChild>();
-                Assert.Equal("3", center.centeredObject.name);
+                Assert.Contains("Grid centred 3", lobby.Show(Vip + "Scroll View/Grid"));
                 // VIPConf.csv: VIP 4 needs 100, 30 paid.
                 Assert.Equal("3", Session.Label(Shop + "shopcotent/sliderpanel/vip/vipLabel"));
                 Assert.Equal("4", Session.Label(Shop + "shopcotent/sliderpanel/vipIcon/vipLevel"));

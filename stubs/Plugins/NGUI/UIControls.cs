@@ -42,6 +42,25 @@ public class UICenterOnChild : MonoBehaviour
 {
     public GameObject centeredObject { get; private set; }
 
+    // As NGUI's: on enable, centres on the active child nearest the panel's (the parent's) centre.
+    void OnEnable()
+    {
+        Vector3 centre = (transform.parent != null ? transform.parent : transform).position;
+        Transform nearest = null;
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            Transform child = transform.GetChild(i);
+            if (child.gameObject.activeSelf && (nearest == null || (child.position - centre).magnitude < (nearest.position - centre).magnitude))
+            {
+                nearest = child;
+            }
+        }
+        if (nearest != null)
+        {
+            CenterOn(nearest);
+        }
+    }
+
     public void CenterOn(Transform target)
     {
         centeredObject = target.gameObject;
