@@ -9,7 +9,7 @@ namespace GameServerStandIn
     public partial class StandInServer
     {
         // CoinManager.CoinOrigin values this server sends.
-        private const uint Put = 1, Init = 2, Shoot = 16, SuperDraw = 13;
+        private const uint Put = 1, Init = 2, Shoot = 16, SuperDraw = 13, SecretGift = 5005;
         // LuckyDrawManager.RollerItem: the results a draw can give, and NotWinning.
         private const uint Wild = 3, SuperDrawTicket = 16, NotWinning = 33, LastItem = 24;
         private const uint EnergyBar = 20, LeverCost = 40;
@@ -24,7 +24,7 @@ namespace GameServerStandIn
             { 7, new uint[] { 3, 50 } }, { 21, new uint[] { 4, 50, 10, 10, 10, 10 } }, { 12, new uint[] { 18, 10 } }, { 17, new uint[] { 19, 10, 10, 10 } },
             { 11, Coins(7, 1, 15) }, { 5, Coins(10, 1, 20) }, { 15, Coins(8, 10, 5) }, { 9, Coins(9, 10, 10) },
             { 22, new uint[] { 5001, 0 } }, { 2, new uint[] { 5002, 0 } }, { 6, new uint[] { 5003, 0 } }, { 10, new uint[] { 5004, 0 } },
-            { 19, new uint[] { 5005, 0 } }, { 24, new uint[] { 4001, 0 } }, { 13, new uint[] { 4002, 0 } }, { 18, new uint[] { 4003, 0 } },
+            { 19, new uint[] { SecretGift, 0 } }, { 24, new uint[] { 4001, 0 } }, { 13, new uint[] { 4002, 0 } }, { 18, new uint[] { 4003, 0 } },
         };
 
         private static uint[] Coins(uint origin, uint value, int count)
@@ -192,7 +192,7 @@ namespace GameServerStandIn
                 state.Coins.Remove(coin);
                 if (coin.Gold == 0)
                 {
-                    Grant(c, coin.Type, 1);
+                    Grant(c, coin.Type == SecretGift ? GiftCostume(a) : coin.Type, 1);
                     AddStat(c, Stat.Collect, 1);
                     continue;
                 }
@@ -221,6 +221,19 @@ namespace GameServerStandIn
                     c.Send(MsgId.ID_Map, Map.SerializeToBytes(MapMessage(a, a.CurMap, false)));
                 }
             }
+        }
+
+        /// <summary>The secret gift is the first costume not owned; once all are, the gift item.</summary>
+        private static uint GiftCostume(Account a)
+        {
+            for (uint id = 2001; id <= 2006; id++)
+            {
+                if (a.Count(id) == 0)
+                {
+                    return id;
+                }
+            }
+            return SecretGift;
         }
 
         /// <summary>Tells the player at the table the jackpot (tip 1023), after a notice (tip 1022) if any.</summary>

@@ -56,7 +56,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheStepsInTheGameSceneFollowEachOtherAndTheLobbyShowsTheNext()
+        public void TheStepsFollowEachOtherThroughPlay()
         {
             const string device = "tutorial-game";
             using (Session s = new Session(device))
@@ -80,8 +80,13 @@ namespace Game.Tests
                 Assert.True(s.Until(() => Session.Label(Session.Wizard + "3(Clone)/talkBox/wizardLabel") == "Machine spins when the meter is full.", 3));
                 Assert.True(s.Until(() => Guide() == 3 && !Session.Shown(Session.Wizard + "3(Clone)"), 6));
 
-                // 4: shows when the draw of the full meter ends; the lever finishes it.
+                // 4: shows when the draw of the full meter ends, whose secret gift is the Rabbit;
+                // the lever finishes it.
                 Assert.True(DropUntil(s, () => Session.Shown(Session.Wizard + "4(Clone)"), 40));
+                const string gift = "CollectionManagerObject/SecretGiftCollection(Clone)";
+                Assert.True(s.Until(() => Session.Shown(gift), 10));
+                s.Do("trigger exit " + Session.Bound + " " + gift);
+                Assert.True(s.Until(() => s.Read(a => a.GetItem(2001).Lv) == 1, 2));
                 Assert.True(TapUntil(s, "5 0", () => Guide() == 4));
                 Assert.False(Session.Shown(Session.Wizard + "4(Clone)"));
 
@@ -95,28 +100,9 @@ namespace Game.Tests
                 Assert.True(s.Until(() => Guide() == 6, 2));
                 s.Do("click UIMangerObj/NoticePanel(Clone)/panelbg/button1");
                 Assert.True(s.Until(() => EngineHost.CurrentScene == "RoomScene" && Session.Shown(Session.Wizard + "7(Clone)"), 10));
-            }
-        }
-    
 
-        [Fact]
-        public void AfterStepSixTheClothesAndMapStepsFollow()
-        {
-            const string device = "tutorial-clothes";
-            using (Session s = new Session(device))
-            {
-                s.Seed(a =>
-                {
-                    a.Guide = 6;
-                    a.GetItem(2001).Num = 1;
-                    a.GetItem(2001).Lv = 1;
-                });
-                s.Start();
-                uint Guide() => s.Read(a => a.Guide);
-
-                // 7: leads to the clothes scene, where 8 shows (moved on: the rabbit is owned);
+                // 7: leads to the clothes scene, where 8 shows, moved on as the Rabbit is owned;
                 // dressing finishes it.
-                Assert.True(s.Until(() => Session.Shown(Session.Wizard + "7(Clone)"), 2));
                 s.Wait(3.5f);
                 s.Do("click " + Session.Wizard + "7(Clone)/ClothesBtn");
                 Assert.True(s.Until(() => Guide() == 7 && EngineHost.CurrentScene == "ClothesScene" && Session.Shown(Session.Wizard + "8(Clone)"), 5));
@@ -125,12 +111,17 @@ namespace Game.Tests
                 s.Do("click UI Root/ClothesPanel/ClothesGridPanel/dressBtn");
                 Assert.True(s.Until(() => Guide() == 8 && !Session.Shown(Session.Wizard + "8(Clone)"), 2));
 
-                // 9 waits for level 2; a bonus stage's button on the map (shown from its unlock level,
-                // 5 for the first) finishes it.
+                // 9 waits for level 2, reached at the table; a bonus stage's button on the map
+                // (shown from its unlock level, 5 for the first) finishes it.
                 s.Do("click UI Root/ClothesPanel/CloseBtn");
                 Assert.True(s.Until(() => EngineHost.CurrentScene == "RoomScene" && Session.Shown("UI Root/FunctionPanel"), 5));
                 s.Wait(2);
                 Assert.False(Session.Shown(Session.Wizard + "9(Clone)"));
+                s.Do("click " + Session.Stages + "1");
+                Assert.True(DropUntil(s, () => s.Read(a => a.Lv) == 2, 80));
+                s.Do("click UIMangerObj/LevelUpSettlement(Clone)/LevelUp/levelUpBg/confirmBtn", "click UI Root/GamePanel/BackBtn");
+                s.Do("click UIMangerObj/NoticePanel(Clone)/panelbg/button1");
+                Assert.True(s.Until(() => Session.Shown(Session.Wizard + "9(Clone)"), 10));
                 s.Seed(a => a.Lv = 5);
                 s.Start();
                 Assert.True(s.Until(() => Session.Shown(Session.Wizard + "9(Clone)"), 2));
