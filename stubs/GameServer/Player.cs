@@ -128,8 +128,10 @@ namespace GameServerStandIn
             };
             c.Send(MsgId.ID_CsvActivityData, CsvActivityData.SerializeToBytes(new CsvActivityData { Activitys = new List<CsvActivity> { activity } }));
             SendActivity(c);
-            // Last: the client opens the lobby on it, and the lobby reads the data pushed above.
-            c.Send(MsgId.ID_PlayerInfo, PlayerInfo.SerializeToBytes(p));
+            // Last: the client opens the lobby on its Accid, and the lobby reads the data pushed
+            // above; a relogin's answer has no Accid, so that the player stays where they are.
+            byte[] info = PlayerInfo.SerializeToBytes(p);
+            c.Send(MsgId.ID_PlayerInfo, request.Relogin == 0 ? info : Without(info, PlayerInfo.AccidFieldID));
         }
 
         private static bool IsCostume(uint id)
@@ -159,6 +161,23 @@ namespace GameServerStandIn
                 Write(s, fields[i], fields[i + 1]);
             }
             c.Send(MsgId.ID_PlayerInfo, s.ToArray());
+        }
+
+        /// <summary>A message's bytes less one field.</summary>
+        private static byte[] Without(byte[] message, int field)
+        {
+            MemoryStream from = new MemoryStream(message), to = new MemoryStream();
+            for (int first; (first = from.ReadByte()) >= 0; )
+            {
+                int start = (int)from.Position - 1;
+                Key key = ProtocolParser.ReadKey((byte)first, from);
+                ProtocolParser.SkipKey(from, key);
+                if (key.Field != field)
+                {
+                    to.Write(message, start, (int)from.Position - start);
+                }
+            }
+            return to.ToArray();
         }
 
         private static void Write(Stream s, uint field, uint value)

@@ -328,7 +328,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LostGameServerShowsTheReconnectNoticeAndRetryLogsInAgain()
+        public void LostGameServerShowsTheReconnectNoticeAndRetryLogsInAgainWhereThePlayerIs()
         {
             using (Session lobby = new Session("lobby", a => { }, speed: 4))
             {
@@ -342,6 +342,20 @@ namespace Game.Tests
                 Assert.True(lobby.Until(() => Session.Label(Session.Coins) == "4321", 10));
                 lobby.Wait(1);
                 Assert.False(Session.Shown(Notice));
+
+                // At the table, the player stays there, at the stage with its coins.
+                lobby.Do("click " + Session.Stages + "1");
+                Assert.True(lobby.Until(() => EngineHost.CurrentScene == "GameScene" && lobby.Read(a => a.GetMap(1).Coins.Count) > 0, 10));
+                lobby.Server.Stop();
+                Assert.True(lobby.Until(() => Session.Shown(Notice + "button1"), 10));
+                lobby.Server.Start(lobby.Server.GatePort, lobby.Server.GamePort);
+                lobby.Click(Notice + "button1");
+                lobby.Wait(2);
+                Assert.Equal("GameScene", EngineHost.CurrentScene);
+                int coins = lobby.Read(a => a.GetMap(1).Coins.Count);
+                lobby.Do("tap 0 0");
+                Assert.True(lobby.Until(() => Session.Label("UI Root/GamePanel/topBg/CoinPanel/SpriteCountBg/LabelCount") == "4320", 5));
+                Assert.Equal(coins + 1, lobby.Read(a => a.GetMap(1).Coins.Count));
             }
         }
     }
