@@ -85,6 +85,8 @@ namespace GameServerStandIn
         public uint ActivityState;
         public long ActivityStart;
 
+        /// <summary>The result the operator set for the next lucky draw, 0 for none.</summary>
+        public uint NextDraw;
         /// <summary>The lucky draw result waiting for the draw's end, 0 for none.</summary>
         public uint Rotating;
         /// <summary>Super draws won and not yet spun.</summary>

@@ -277,8 +277,8 @@ namespace GameServerStandIn
 
         /// <summary>
         /// The lucky draw: way 1 spends a full energy bar, 2 the lever's gold, 3 is the Maid's free
-        /// draw, 4 the bonus stage's roller. The tutorial's forced result is kept while the guide
-        /// is under way.
+        /// draw, 4 the bonus stage's roller. The operator's result for the next draw is kept, and
+        /// the tutorial's asked-for one while the guide is under way.
         /// </summary>
         private void RotateStart(Connection c, GameRotateStart request)
         {
@@ -312,8 +312,9 @@ namespace GameServerStandIn
                 }
                 Gold(c, -LeverCost);
             }
-            uint result = request.Id;
-            if (result == 0 || a.Guide >= 10)
+            uint result = a.NextDraw > 0 ? a.NextDraw : a.Guide < 10 ? request.Id : 0;
+            a.NextDraw = 0;
+            if (result == 0)
             {
                 result = (uint)Random.Next(1, (int)LastItem + 1);
                 if (result == Wild || Random.Next(2) == 0)

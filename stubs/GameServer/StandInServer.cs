@@ -34,7 +34,8 @@ namespace GameServerStandIn
             frame[2] = (byte)((int)id >> 8);
             frame[3] = (byte)id;
             body.CopyTo(frame, 4);
-            Client.GetStream().Write(frame, 0, frame.Length);
+            // No client: the operator's console for an account not online.
+            Client?.GetStream().Write(frame, 0, frame.Length);
         }
     }
 
@@ -125,8 +126,50 @@ namespace GameServerStandIn
         {
             lock (Sync)
             {
-                _connections.Find(c => !c.Gate && c.Account != null && c.Account.Name == name).Send(id, body);
+                Online(name).Send(id, body);
             }
+        }
+
+        private Connection Online(string name)
+        {
+            return _connections.Find(c => !c.Gate && c.Account != null && c.Account.Name == name);
+        }
+
+        /// <summary>
+        /// The operator's console, one command a line (Program.Usage), through the same code as
+        /// play, pushed to the player if online; false for a wrong line.
+        /// </summary>
+        public bool Command(string line)
+        {
+            string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            uint n = 0, count = 0;
+            bool item = w.Length == 4 && uint.TryParse(w[2], out n) && Tables.Item.Find((int)n) >= 0 && uint.TryParse(w[3], out count);
+            lock (Sync)
+            {
+                Account a = w.Length > 1 ? GetAccount(w[1]) : null;
+                Connection c = a == null ? null : Online(a.Name) ?? new Connection(null, false) { Account = a };
+                if (w[0] == "code" && item)
+                {
+                    GiftWords[w[1]] = new KeyValuePair<uint, uint>(n, count);
+                }
+                else if (c != null && w[0] == "give" && item)
+                {
+                    Grant(c, n, count);
+                }
+                else if (c != null && w.Length == 3 && w[0] == "exp" && uint.TryParse(w[2], out n))
+                {
+                    AddExp(c, n);
+                }
+                else if (c != null && w.Length == 3 && w[0] == "draw" && uint.TryParse(w[2], out n) && n >= 1 && n <= LastItem)
+                {
+                    a.NextDraw = n;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         private TcpListener Listen(int port, bool gate)
