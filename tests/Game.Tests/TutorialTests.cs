@@ -111,14 +111,16 @@ namespace Game.Tests
                 s.Do("click UI Root/ClothesPanel/ClothesGridPanel/dressBtn");
                 Assert.True(s.Until(() => Guide() == 8 && !Session.Shown(Session.Wizard + "8(Clone)"), 2));
 
-                // 9 waits for level 2, reached at the table; a bonus stage's button on the map
+                // 9 waits for level 2, reached at the table from near it (a draw on the way, such
+                // as the super draw, would stop the table); a bonus stage's button on the map
                 // (shown from its unlock level, 5 for the first) finishes it.
                 s.Do("click UI Root/ClothesPanel/CloseBtn");
                 Assert.True(s.Until(() => EngineHost.CurrentScene == "RoomScene" && Session.Shown("UI Root/FunctionPanel"), 5));
                 s.Wait(2);
                 Assert.False(Session.Shown(Session.Wizard + "9(Clone)"));
+                s.Seed(a => a.Exp = 95);
                 s.Do("click " + Session.Stages + "1");
-                Assert.True(DropUntil(s, () => s.Read(a => a.Lv) == 2, 80));
+                Assert.True(DropUntil(s, () => s.Read(a => a.Lv) == 2, 10));
                 s.Do("click UIMangerObj/LevelUpSettlement(Clone)/LevelUp/levelUpBg/confirmBtn", "click UI Root/GamePanel/BackBtn");
                 s.Do("click UIMangerObj/NoticePanel(Clone)/panelbg/button1");
                 Assert.True(s.Until(() => Session.Shown(Session.Wizard + "9(Clone)"), 10));
