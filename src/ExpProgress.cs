@@ -20,7 +20,8 @@ public class ExpProgress : MonoBehaviour {
         this.overflow = overflow;
         mUIslider = gameObject.GetComponent<UISlider>();
 
-        // Play again before it ends adds a second repeating invoke and doubles the speed.
+        // A play still running is cancelled first, so the bar keeps one speed.
+        CancelInvoke("OnSecondFunction");
         InvokeRepeating("OnSecondFunction", 0, 0.05f);
     }
 

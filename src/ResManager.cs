@@ -50,7 +50,7 @@ public class ResManager : MonoBehaviour
     {
 		GameObject asset = Load<GameObject>(path, cacheAsset);
 
-		GameObject go = Instantiate(asset) as GameObject;
+		GameObject go = asset == null ? null : Instantiate(asset) as GameObject;
 
 		if (go == null)
         {

@@ -29,17 +29,18 @@ public class WinningsEventNotify : MonoBehaviour
     void OnWinningsChange(Notification NotifyParams)
     {
         count = (int)PlayerManager.GetInstance().GetPlayUser().PrizePool;
-        // Division binds first, so this is count minus temp/100, e.g. count 5000 and temp 4000
-        // give step 4960.
-        distance =  count - temp / 100;
+        // A hundredth of the gap to the shown value, e.g. count 5000 and temp 4000 give step 10;
+        // negative when the pool drops.
+        distance =  (count - temp) / 100;
     }
    
     IEnumerator adjustWinnings()
     {
         while (true)
         {
-            // Steps by distance while temp is more than one step from count, then snaps to count.
-            if (temp > count + distance || temp < count - distance)
+            // Steps by distance while temp is more than one step from count, then snaps to count;
+            // a gap under 100 gives step 0 and snaps at once.
+            if (distance != 0 && Mathf.Abs(count - temp) > Mathf.Abs(distance))
             {
                 temp = temp + distance;
                 winningsCount.text = temp.ToString();

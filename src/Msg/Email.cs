@@ -141,12 +141,11 @@ namespace Msg
 						{
 							case 0:
 								throw new IOException("Invalid field id: 0, something went wrong in the stream");
-							// If Head arrives with a wire type other than varint, this breaks
-							// without reading the value. The value's bytes are then read as the
-							// next key.
+							// Head arriving with a wire type other than varint is skipped by
+							// that type, as an unknown field is.
 							case 16:
 								if(key.WireType != Wire.Varint)
-									break;
+									goto default;
 								instance.Head = ProtocolParser.ReadUInt32(stream);
 								instance.hasHead = true;
 								break;
@@ -276,7 +275,7 @@ namespace Msg
 								throw new IOException("Invalid field id: 0, something went wrong in the stream");
 							case 16:
 								if(key.WireType != Wire.Varint)
-									break;
+									goto default;
 								instance.Head = ProtocolParser.ReadUInt32(stream);
 								instance.hasHead = true;
 								break;

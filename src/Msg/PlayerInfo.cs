@@ -290,94 +290,94 @@ namespace Msg
 				{
 					case 0:
 						throw new IOException("Invalid field id: 0, something went wrong in the stream");
-					// Each two-byte-key field is accepted only as a varint.
+					// Each two-byte-key field is accepted only as a varint; another wire type is skipped.
 					case 16:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.MapId = ProtocolParser.ReadUInt32(stream);
 						instance.hasMapId = true;
 						continue;
 					case 17:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.IsNew = ProtocolParser.ReadUInt32(stream);
 						instance.hasIsNew = true;
 						continue;
 					case 18:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.IsFirstLogin = ProtocolParser.ReadUInt32(stream);
 						instance.hasIsFirstLogin = true;
 						continue;
 					case 19:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.Sign = ProtocolParser.ReadUInt32(stream);
 						instance.hasSign = true;
 						continue;
 					case 20:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.TimeGold = ProtocolParser.ReadUInt32(stream);
 						instance.hasTimeGold = true;
 						continue;
 					case 21:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.Guide = ProtocolParser.ReadUInt32(stream);
 						instance.hasGuide = true;
 						continue;
 					case 22:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.FreeTime = ProtocolParser.ReadUInt32(stream);
 						instance.hasFreeTime = true;
 						continue;
 					case 23:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.VipGift = ProtocolParser.ReadUInt32(stream);
 						instance.hasVipGift = true;
 						continue;
 					case 24:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.Relogin = ProtocolParser.ReadUInt32(stream);
 						instance.hasRelogin = true;
 						continue;
 					case 25:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.Coin = ProtocolParser.ReadUInt32(stream);
 						instance.hasCoin = true;
 						continue;
 					case 26:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.Energy = ProtocolParser.ReadUInt32(stream);
 						instance.hasEnergy = true;
 						continue;
 					case 27:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.TaskNum = ProtocolParser.ReadUInt32(stream);
 						instance.hasTaskNum = true;
 						continue;
 					case 28:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.CurPet = ProtocolParser.ReadUInt32(stream);
 						instance.hasCurPet = true;
 						continue;
 					case 29:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.BallNum = ProtocolParser.ReadUInt32(stream);
 						instance.hasBallNum = true;
 						continue;
 					case 30:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.ShareFb = ProtocolParser.ReadUInt32(stream);
 						instance.hasShareFb = true;
 						continue;
@@ -502,91 +502,91 @@ namespace Msg
 						throw new IOException("Invalid field id: 0, something went wrong in the stream");
 					case 16:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.MapId = ProtocolParser.ReadUInt32(stream);
 						instance.hasMapId = true;
 						continue;
 					case 17:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.IsNew = ProtocolParser.ReadUInt32(stream);
 						instance.hasIsNew = true;
 						continue;
 					case 18:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.IsFirstLogin = ProtocolParser.ReadUInt32(stream);
 						instance.hasIsFirstLogin = true;
 						continue;
 					case 19:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.Sign = ProtocolParser.ReadUInt32(stream);
 						instance.hasSign = true;
 						continue;
 					case 20:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.TimeGold = ProtocolParser.ReadUInt32(stream);
 						instance.hasTimeGold = true;
 						continue;
 					case 21:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.Guide = ProtocolParser.ReadUInt32(stream);
 						instance.hasGuide = true;
 						continue;
 					case 22:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.FreeTime = ProtocolParser.ReadUInt32(stream);
 						instance.hasFreeTime = true;
 						continue;
 					case 23:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.VipGift = ProtocolParser.ReadUInt32(stream);
 						instance.hasVipGift = true;
 						continue;
 					case 24:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.Relogin = ProtocolParser.ReadUInt32(stream);
 						instance.hasRelogin = true;
 						continue;
 					case 25:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.Coin = ProtocolParser.ReadUInt32(stream);
 						instance.hasCoin = true;
 						continue;
 					case 26:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.Energy = ProtocolParser.ReadUInt32(stream);
 						instance.hasEnergy = true;
 						continue;
 					case 27:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.TaskNum = ProtocolParser.ReadUInt32(stream);
 						instance.hasTaskNum = true;
 						continue;
 					case 28:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.CurPet = ProtocolParser.ReadUInt32(stream);
 						instance.hasCurPet = true;
 						continue;
 					case 29:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.BallNum = ProtocolParser.ReadUInt32(stream);
 						instance.hasBallNum = true;
 						continue;
 					case 30:
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.ShareFb = ProtocolParser.ReadUInt32(stream);
 						instance.hasShareFb = true;
 						continue;

@@ -252,6 +252,7 @@ namespace UnityEngine
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Abs(float f) => Math.Abs(f);
+        public static int Abs(int value) => Math.Abs(value);
         public static int Min(int a, int b) => Math.Min(a, b);
         public static float Min(float a, float b) => Math.Min(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);

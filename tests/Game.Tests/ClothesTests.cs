@@ -112,6 +112,11 @@ namespace Game.Tests
                 Assert.False(Session.Shown(Panel + "/SummonLock"));
                 Assert.Equal("Lv1", Session.Label(Panel + "/SummonLevelLabel"));
                 Assert.Equal("50", Session.Label(Panel + "/SummonCostMoneyLabel"));
+                // SummonConf.csv, Panda levels 1 and 2: online 2 and 4 a minute, offline 20 and 40.
+                Assert.Equal("2", Session.Label(Panel + "/OnlineCountLabel1"));
+                Assert.Equal("4", Session.Label(Panel + "/OnlineCountLabel2"));
+                Assert.Equal("20", Session.Label(Panel + "/OfflineCountLabel1"));
+                Assert.Equal("40", Session.Label(Panel + "/OfflineCountLabel2"));
 
                 s.Do("click " + Pets + "/dressBtn");
                 Assert.True(s.Until(() => !Session.Enabled(Pets + "/dressBtn")));

@@ -1,9 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Assets.Script.BaseClass;
 using Assets.Script.Manager;
 using GameServerStandIn;
+using SilentOrbit.ProtocolBuffers;
+using Map = Msg.Map;
+using MsgId = Msg.MsgId;
 using Pet = Msg.Pet;
+using Slot = Msg.Slot;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.Session;
@@ -101,6 +107,8 @@ namespace Game.Tests
             Assert.False(Shown("UI Root/GamePanel/skillbg/SkillBtn"));
             Assert.False(Shown("Stationary/platformIce"));
             Assert.Equal(UIManager.Panel.PlayPanel, UIManager.GetInstance().CurPanel);
+            // The timed gold is due (TimeGold 0), so its timer stays empty.
+            Assert.Equal(0f, EngineHost.FindObject("UI Root/GamePanel/topBg/CoinPanel/SpriteCountBg/SpriteTimerColdDown").GetComponent<UISprite>().fillAmount);
 
             _s.Do("click UI Root/GamePanel/HeadPanel/SpriteHeadBg");
             Assert.True(_s.Until(() => Label(Panels + "ProfilePanel(Clone)/NameLabel") == "Tester"));
@@ -232,6 +240,11 @@ namespace Game.Tests
             Assert.Equal(45 * 3 + 22.5f, angle, 1);
             Assert.Equal(UIManager.Panel.PlayPanel, UIManager.GetInstance().CurPanel);
             Assert.Equal(9700, _s.Server.Pool);
+            // The jackpot label rolls down to the pool left, in steps.
+            const string winnings = "UI Root3D/winningsPanel/winningsLabel";
+            Assert.True(_s.Until(() => Label(winnings) != "10000", 5));
+            Assert.InRange(int.Parse(Label(winnings)), 9701, 9999);
+            Assert.True(_s.Until(() => Label(winnings) == "9700", 5));
             Assert.True(_s.Until(() => Label(Led) == "Jackpot: Tester won 300 coins of the jackpot", 30));
             Assert.True(_s.Until(DrawOver, 5));
         }
@@ -351,6 +364,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APetGivenAtTheTableShowsAndAnotherReplacesIt()
+        {
+            Wear(2001);
+            Enter();
+            Assert.False(Shown("Avatar/SummonList/Panda"));
+
+            foreach (uint pet in new uint[] { 9001, 9002 })
+            {
+                _s.Push(MsgId.ID_Pet, Pet.SerializeToBytes(new Pet { PetId = pet, Lv = 1 }));
+                MemoryStream info = new MemoryStream();
+                ProtocolParser.WriteUInt32(info, 28 << 3);
+                ProtocolParser.WriteUInt32(info, pet);
+                _s.Push(MsgId.ID_PlayerInfo, info.ToArray());
+                _s.Wait(1);
+            }
+            Assert.True(Shown("Avatar/SummonList/Cattle"));
+            Assert.False(Shown("Avatar/SummonList/Panda"));
+        }
+
+        [Fact]
         public void ALevelUpShowsItsRewardsUntilConfirmed()
         {
             _account.Exp = 99;
@@ -380,6 +413,18 @@ namespace Game.Tests
             Assert.True(Shown("Stationary/power/postaimian1/taimianxx"));
             Assert.False(Shown("Stationary/platformNormal/taimian1"));
             Assert.Null(Label("UI Root3D/PowerPanel/powerLabel2"));
+
+            // Back to 1 and up again twice in a row: the second refresh comes within the effect's
+            // 0.4 s, and the platform still ends powered.
+            foreach (uint power in new uint[] { 1, 3, 3 })
+            {
+                Map map = new Map { MapId = 1, Lock = 1, Slots = new List<Slot> { new Slot { Id = 1, Power = power } } };
+                _s.Push(MsgId.ID_Map, Map.SerializeToBytes(map));
+            }
+            _s.Host.Step();
+            Assert.Null(Label("UI Root3D/PowerPanel/powerLabel1"));
+            Assert.True(_s.Until(() => Label("UI Root3D/PowerPanel/powerLabel1") == "X3", 2));
+            Assert.True(Shown("Stationary/power/postaimian1/taimianxx"));
 
             _s.Do("tap -1.8 0");
             Assert.True(_s.Until(() => Coins("ParValue1") == 28));

@@ -314,6 +314,10 @@ namespace Game.Tests
             Assert.True(_s.Until(() => Label(Function + "topBg/RainbowPanel/LabelCount") == "1" && !Shown(panel)));
             Assert.Equal(2u, _s.Read(a => a.ShareFb));
             Assert.Equal(gold + 60, _s.Read(a => a.Gold));
+
+            // Opened again once collected, it offers nothing more.
+            EngineHost.FindObject(Function.TrimEnd('/')).GetComponent<FunctionPanel>().FacebookPanel.PlayOpenAnim();
+            Assert.False(Enabled(panel + "CollectBtn"));
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Assets.Script.Instance
         void Update()
         {
             //检测鼠标左键按下
-            if (!Input.GetMouseButtonDown(0))
+            if (!Input.GetMouseButtonDown(0) || !UIManager.GetInstance().CheckTouchEnable())
             {
                 return;
             }
@@ -46,8 +46,6 @@ namespace Assets.Script.Instance
             LayerMask mask = (LayerMask)(1 << LayerMask.NameToLayer("LuckyDrawBar"));
             RaycastHit hit;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            // This does not check the UI-blocking state, unlike the coin lever, so a click through
-            // UI can still hit the lever.
             if (Physics.Raycast(ray, out hit, 1200, mask.value))
             {
                 if (Roller.CheckLuckyDrawStatus())

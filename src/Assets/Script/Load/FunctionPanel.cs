@@ -119,14 +119,12 @@ namespace Assets.Script.Load
             uint headIndex = PlayerManager.GetInstance().GetPlayUser().HeadIndex;
             HeadConf headConf = PlayerManager.GetInstance().GetHeadConf((int)headIndex);
 
-            // Without a head config Start returns here, so no observers are registered, no
-            // countdown, VIP, red point or jackpot setup runs, and the panel stays static.
-            if (headConf == null)
+            // Without a head config the head keeps its sprite; the rest is set up all the same.
+            if (headConf != null)
             {
-                return;
+                _headSprite.spriteName = headConf.AtlasName;
+                _headButton.normalSprite = headConf.AtlasName;
             }
-            _headSprite.spriteName = headConf.AtlasName;
-            _headButton.normalSprite = headConf.AtlasName;
 
             // Each name given to AddObserver matches a private method of this class.
             NotificationCenter.DefaultCenter().AddObserver(this, "OnCurMoneyChange");
@@ -357,9 +355,8 @@ namespace Assets.Script.Load
         {
             int curTime=TimeManager.GetInstance().GetServerTime();
             int reamin = DeadLine - curTime;
-            // Strictly below zero here, while the countdown shows "collect" already at zero, so a
-            // tap in that exact second gives the tip instead.
-            if (reamin < 0)
+            // Zero or below, as the countdown shows "collect".
+            if (reamin <= 0)
             {
                 // Disabled at once so repeated taps cannot open the settlement twice;
                 // OnFreeTimeChange enables it again.

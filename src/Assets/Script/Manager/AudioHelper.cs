@@ -318,14 +318,12 @@ namespace Assets.Script.Manager
             {
                 mEffectSource.loop = false;
             }
-            // When awakeFlag is set, the source starts at volume 0.5 with whatever clip it already
-            // holds, before the new clip is loaded.
+            // awakeFlag marks the source to play on awake; the new clip starts below, at the
+            // caller's volume.
             if (awakeFlag)
             {
                 mEffectSource.playOnAwake = true;
                 mEffectSource.volume = 0.5f;
-
-                mEffectSource.Play();
             }
             else
             {
@@ -337,8 +335,8 @@ namespace Assets.Script.Manager
             {
                 mEffectSource.clip = _auioClip;
 
-                // If the source is already playing, including from the awakeFlag start above, the
-                // new clip is only assigned; nothing new starts and the volume stays unchanged.
+                // If the source is still playing an earlier clip, the new clip is only assigned and
+                // nothing new starts.
                 if (!mEffectSource.isPlaying)
                 {
                     if (isPlayOne)

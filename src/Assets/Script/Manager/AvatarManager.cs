@@ -140,9 +140,10 @@ namespace Assets.Script.Manager
 
             var summonIndex = (int)PlayerManager.GetInstance().GetPlayUser().SummonIndex;
 
+            // Subscribed before the pet check, so a pet gained later is shown too.
+            NotificationCenter.DefaultCenter().AddObserver(this, "OnSummonRefresh");
+            StartCoroutine(PlaySummonAnimation());
             var summonObj = SummonManager.GetInstance().GetSummonObject(summonIndex);
-            // Without a pet, OnSummonRefresh is never subscribed here, so later pet changes are
-            // not shown by this object.
             if (summonObj == null)
             {
                 return;
@@ -150,8 +151,6 @@ namespace Assets.Script.Manager
             var summonType = (SummonManager.SummonType)summonIndex;
             SummonDictionary[summonType].SetActive(true);
             _summonAnimator = SummonDictionary[summonType].GetComponent<Animator>();
-            NotificationCenter.DefaultCenter().AddObserver(this, "OnSummonRefresh");
-            StartCoroutine(PlaySummonAnimation());
         }
 
 
@@ -205,7 +204,11 @@ namespace Assets.Script.Manager
                 return;
             }
             var summonType = (SummonManager.SummonType)summonIndex;
-            // Only activates the new pet; any previously shown pet object is not hidden here.
+            // Hides the pet shown before when another takes its place, so only one is active.
+            if (_summonAnimator != null && _summonAnimator.gameObject != SummonDictionary[summonType])
+            {
+                _summonAnimator.gameObject.SetActive(false);
+            }
             SummonDictionary[summonType].SetActive(true);
             _summonAnimator = SummonDictionary[summonType].GetComponent<Animator>();
         }

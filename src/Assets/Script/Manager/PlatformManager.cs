@@ -146,9 +146,10 @@ namespace Assets.Script.Manager
                 }
                 else
                 {
-                    // The effect plays only on the transition from unknown or 1 to a higher value;
-                    // a change between two higher values just updates the label text.
-                    if(!_curPlatformPower.ContainsKey(item.Key) || (_curPlatformPower.ContainsKey(item.Key) && _curPlatformPower[item.Key] == 1))
+                    // The effect plays on the transition from unknown or 1 to a higher value, and
+                    // again when the stop above cut it before the powered platform showed; a change
+                    // between two higher values just updates the label text.
+                    if(!_curPlatformPower.ContainsKey(item.Key) || (_curPlatformPower.ContainsKey(item.Key) && _curPlatformPower[item.Key] == 1) || !platformPower.activeSelf)
                     {
                         switch(item.Key)
                         {

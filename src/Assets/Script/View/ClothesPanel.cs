@@ -547,10 +547,10 @@ namespace Assets.Script.View
 				}
 				SummonLevelConf sUpConf = summonConf.SummonUpConfs[summonLevel-1];
 				SummonLevelLabel.text = "Lv" + summonLevel;
-				OnlineCountLabel1.text = sUpConf.OffLinePerCount.ToString();
-				OnlineCountLabel2.text = nextConf.OffLinePerCount.ToString();
-				OfflineCountLabel1.text = sUpConf.OnlinePerMinCount.ToString();
-				OfflineCountLabel2.text = nextConf.OnlinePerMinCount.ToString();
+				OnlineCountLabel1.text = sUpConf.OnlinePerMinCount.ToString();
+				OnlineCountLabel2.text = nextConf.OnlinePerMinCount.ToString();
+				OfflineCountLabel1.text = sUpConf.OffLinePerCount.ToString();
+				OfflineCountLabel2.text = nextConf.OffLinePerCount.ToString();
 			}
 		}
 		

@@ -48,9 +48,10 @@ namespace Assets.Script.View
             //  状态：0已删除，1未读，2已读，3已领取
             UIManager.GetInstance().ShowUi(UIManager.Panel.EmailPanel);
             EmailObject emailObject = EmailManager.GetInstance().GetEmailObject(EmailId);
-            // A claim request is sent only for already-read mail (state 2) that carries items. The
-            // panel switches back to the list first.
-            if (emailObject.State == 2 && emailObject.Items != null && emailObject.Items.Count > 0)
+            // A claim request is sent for unread or read mail (state 1 or 2) that carries items,
+            // as the button reads claim; the read request went out first. The panel switches back
+            // to the list first.
+            if (emailObject != null && (emailObject.State == 1 || emailObject.State == 2) && emailObject.Items != null && emailObject.Items.Count > 0)
             {
                 NetworkMgr.PSend.SEND_CG_REQ_GET_EMAIL_ITEM(EmailId);
             }
@@ -120,9 +121,9 @@ namespace Assets.Script.View
                 }
             }
 
-            // The button reads "claim" for read mail with rewards and for unread mail with items.
-            // Otherwise it reads "close".
-            if (emailObject.State == 2 || (emailObject.State == 1 && emailObject.Items != null && emailObject.Items.Count != 0))
+            // The button reads "claim" for read or unread mail with items. Otherwise it reads
+            // "close".
+            if ((emailObject.State == 2 || emailObject.State == 1) && emailObject.Items != null && emailObject.Items.Count != 0)
             {
                 ConfirmBtn.transform.Find("Label").gameObject.GetComponent<UILabel>().text = "claim";
             }

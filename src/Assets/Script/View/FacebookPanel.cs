@@ -6,7 +6,7 @@ namespace Assets.Script.View
 {
     /// <summary>
     /// Social share reward panel. FaceBookState 0 means not yet shared, 1 means ready to collect, 2
-    /// means collected and leaves the widgets unchanged.
+    /// means collected: the progress stays and the collect button is disabled.
     /// </summary>
     public class FacebookPanel : MonoBehaviour
     {
@@ -81,6 +81,7 @@ namespace Assets.Script.View
                     CollectBtn.GetComponent<UIButton>().isEnabled = true;
                     break;
                 case 2:
+                    CollectBtn.GetComponent<UIButton>().isEnabled = false;
                     break;
             }
         }

@@ -107,7 +107,7 @@ namespace Assets.Script.View
             RefreshActivityStatus();
             UIEventListener.Get(_activityBtn).onClick = this.OnActivityBtnClick;
 
-            float rate = PlayerManager.GetInstance().GetPlayUser().CurExp / PlayerManager.GetInstance().GetExpMax();
+            rate = PlayerManager.GetInstance().GetPlayUser().CurExp / PlayerManager.GetInstance().GetExpMax();
             _expSlider.value = rate;
             _expLabel.text = PlayerManager.GetInstance().GetPlayUser().CurExp + "/" + PlayerManager.GetInstance().GetExpMax();
             _levelLabel.text = PlayerManager.GetInstance().GetPlayUser().CurLevel.ToString();
@@ -254,8 +254,9 @@ namespace Assets.Script.View
 
         private void OnDiamonsBtnClick(GameObject go)
         {
-            // Clicks are ignored while an open or close animation runs. PlayClothesSwitchAnim and
-            // its reverse clear the flag after about 0.6 s: five 0.1 s steps plus a final 0.1 s.
+            // Clicks are ignored while an open or close animation runs. PlayClothesSwitchAnim
+            // clears the flag after about 0.6 s (five 0.1 s steps plus a final 0.1 s), its reverse
+            // after 0.7 s.
             if (_isSwitchClothesState)
             {
                 return;
@@ -320,6 +321,8 @@ namespace Assets.Script.View
 
         private void CloseClothesSwitch()
         {
+            // Busy until the reverse sweep hides the menu, so a click cannot reopen it first.
+            _isSwitchClothesState = true;
             _disableTouchLayerForClothes.SetActive(false);
             GameObject _switchParentForClothes = transform.Find("skillbg/switchBg").gameObject;
             StartCoroutine(PlayClothesSwitchAnimReverse());
@@ -392,7 +395,7 @@ namespace Assets.Script.View
             {
                 curAnim.SetActive(false);
             }
-            yield return new WaitForSeconds(0.1f);
+            yield return new WaitForSeconds(0.2f);
             _isSwitchClothesState = false;
             // Hiding the panel any earlier would cut off the closing tweens, which last up to 0.7
             // s.
@@ -671,6 +674,8 @@ namespace Assets.Script.View
 
         private void CloseSwitchCoinType()
         {
+            // Busy until the reverse sweep hides the menu, so a click cannot reopen it first.
+            _isSwitchState = true;
             _disableTouchLayer.SetActive(false);
             GameObject _switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
             StartCoroutine(PlayCoinSwitchAnimReverse());
@@ -713,7 +718,7 @@ namespace Assets.Script.View
             {
                 curAnim.SetActive(false);
             }
-            yield return new WaitForSeconds(0.1f);
+            yield return new WaitForSeconds(0.2f);
             _isSwitchState = false;
             _switchParent.SetActive(false);
         }
@@ -804,10 +809,10 @@ namespace Assets.Script.View
         private void OnTimeGoldChange()
         {
             // Seconds left until the timed gold is ready, taken from the server clock. The fill
-            // always restarts from full.
+            // restarts from full, or stays empty when the gold is already due.
             _coldTime = PlayerManager.GetInstance().GetPlayUser().TimeGold - TimeManager.GetInstance().GetServerTime();
-            _timer.fillAmount = 1;
-            _isColding = true;
+            _timer.fillAmount = _coldTime > 0 ? 1 : 0;
+            _isColding = _coldTime > 0;
         }
 
         void Update()

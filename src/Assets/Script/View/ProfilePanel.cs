@@ -318,6 +318,14 @@ namespace Assets.Script.View
         }
 
         /// <summary>
+        /// The on item count change.
+        /// </summary>
+        private void OnItemCountChange()
+        {
+            this.RainbowLabel.text = PlayerManager.GetInstance().GetPlayUser().CurRainbowCoin.ToString();
+        }
+
+        /// <summary>
         /// The on cur level change.
         /// </summary>
         private void OnCurLevelChange()

@@ -290,13 +290,16 @@ namespace Assets.Script.View
         }
 
 		/// <summary>
-		/// Reveal for box 1; reads entry 0 directly, so the unlock list must have at least one
-		/// entry or this throws.
+		/// Reveal for box 1, from entry 0; an empty unlock list leaves the box empty.
 		/// </summary>
 		public void OnFinished1() 
 		{
             int MapIndex = MapManager.GetInstance().RewardMapIndex;
             UnlockConf unlockConf = MapManager.GetInstance().GetUnlockConf(MapIndex);
+            if (unlockConf.unlockList.Count <= 0)
+            {
+                return;
+            }
 
             UnlockObject unlockObject = unlockConf.unlockList[0];
             UISprite sprite = transform.Find("unlockBg/gift1").gameObject.GetComponent<UISprite>();
@@ -336,12 +339,16 @@ namespace Assets.Script.View
 		}
 
 		/// <summary>
-		/// Reveal for box 2; needs at least two entries in the unlock list.
+		/// Reveal for box 2; with fewer than two entries in the unlock list the box stays empty.
 		/// </summary>
 		public void OnFinished2() 
 		{
             int MapIndex = MapManager.GetInstance().RewardMapIndex;
             UnlockConf unlockConf = MapManager.GetInstance().GetUnlockConf(MapIndex);
+            if (unlockConf.unlockList.Count <= 1)
+            {
+                return;
+            }
 
             UnlockObject unlockObject = unlockConf.unlockList[1];
             UISprite sprite = transform.Find("unlockBg/gift2").gameObject.GetComponent<UISprite>();
@@ -381,12 +388,16 @@ namespace Assets.Script.View
 		}
 
 		/// <summary>
-		/// Reveal for box 3; needs at least three entries in the unlock list.
+		/// Reveal for box 3; with fewer than three entries in the unlock list the box stays empty.
 		/// </summary>
 		public void OnFinished3() 
 		{
             int MapIndex = MapManager.GetInstance().RewardMapIndex;
             UnlockConf unlockConf = MapManager.GetInstance().GetUnlockConf(MapIndex);
+            if (unlockConf.unlockList.Count <= 2)
+            {
+                return;
+            }
 
             UnlockObject unlockObject = unlockConf.unlockList[2];
             UISprite sprite = transform.Find("unlockBg/gift3").gameObject.GetComponent<UISprite>();

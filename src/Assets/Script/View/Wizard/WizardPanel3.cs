@@ -33,9 +33,12 @@ namespace Assets.Script.View.Wizard
         /// </summary>
         void OnPreInit()
         {
-            MainCamera = GameObject.Find("Main Camera").GetComponent<Camera>();
-            UiCamera = GameObject.Find("UI Root/Camera").GetComponent<Camera>();
-            Basket = GameObject.Find("Dynamic/basket/lankuang").transform;
+            GameObject mainCamera = GameObject.Find("Main Camera");
+            GameObject uiCamera = GameObject.Find("UI Root/Camera");
+            GameObject basket = GameObject.Find("Dynamic/basket/lankuang");
+            MainCamera = mainCamera ? mainCamera.GetComponent<Camera>() : null;
+            UiCamera = uiCamera ? uiCamera.GetComponent<Camera>() : null;
+            Basket = basket ? basket.transform : null;
         }
 
         public void PlayStep()
@@ -116,6 +119,11 @@ namespace Assets.Script.View.Wizard
             if (MainCamera == null || UiCamera == null || Basket == null)
             {
                 OnPreInit();
+            }
+            // Not all in the scene yet: tried again next frame.
+            if (MainCamera == null || UiCamera == null || Basket == null)
+            {
+                return;
             }
 
             // Maps the basket's world position to UI space through the screen, then moves only the
