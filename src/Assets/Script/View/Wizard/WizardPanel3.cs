@@ -119,11 +119,11 @@ namespace Assets.Script.View.Wizard
             if (MainCamera == null || UiCamera == null || Basket == null)
             {
                 OnPreInit();
-            }
-            // Not all in the scene yet: tried again next frame.
-            if (MainCamera == null || UiCamera == null || Basket == null)
-            {
-                return;
+                // Not all in the scene yet: tried again next frame.
+                if (MainCamera == null || UiCamera == null || Basket == null)
+                {
+                    return;
+                }
             }
 
             // Maps the basket's world position to UI space through the screen, then moves only the
