@@ -243,11 +243,11 @@ namespace Assets.Script.Load
 
         }
 
-        private void OnRedPointRefresh(Notification notifyParmas)
+        private void OnRedPointRefresh(Notification notifyParams)
         {
             // Notification.data must hold a boxed int matching a RedPointType value; any other
             // boxed type makes the cast throw.
-            RedPointManager.RedPointType type = (RedPointManager.RedPointType)((int)notifyParmas.data);
+            RedPointManager.RedPointType type = (RedPointManager.RedPointType)((int)notifyParams.data);
             bool redFlag = RedPointManager.GetInstance().GetRedPoint(type);
             // Types other than these three are ignored here.
             switch (type)
@@ -354,9 +354,9 @@ namespace Assets.Script.Load
         private void OnTimeRewardClick(UnityEngine.GameObject go)
         {
             int curTime=TimeManager.GetInstance().GetServerTime();
-            int reamin = DeadLine - curTime;
+            int remain = DeadLine - curTime;
             // Zero or below, as the countdown shows "collect".
-            if (reamin <= 0)
+            if (remain <= 0)
             {
                 // Disabled at once so repeated taps cannot open the settlement twice;
                 // OnFreeTimeChange enables it again.

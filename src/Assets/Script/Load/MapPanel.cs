@@ -190,7 +190,7 @@ namespace Assets.Script.Load
             int level = levelList[0];
             levelList.Remove(level);
             PlayerManager.GetInstance().GetPlayUser().UnlockLevelCache = (uint)level;
-            StartCoroutine(UnlockChcekPoint(level));
+            StartCoroutine(UnlockCheckPoint(level));
 
             UICenterOnChild centerOnChild = transform.Find("Scroll View/Sprite/checkPoint").gameObject.GetComponent<UICenterOnChild>();
             string levelPath = "Scroll View/Sprite/checkPoint/" + level;
@@ -206,7 +206,7 @@ namespace Assets.Script.Load
         /// dianliang and is enabled, its lock appears 0.3s later, and 1s after that the next queued
         /// unlock starts.
         /// </summary>
-        IEnumerator UnlockChcekPoint(int level)
+        IEnumerator UnlockCheckPoint(int level)
         {
             yield return new WaitForSeconds(1);
             if (LevelDictionary.ContainsKey(level))
@@ -325,7 +325,7 @@ namespace Assets.Script.Load
 
             }
             // Only switches xuanguan on; removing it from earlier stages happens in
-            // UnlockChcekPoint.
+            // UnlockCheckPoint.
             if (LevelDictionary.ContainsKey(cacheUnlockLevel))
             {
                 GameObject go = LevelDictionary[cacheUnlockLevel];

@@ -63,7 +63,7 @@ namespace Assets.Script.View
 		void Start () {
 			InitClothesPanel();
 			InitAvatar();
-			RefreshCurentPanel();
+			RefreshCurrentPanel();
 			RefreshClothesPanel(CurClothes);
 			RefreshSummonPanel(CurSummon);
 			NotificationCenter.DefaultCenter().AddObserver(this, "OnClothesChange");
@@ -142,7 +142,7 @@ namespace Assets.Script.View
 		/// An index of 0 from the player means nothing is worn or summoned. The view then falls
 		/// back to Rabbit and Panda so that there is always something to show.
 		/// </summary>
-		void RefreshCurentPanel()
+		void RefreshCurrentPanel()
 		{
 			int index = (int)PlayerManager.GetInstance().GetPlayUser().ClothesIndex;
 			CurClothes =  index == 0 ? ClothesManager.Clothes.Rabbit: (ClothesManager.Clothes)index;
@@ -573,8 +573,8 @@ namespace Assets.Script.View
 			if(!summonConf.SummonUpConfs.ContainsKey((int)summon.Lv))
 			{
 				unlockBtn.GetComponent<UIButton>().isEnabled = false;
-				SummonLevelConf sumonLevelConf = summonConf.SummonUpConfs[(int)summon.Lv - 1];
-				ClothesUpConf clothesUpConf = sumonLevelConf.SummonUpConf;
+				SummonLevelConf summonLevelConf = summonConf.SummonUpConfs[(int)summon.Lv - 1];
+				ClothesUpConf clothesUpConf = summonLevelConf.SummonUpConf;
 				for (int i = 0 ; i < 4 ; i++)
 				{
 					GameObject go = SummonElementDictionary[i+1];
@@ -594,8 +594,8 @@ namespace Assets.Script.View
 				return;
 			}
 			bool active = true;
-			SummonLevelConf sumonLevelConf2 = summonConf.SummonUpConfs[(int)summon.Lv];
-			ClothesUpConf clothesUpConf2 = sumonLevelConf2.SummonUpConf;
+			SummonLevelConf summonLevelConf2 = summonConf.SummonUpConfs[(int)summon.Lv];
+			ClothesUpConf clothesUpConf2 = summonLevelConf2.SummonUpConf;
 			for (int i = 0 ; i < 4 ; i++)
 			{
 				GameObject go = SummonElementDictionary[i+1];

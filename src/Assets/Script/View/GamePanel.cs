@@ -53,7 +53,7 @@ namespace Assets.Script.View
         public GameObject SwithGameModeBtn;
         public GameObject SkillPs;
         public UISprite Skillsprite;
-        private float _skillColdDwonTime = 3f;
+        private float _skillColdDownTime = 3f;
         private bool _isSkillColding = false;
 
 
@@ -434,7 +434,7 @@ namespace Assets.Script.View
             }
 
             // Cooldown starts here, when the request is sent. Update then drains the fill over
-            // _skillColdDwonTime seconds.
+            // _skillColdDownTime seconds.
             Skillsprite.fillAmount = 1;
             _isSkillColding = true;
 
@@ -832,7 +832,7 @@ namespace Assets.Script.View
             if(_isSkillColding)
             {
                 // With a 3 s cooldown the fill loses 1/3 each second, going from 1 to 0.
-                Skillsprite.fillAmount -= 1 / _skillColdDwonTime * Time.deltaTime;
+                Skillsprite.fillAmount -= 1 / _skillColdDownTime * Time.deltaTime;
                 if (Skillsprite.fillAmount <= 0.0001f)
                 {
                     _isSkillColding = false;
@@ -859,13 +859,13 @@ namespace Assets.Script.View
             _expLabel.text = PlayerManager.GetInstance().GetPlayUser().CurExp + "/" + PlayerManager.GetInstance().GetExpMax();
         }
 
-        public void OnCurLevelChange(Notification NotifyParmas)
+        public void OnCurLevelChange(Notification notifyParams)
         {
             _levelLabel.text = PlayerManager.GetInstance().GetPlayUser().CurLevel.ToString();
 
             // The payload is a boxed uint. It must be unboxed as uint before the int cast, because
             // unboxing straight to int throws InvalidCastException.
-            int upgradeLevel = (int)(System.UInt32)NotifyParmas.data;
+            int upgradeLevel = (int)(System.UInt32)notifyParams.data;
             PlayerManager.GetInstance().GetPlayUser().UpgradeLevelCache = upgradeLevel;
         }
 

@@ -103,9 +103,9 @@ namespace Assets.Script.View
         private void RefreshLevelUpSettlement()
         {
             // levelup label
-            int upgrageLevel = (int)PlayerManager.GetInstance().GetPlayUser().CurLevel;
+            int upgradeLevel = (int)PlayerManager.GetInstance().GetPlayUser().CurLevel;
             // The header label and the reward label both show the level the player has reached.
-            this._levelUpLabel.text = upgrageLevel.ToString();
+            this._levelUpLabel.text = upgradeLevel.ToString();
             
             // reward level
             this._levelLabel.text = PlayerManager.GetInstance().GetPlayUser().CurLevel.ToString();

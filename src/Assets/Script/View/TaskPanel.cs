@@ -104,11 +104,11 @@ namespace Assets.Script.View
             RewardCount.text = curTaskObject.Entry.RewardCount.ToString();
 
             var cost = TaskManager.GetInstance().GetTaskRefreshCost();
-            var curCoint = (int)PlayerManager.GetInstance().GetPlayUser().CurMoney;
+            var curCoin = (int)PlayerManager.GetInstance().GetPlayUser().CurMoney;
             RefreshLabel.text = cost.ToString();
             CollectBtn.GetComponent<UIButton>().isEnabled = curNum >= targetCount;
             // A cost of 0 also disables refreshing, as does having fewer coins than the cost.
-            ResetBtn.GetComponent<UIButton>().isEnabled = cost != 0 && curCoint >= cost;
+            ResetBtn.GetComponent<UIButton>().isEnabled = cost != 0 && curCoin >= cost;
         }
         /// <summary>
         /// 播放面板关闭动画

@@ -70,7 +70,7 @@ namespace Assets.Script.View.element
         // Update is called once per frame
         void Update()
         {
-            UpdateTouchBallon();
+            UpdateTouchBalloon();
         }
 
         private IEnumerator UpdateCheckBalloonGen()
@@ -100,7 +100,7 @@ namespace Assets.Script.View.element
             }    
         }    
 
-        private void UpdateTouchBallon()
+        private void UpdateTouchBalloon()
         {
             if (SceneManager.GetInstance().GetCurrentScene() != SceneManager.Scene.GameScene)
             {

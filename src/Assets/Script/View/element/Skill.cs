@@ -16,7 +16,7 @@ namespace Assets.Script.View.element
         /// <summary>
         /// Cooldown length in seconds; the fill drains from 1 to 0 over this time.
         /// </summary>
-        private float _skillColdDwonTime = 1;
+        private float _skillColdDownTime = 1;
         public CollectionManager.CollectionType Type;
         private UISprite _sprite;
         private UILabel _skillCount;
@@ -111,7 +111,7 @@ namespace Assets.Script.View.element
                 }
 
                 // Setting this on every success restarts the cooldown from full.
-                _coldTime = _skillColdDwonTime;
+                _coldTime = _skillColdDownTime;
                 _sprite.fillAmount = 1;
                 _isColding = true;
             }    
