@@ -25,13 +25,13 @@ namespace Assets.Script.View
             // GetAchievementItem still makes more if the pool runs dry.
             for (var i = 1; i <= 21; i++)
             {
-                var achievementItemPrefab = ResManager.GetInstance().CreateGameObject("Prefab/UI/Achievement/AchievementItem");
-                achievementItemPrefab.transform.parent = Parent.transform;
-                achievementItemPrefab.transform.localPosition = Vector3.zero;
-                achievementItemPrefab.transform.localScale = Vector3.one;
-                UIEventListener.Get(achievementItemPrefab.transform.Find("confirmBtn").gameObject).onClick =
+                var achievementItem = ResManager.GetInstance().CreateGameObject("Prefab/UI/Achievement/AchievementItem");
+                achievementItem.transform.parent = Parent.transform;
+                achievementItem.transform.localPosition = Vector3.zero;
+                achievementItem.transform.localScale = Vector3.one;
+                UIEventListener.Get(achievementItem.transform.Find("confirmBtn").gameObject).onClick =
                     OnAchievementBtnClick;
-                AchItemQueue.Enqueue(achievementItemPrefab);
+                AchItemQueue.Enqueue(achievementItem);
             }
             var closeBtn = transform.Find("CloseBtn").gameObject;
             UIEventListener.Get(closeBtn).onClick = OnCloseBtnClick;
@@ -130,13 +130,13 @@ namespace Assets.Script.View
                 achItem.SetActive(true);
                 return achItem;
             }
-            var achievementItemPrefab = ResManager.GetInstance().CreateGameObject("Prefab/UI/Achievement/AchievementItem");
-            achievementItemPrefab.transform.parent = Parent.transform;
-            achievementItemPrefab.transform.localPosition = Vector3.zero;
-            achievementItemPrefab.transform.localScale = Vector3.one;
-            UIEventListener.Get(achievementItemPrefab.transform.Find("confirmBtn").gameObject).onClick =
+            var achievementItem = ResManager.GetInstance().CreateGameObject("Prefab/UI/Achievement/AchievementItem");
+            achievementItem.transform.parent = Parent.transform;
+            achievementItem.transform.localPosition = Vector3.zero;
+            achievementItem.transform.localScale = Vector3.one;
+            UIEventListener.Get(achievementItem.transform.Find("confirmBtn").gameObject).onClick =
                 OnAchievementBtnClick;
-            return achievementItemPrefab;
+            return achievementItem;
         }
 
         /// <summary>

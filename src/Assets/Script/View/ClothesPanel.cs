@@ -320,11 +320,11 @@ namespace Assets.Script.View
 		/// </summary>
 		void RefreshClothesPanel(ClothesManager.Clothes targetClothes)
 		{
-			var temp = CurClothes;
+			var previousClothes = CurClothes;
 			CurClothes = targetClothes;
-			if(AvatarDictionary.ContainsKey(temp))
+			if(AvatarDictionary.ContainsKey(previousClothes))
 			{
-				AvatarDictionary[temp].SetActive(false);
+				AvatarDictionary[previousClothes].SetActive(false);
 			}
 			
 			if(AvatarDictionary.ContainsKey(CurClothes))
@@ -398,8 +398,8 @@ namespace Assets.Script.View
 		/// </summary>
 		void RefreshClothesPs(int clothesLevel)
 		{
-			GameObject sharkDie = AvatarDictionary[CurClothes].transform.Find("Bip001/Bip001 Pelvis/Bip001 Spine/transform2/Grad2/locator2/chibang_ani2").gameObject;
-			sharkDie.SetActive(clothesLevel == 7 ? true:false);
+			GameObject wing = AvatarDictionary[CurClothes].transform.Find("Bip001/Bip001 Pelvis/Bip001 Spine/transform2/Grad2/locator2/chibang_ani2").gameObject;
+			wing.SetActive(clothesLevel == 7 ? true:false);
 			foreach(var pair in ClothesPsDictionary)
 			{
 				pair.Value.SetActive(pair.Key == clothesLevel);
@@ -475,14 +475,14 @@ namespace Assets.Script.View
 			unlockBtn.GetComponent<UIButton>().isEnabled = active;
 		}
 		
-		void RefreshSummonPanel(SummonManager.SummonType summonIType)
+		void RefreshSummonPanel(SummonManager.SummonType summonType)
 		{
-			var temp = CurSummon;
-			CurSummon = summonIType;
+			var previousSummon = CurSummon;
+			CurSummon = summonType;
 			
-			if(SummonDictionary.ContainsKey(temp))
+			if(SummonDictionary.ContainsKey(previousSummon))
 			{
-				SummonDictionary[temp].SetActive(false);
+				SummonDictionary[previousSummon].SetActive(false);
 			}
 			
 			if(SummonDictionary.ContainsKey(CurSummon))

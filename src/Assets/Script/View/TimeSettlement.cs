@@ -70,7 +70,7 @@ namespace Assets.Script.View
         /// <summary>
         /// 刷新定时奖励面板
         /// </summary>
-        private void RefreshDailyBounsSettlement()
+        private void RefreshTimeSettlement()
         {
             var rewardCount = PlayerManager.GetInstance().GetTimeRewardCount();
             _rewardCountLabel.text = rewardCount.ToString();
@@ -120,7 +120,7 @@ namespace Assets.Script.View
 
             ConfirmBtn.SetActive(true);
             _particleObj.SetActive(false);
-            RefreshDailyBounsSettlement();
+            RefreshTimeSettlement();
 
             // Sounds are spaced at 0.1, 0.8, 1.3 and 1.8 s to line up with the staged entry
             // tweens.

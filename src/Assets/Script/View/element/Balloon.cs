@@ -57,13 +57,13 @@ namespace Assets.Script.View.element
             // it already is.
             pos.y -= 6;
 
-            Hashtable parmas = new Hashtable();
-            parmas.Add("islocal", true);
-            parmas.Add("easeType", iTween.EaseType.easeInOutQuad);
-            parmas.Add("position", pos);
-            parmas.Add("time", 2f);
+            Hashtable args = new Hashtable();
+            args.Add("islocal", true);
+            args.Add("easeType", iTween.EaseType.easeInOutQuad);
+            args.Add("position", pos);
+            args.Add("time", 2f);
 
-            iTween.MoveFrom(balloon.transform.parent.gameObject, parmas);
+            iTween.MoveFrom(balloon.transform.parent.gameObject, args);
             balloon.SetActive(true);
         }
 
