@@ -363,7 +363,7 @@ namespace Assets.Script.View
 		void RefreshUpgradePanel(int targetClothes)
 		{
 			ItemObject itemObject = ItemManager.GetInstance().GetItemObject((int)CurClothes);
-			int targetIndex = (int)targetClothes;
+			int targetIndex = targetClothes;
 			GameObject unlockBtn = ClothesGridPanel.transform.Find("unlockBtn").gameObject;
 			GameObject dressBtn = ClothesGridPanel.transform.Find("dressBtn").gameObject;
 			int curClothes= (int)PlayerManager.GetInstance().GetPlayUser().ClothesIndex;
@@ -634,9 +634,9 @@ namespace Assets.Script.View
 		{
 			int curIndex = (int)CurClothes;
 			curIndex --;
-			if(curIndex < 2001)
+			if(curIndex < (int)ClothesManager.Clothes.Rabbit)
 			{
-				curIndex = 2006;
+				curIndex = (int)ClothesManager.Clothes.Shaman;
 			}
 			RefreshClothesPanel((ClothesManager.Clothes)curIndex);
 		}
@@ -648,9 +648,9 @@ namespace Assets.Script.View
 		{
 			int curIndex = (int)CurClothes;
 			curIndex ++;
-			if(curIndex > 2006)
+			if(curIndex > (int)ClothesManager.Clothes.Shaman)
 			{
-				curIndex = 2001;
+				curIndex = (int)ClothesManager.Clothes.Rabbit;
 			}
 			RefreshClothesPanel((ClothesManager.Clothes)curIndex);
 		}
@@ -663,9 +663,9 @@ namespace Assets.Script.View
 		{
 			int curIndex = (int)CurSummon;
 			curIndex --;
-			if(curIndex < 9001)
+			if(curIndex < (int)SummonManager.SummonType.Panda)
 			{
-				curIndex = 9002;
+				curIndex = (int)SummonManager.SummonType.Cattle;
 			}
 			RefreshSummonPanel((SummonManager.SummonType)(curIndex));
 		}
@@ -674,9 +674,9 @@ namespace Assets.Script.View
 		{
 			int curIndex = (int)CurSummon;
 			curIndex ++;
-			if(curIndex > 9002)
+			if(curIndex > (int)SummonManager.SummonType.Cattle)
 			{
-				curIndex = 9001;
+				curIndex = (int)SummonManager.SummonType.Panda;
 			}
 			RefreshSummonPanel((SummonManager.SummonType)(curIndex));
 		}

@@ -427,7 +427,7 @@ namespace Assets.Script.View
             }
 
             // Costume 2002 can additionally use its skill only while the lucky-draw check passes.
-            if (clothesIndex == 2002 && !LuckyDrawManager.GetInstance().CheckLuckyDrawStatus())
+            if (clothesIndex == (uint)ClothesManager.Clothes.Maid && !LuckyDrawManager.GetInstance().CheckLuckyDrawStatus())
             {
                 UIManager.GetInstance().ShowTips("You can't use this skill currently.", Color.white, 1.0f);
                 return;

@@ -29,7 +29,7 @@ namespace Assets.Script.View
             // Ids 2001 to 2006 are cast to ClothesManager.Clothes, and the enum member name is
             // used as the sprite name, so each id must have an enum member whose name matches an
             // atlas sprite.
-            for (int itemId = 2001; itemId <= 2006; itemId++)
+            for (int itemId = (int)ClothesManager.Clothes.Rabbit; itemId <= (int)ClothesManager.Clothes.Shaman; itemId++)
             {
                 ClothesManager.Clothes clothesEnum = (ClothesManager.Clothes)itemId;
                 GameObject obj = content.transform.Find(itemId.ToString()).gameObject;
@@ -43,7 +43,7 @@ namespace Assets.Script.View
 
             // Summon ids 9001 and 9002 follow the same rule: the enum member name is the sprite
             // name and the child is named by the id.
-            for (int summonId = 9001; summonId <= 9002; summonId++)
+            for (int summonId = (int)SummonManager.SummonType.Panda; summonId <= (int)SummonManager.SummonType.Cattle; summonId++)
             {
                 SummonManager.SummonType summonEnum = (SummonManager.SummonType)summonId;
                 GameObject obj = content.transform.Find(summonId.ToString()).gameObject;
@@ -83,7 +83,7 @@ namespace Assets.Script.View
         {
             // These ranges must stay the same as the ones in Awake, or the dictionary lookup
             // throws KeyNotFoundException.
-            for (int itemId = 2001; itemId <= 2006; itemId++)
+            for (int itemId = (int)ClothesManager.Clothes.Rabbit; itemId <= (int)ClothesManager.Clothes.Shaman; itemId++)
             {
                 GameObject obj = this.HeadDictionary[itemId];
 
@@ -98,7 +98,7 @@ namespace Assets.Script.View
                 }
             }
 
-            for (int summonId = 9001; summonId <= 9002; summonId++)
+            for (int summonId = (int)SummonManager.SummonType.Panda; summonId <= (int)SummonManager.SummonType.Cattle; summonId++)
             {
                 GameObject obj = this.HeadDictionary[summonId];
 
