@@ -89,16 +89,16 @@ namespace Assets.Script.Load
                 }
                 else
                 {
-                    string _accountId = PlayerManager.GetInstance().GetUserSetting().AccountId;
+                    string accountId = PlayerManager.GetInstance().GetUserSetting().AccountId;
 
                     // With no stored account the device identifier is the login account, with an
                     // empty password.
-                    if (_accountId == string.Empty)
+                    if (accountId == string.Empty)
                     {
-                        _accountId = SystemInfo.deviceUniqueIdentifier; //设备唯一标志符
+                        accountId = SystemInfo.deviceUniqueIdentifier; //设备唯一标志符
                     }
 
-                    NetworkMgr.GetInstance().Account = _accountId;
+                    NetworkMgr.GetInstance().Account = accountId;
                     NetworkMgr.GetInstance().PassWord = string.Empty;
 
                     NetworkMgr.PSend.SEND_CG_REQ_LOGIN();

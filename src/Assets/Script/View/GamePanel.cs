@@ -150,21 +150,21 @@ namespace Assets.Script.View
             UIEventListener.Get(transform.Find("CoinSwitch/GoldTypeIcon").gameObject).onClick = this.OnSwitchCoinClick;
             UIEventListener.Get(_disableTouchLayer).onClick = this.OnDisableTouchLayerClick;
             UIEventListener.Get(_disableTouchLayerForClothes).onClick = this.OnDisableTouchLayerForClothesClick;
-            GameObject _switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
+            GameObject switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
             // Each of the five slot buttons shares one handler. The handler reads the slot number
             // from the GameObject tag, so each tag must parse as an int from 1 to 5.
             for (int i = 1; i <= 5; i++)
             {
                 string useName = "switchItem" + i + "/GoldIcon";
-                GameObject nameBtn = _switchParent.transform.Find(useName).gameObject;
+                GameObject nameBtn = switchParent.transform.Find(useName).gameObject;
                 UIEventListener.Get(nameBtn).onClick = this.OnCoinSwitchClick;
             }
 
-            GameObject _switchParentForClothes = transform.Find("skillbg/switchBg").gameObject;
+            GameObject switchParentForClothes = transform.Find("skillbg/switchBg").gameObject;
             for (int i = 1; i <= 5; i++)
             {
                 string useName = "switchItem" + i + "/clothesIcon";
-                GameObject nameBtn = _switchParentForClothes.transform.Find(useName).gameObject;
+                GameObject nameBtn = switchParentForClothes.transform.Find(useName).gameObject;
                 UIEventListener.Get(nameBtn).onClick = this.OnRainbowSwitchClick;
             }
             //sprite name list
@@ -201,7 +201,7 @@ namespace Assets.Script.View
             if (clothesIndex == 0)
             {
                 // Clothes index 0 hides the whole costume switch area.
-                _switchParentForClothes.transform.parent.gameObject.SetActive(false);
+                switchParentForClothes.transform.parent.gameObject.SetActive(false);
             }
         }
         private void OnSwithGameModeBtnClick(GameObject go)
@@ -264,7 +264,7 @@ namespace Assets.Script.View
             AudioHelper.GetInstance().PlayAudio(this.gameObject, AudioHelper.MusicTypeEffect.Button);
             _isSwitchClothesState = true;
 
-            GameObject _switchParentForClothes = transform.Find("skillbg/switchBg").gameObject;
+            GameObject switchParentForClothes = transform.Find("skillbg/switchBg").gameObject;
             // The dictionary is rebuilt on every click because the worn costume was removed from
             // it last time, and that costume may have changed since.
             ClothesNameDictionary.Clear();
@@ -282,7 +282,7 @@ namespace Assets.Script.View
             foreach (System.Collections.Generic.KeyValuePair<int, string> anItem in ClothesNameDictionary)
             {
                 string useName = "switchItem" + index.ToString() + "/clothesIcon";
-                GameObject nameBtn = _switchParentForClothes.transform.Find(useName).gameObject;
+                GameObject nameBtn = switchParentForClothes.transform.Find(useName).gameObject;
                 int itemIndex = anItem.Key;
                 ItemObject itemObject = ItemManager.GetInstance().GetItemObject(itemIndex);
                 // The lock icon shows only when the count is exactly 0.
@@ -300,12 +300,12 @@ namespace Assets.Script.View
             else
             {
                 _disableTouchLayerForClothes.SetActive(true);
-                _switchParentForClothes.SetActive(true);
+                switchParentForClothes.SetActive(true);
                 StartCoroutine(PlayClothesSwitchAnim());
                 for (int i = 1; i <= 5; i++)
                 {
                     string useName = "switchItem" + i + "/clothesIcon";
-                    GameObject nameBtn = _switchParentForClothes.transform.Find(useName).gameObject;
+                    GameObject nameBtn = switchParentForClothes.transform.Find(useName).gameObject;
                     System.Collections.Hashtable aHash = new System.Collections.Hashtable();
                     aHash.Add("position", toList[i - 1]);
                     aHash.Add("time", 0.3f);
@@ -324,12 +324,12 @@ namespace Assets.Script.View
             // Busy until the reverse sweep hides the menu, so a click cannot reopen it first.
             _isSwitchClothesState = true;
             _disableTouchLayerForClothes.SetActive(false);
-            GameObject _switchParentForClothes = transform.Find("skillbg/switchBg").gameObject;
+            GameObject switchParentForClothes = transform.Find("skillbg/switchBg").gameObject;
             StartCoroutine(PlayClothesSwitchAnimReverse());
             for (int i = 1; i <= 5; i++)
             {
                 string useName = "switchItem" + i + "/clothesIcon";
-                GameObject nameBtn = _switchParentForClothes.transform.Find(useName).gameObject;
+                GameObject nameBtn = switchParentForClothes.transform.Find(useName).gameObject;
                 System.Collections.Hashtable aHash = new System.Collections.Hashtable();
                 aHash.Add("position", fromList[i - 1]);
                 aHash.Add("time", 0.3f);
@@ -349,7 +349,7 @@ namespace Assets.Script.View
         /// </summary>
         System.Collections.IEnumerator PlayClothesSwitchAnim()
         {
-            GameObject _switchParent = transform.Find("skillbg/switchBg").gameObject;
+            GameObject switchParent = transform.Find("skillbg/switchBg").gameObject;
             GameObject curAnim = null;
             for (int i = 1; i <= 5; i++)
             {
@@ -359,8 +359,8 @@ namespace Assets.Script.View
                 {
                     curAnim.SetActive(false);
                 }
-                curAnim = _switchParent.transform.Find(name1).gameObject;
-                _switchParent.transform.Find(name1).gameObject.SetActive(true);
+                curAnim = switchParent.transform.Find(name1).gameObject;
+                switchParent.transform.Find(name1).gameObject.SetActive(true);
                 yield return new WaitForSeconds(0.1f);
             }
             if (curAnim != null)
@@ -378,7 +378,7 @@ namespace Assets.Script.View
         /// </summary>
         System.Collections.IEnumerator PlayClothesSwitchAnimReverse()
         {
-            GameObject _switchParent = transform.Find("skillbg/switchBg").gameObject;
+            GameObject switchParent = transform.Find("skillbg/switchBg").gameObject;
             GameObject curAnim = null;
             for (int i = 5; i >= 1; i--)
             {
@@ -387,8 +387,8 @@ namespace Assets.Script.View
                 {
                     curAnim.SetActive(false);
                 }
-                curAnim = _switchParent.transform.Find(name1).gameObject;
-                _switchParent.transform.Find(name1).gameObject.SetActive(true);
+                curAnim = switchParent.transform.Find(name1).gameObject;
+                switchParent.transform.Find(name1).gameObject.SetActive(true);
                 yield return new WaitForSeconds(0.1f);
             }
             if (curAnim != null)
@@ -399,7 +399,7 @@ namespace Assets.Script.View
             _isSwitchClothesState = false;
             // Hiding the panel any earlier would cut off the closing tweens, which last up to 0.7
             // s.
-            _switchParent.SetActive(false);
+            switchParent.SetActive(false);
         }
 
 
@@ -604,7 +604,7 @@ namespace Assets.Script.View
             if (_isSwitchState) return;
             AudioHelper.GetInstance().PlayAudio(this.gameObject, AudioHelper.MusicTypeEffect.Button);
             _isSwitchState = true;
-            GameObject _switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
+            GameObject switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
             // The list is rebuilt in full because the previous open removed an entry. Calling
             // RemoveAt on the trimmed list would drop the wrong name.
             spriteNameList.Clear();
@@ -634,7 +634,7 @@ namespace Assets.Script.View
             for (int i = 1; i <= 5; i++)
             {
                 string useName = "switchItem" + i + "/GoldIcon";
-                GameObject nameBtn = _switchParent.transform.Find(useName).gameObject;
+                GameObject nameBtn = switchParent.transform.Find(useName).gameObject;
                 int itemIndex = itemIndexList[i - 1];
                 nameBtn.transform.Find("lockIcon").gameObject.SetActive(!unlockCoinTypeList.Contains(itemIndex));
                 nameBtn.GetComponent<UISprite>().spriteName = spriteNameList[i - 1];
@@ -654,12 +654,12 @@ namespace Assets.Script.View
             else
             {
                 _disableTouchLayer.SetActive(true);
-                _switchParent.SetActive(true);
+                switchParent.SetActive(true);
                 StartCoroutine(PlayCoinSwitchAnim());
                 for (int i = 1; i <= 5; i++)
                 {
                     string useName = "switchItem" + i + "/GoldIcon";
-                    GameObject nameBtn = _switchParent.transform.Find(useName).gameObject;
+                    GameObject nameBtn = switchParent.transform.Find(useName).gameObject;
                     System.Collections.Hashtable aHash = new System.Collections.Hashtable();
                     aHash.Add("position", toList[i - 1]);
                     aHash.Add("time", 0.3f);
@@ -677,12 +677,12 @@ namespace Assets.Script.View
             // Busy until the reverse sweep hides the menu, so a click cannot reopen it first.
             _isSwitchState = true;
             _disableTouchLayer.SetActive(false);
-            GameObject _switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
+            GameObject switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
             StartCoroutine(PlayCoinSwitchAnimReverse());
             for (int i = 1; i <= 5; i++)
             {
                 string useName = "switchItem" + i + "/GoldIcon";
-                GameObject nameBtn = _switchParent.transform.Find(useName).gameObject;
+                GameObject nameBtn = switchParent.transform.Find(useName).gameObject;
                 System.Collections.Hashtable aHash = new System.Collections.Hashtable();
                 aHash.Add("position", fromList[i - 1]);
                 aHash.Add("time", 0.3f);
@@ -701,7 +701,7 @@ namespace Assets.Script.View
         /// </summary>
         System.Collections.IEnumerator PlayCoinSwitchAnimReverse()
         {
-            GameObject _switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
+            GameObject switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
             GameObject curAnim = null;
             for (int i = 5; i >= 1; i--)
             {
@@ -710,8 +710,8 @@ namespace Assets.Script.View
                 {
                     curAnim.SetActive(false);
                 }
-                curAnim = _switchParent.transform.Find(name1).gameObject;
-                _switchParent.transform.Find(name1).gameObject.SetActive(true);
+                curAnim = switchParent.transform.Find(name1).gameObject;
+                switchParent.transform.Find(name1).gameObject.SetActive(true);
                 yield return new WaitForSeconds(0.1f);
             }
             if (curAnim != null)
@@ -720,7 +720,7 @@ namespace Assets.Script.View
             }
             yield return new WaitForSeconds(0.2f);
             _isSwitchState = false;
-            _switchParent.SetActive(false);
+            switchParent.SetActive(false);
         }
 
         /// <summary>
@@ -728,7 +728,7 @@ namespace Assets.Script.View
         /// </summary>
         System.Collections.IEnumerator PlayCoinSwitchAnim()
         {
-            GameObject _switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
+            GameObject switchParent = transform.Find("CoinSwitch/switchBg3").gameObject;
             GameObject curAnim = null;
             for (int i = 1; i <= 5; i++)
             {
@@ -737,8 +737,8 @@ namespace Assets.Script.View
                 {
                     curAnim.SetActive(false);
                 }
-                curAnim = _switchParent.transform.Find(name1).gameObject;
-                _switchParent.transform.Find(name1).gameObject.SetActive(true);
+                curAnim = switchParent.transform.Find(name1).gameObject;
+                switchParent.transform.Find(name1).gameObject.SetActive(true);
                 yield return new WaitForSeconds(0.1f);
             }
             if (curAnim != null)
