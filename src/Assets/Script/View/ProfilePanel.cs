@@ -205,11 +205,11 @@ namespace Assets.Script.View
             // Below VIP 6 the notice shows the next VIP level. At 6 or above it repeats the
             // current level.
             this.RechargeVipLevelLabel.text = vipLevel < 6 ? (vipLevel + 1).ToString() : vipLevel.ToString();
-            float curMoney = PlayerManager.GetInstance().GetRemainNextLevelRmb();
+            float remainRmb = PlayerManager.GetInstance().GetRemainNextLevelRmb();
             string message = "to purchase [ffff00ff]{0:F2}$ [ffffffff]you can become";
             // The amount still needed for the next VIP level is shown with two decimals, for
             // example 4.5 shows as 4.50.
-            message = string.Format(message, curMoney);
+            message = string.Format(message, remainRmb);
             this.RechargeNoticeLabel.text = message;
 
             // vip 特权

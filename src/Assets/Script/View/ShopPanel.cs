@@ -194,9 +194,9 @@ namespace Assets.Script.View
 			VipLabel.text = vipLv.ToString ();
 			// At the top tier (6) the "next" label repeats the current tier.
 			NextVipLabel.text = vipLv < 6 ? (vipLv + 1).ToString() : vipLv.ToString();
-			float remainExp = PlayerManager.GetInstance ().GetRemainNextLevelRmb ();
+			float remainRmb = PlayerManager.GetInstance ().GetRemainNextLevelRmb ();
 		    string info = "to purchase [ffff00ff]{0:F2}$ [ffffffff]you can become";
-			info = string.Format(info, remainExp);
+			info = string.Format(info, remainRmb);
 			NoticeLabel.text = info;
 			// The bar fills in sixths of the tier, not by exp: tier 3 gives 0.5 and tier 6 gives
 			// 1.
