@@ -126,7 +126,7 @@ namespace Assets.Script.Network
             // The id arrives big-endian. For example, bytes 00 0A read as 0x0A00 on a
             // little-endian host; shifting gives 0x0A000000, and NetworkToHostOrder swaps that to
             // 0x0000000A, so the id is 10.
-            UInt16 bigID = (UInt16)IPAddress.NetworkToHostOrder((int)msgId << 16);
+            UInt16 bigID = (UInt16)IPAddress.NetworkToHostOrder(msgId << 16);
             _recvMsg.Position = 2;
             _recvMsg.Read(_msgBody, 0, length - 2);
             // Copies the payload into its own stream so deserializing does not depend on the
@@ -135,7 +135,7 @@ namespace Assets.Script.Network
             body.Write(_msgBody, 0, length - 2);
             body.Position = 0;
             //提示
-            if (bigID == 10)
+            if ((MsgId)bigID == MsgId.ID_MsgTip)
             {
                 MsgTip t = new MsgTip();
                 MsgTip.Deserialize(body, t);
@@ -143,7 +143,7 @@ namespace Assets.Script.Network
                 PSend.SEND_CG_REQ_MSGID(MsgId.ID_Login, true);
             }
             //游戏服版本号
-            if (bigID == 3)
+            if ((MsgId)bigID == MsgId.ID_SrvVersion)
             {
                 SrvVersion s = new SrvVersion();
                 SrvVersion.Deserialize(body, s);
@@ -153,7 +153,7 @@ namespace Assets.Script.Network
                 PSend.SEND_CG_REQ_MSGID(MsgId.ID_GameServer, true);
             }
             //游戏服信息
-            if (bigID == 11)
+            if ((MsgId)bigID == MsgId.ID_GameServer)
             {
                 GameServer gameServer = new GameServer();
                 GameServer.Deserialize(body, gameServer);
@@ -257,7 +257,7 @@ namespace Assets.Script.Network
             }
             msg.Read(_recvId, 0, 2);
             int iid = BitConverter.ToUInt16(_recvId, 0);
-            UInt16 ID = (UInt16)IPAddress.NetworkToHostOrder((int)iid << 16); 
+            UInt16 ID = (UInt16)IPAddress.NetworkToHostOrder(iid << 16); 
             msg.Position = 2;
             msg.Read(_msgBody, 0, size);
             Stream body = new MemoryStream();
