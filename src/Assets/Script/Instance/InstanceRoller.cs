@@ -223,7 +223,7 @@ namespace Assets.Script.Instance
 			Instance102RollerResult[] r = new Instance102RollerResult[3];
 			// Example: item Nurse with i=2, j=6 gives Nurse, Power2, Power6. With i=1, j=6 it
 			// gives Nurse, Nurse, Power6.
-			r[0] = (Instance102RollerResult)result;
+			r[0] = result;
 			r[1] = i == 1 ?  result : a[i];
 			r[2] = j == 1 ?  result : a[j];
 			
@@ -253,7 +253,7 @@ namespace Assets.Script.Instance
 			};
 			
 			Instance103RollerResult[] r = new Instance103RollerResult[3];
-			r[0] = (Instance103RollerResult)result;
+			r[0] = result;
 			r[1] = i == 1 ?  result : a[i];
 			r[2] = j == 1 ?  result : a[j];
 			
