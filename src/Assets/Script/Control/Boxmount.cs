@@ -18,8 +18,7 @@ namespace Assets.Script.Control
 	    {
 	        // The mount's rotation never turns this offset.
 	        var target = Mount.transform.position - _distance;
-	        var pos = target;
-            gameObject.transform.position = pos;
+            gameObject.transform.position = target;
 	    }
     }
 }
