@@ -14,17 +14,13 @@ public class ResourceManager
 
 	public static string getAppPath(string szLocalPath)
 	{
-		string szAppPath = string.Empty;
-		szAppPath = ("jar:file://" + Application.dataPath + "!/assets/" + szLocalPath);
-		return szAppPath;
+		return "jar:file://" + Application.dataPath + "!/assets/" + szLocalPath;
 	}
 
 	// asset bundle path in local os
 	public static string getAssetFullPath(string szLocalPath)
 	{
-		string szAssetPath = string.Empty;
-		szAssetPath = ("jar:file://" + Application.dataPath + "!/assets/" + szLocalPath);
-		return szAssetPath;
+		return "jar:file://" + Application.dataPath + "!/assets/" + szLocalPath;
 	}
 
 	public static bool isLoadAllResource()
