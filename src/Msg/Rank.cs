@@ -177,12 +177,12 @@ namespace Msg
 			// message. Fields already set on a passed-in instance persist unless overwritten.
 			while (true)
 			{
-				int num = stream.ReadByte();
-				if (num == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					break;
 				}
-				switch (num)
+				switch (keyByte)
 				{
 				// Single-byte tag switch. It works because every field number here is below 16, so
 				// each tag fits in one varint byte. A field numbered 16 or higher would fall
@@ -270,7 +270,7 @@ namespace Msg
 				{
 					// Unknown fields, and known fields sent with an unexpected wire type, are
 					// decoded as a full key here and skipped rather than rejected.
-					SilentOrbit.ProtocolBuffers.Key key = SilentOrbit.ProtocolBuffers.ProtocolParser.ReadKey((byte)num, stream);
+					SilentOrbit.ProtocolBuffers.Key key = SilentOrbit.ProtocolBuffers.ProtocolParser.ReadKey((byte)keyByte, stream);
 					uint field = key.Field;
 					// A tag of zero is never valid in protobuf. Seeing one usually means the
 					// stream is misaligned or corrupt.
@@ -297,17 +297,17 @@ namespace Msg
 			// followed by bytes at positions 10 to 14 gives a limit of 15. This requires a
 			// seekable stream that reports Position.
 			long limit = SilentOrbit.ProtocolBuffers.ProtocolParser.ReadUInt32(stream);
-			long oldLimit = stream.Position + limit;
-			while (stream.Position < oldLimit)
+			long endPosition = stream.Position + limit;
+			while (stream.Position < endPosition)
 			{
-				int num = stream.ReadByte();
+				int keyByte = stream.ReadByte();
 				// Inside a length-delimited message, end of stream before the limit means the data
 				// is truncated, unlike the top-level loop where it ends the message normally.
-				if (num == -1)
+				if (keyByte == -1)
 				{
 					throw new global::System.IO.EndOfStreamException();
 				}
-				switch (num)
+				switch (keyByte)
 				{
 				case 8:
 				{
@@ -388,7 +388,7 @@ namespace Msg
 				}
 				default:
 				{
-					SilentOrbit.ProtocolBuffers.Key key = SilentOrbit.ProtocolBuffers.ProtocolParser.ReadKey((byte)num, stream);
+					SilentOrbit.ProtocolBuffers.Key key = SilentOrbit.ProtocolBuffers.ProtocolParser.ReadKey((byte)keyByte, stream);
 					uint field = key.Field;
 					if (field == 0)
 						throw new global::System.IO.IOException("Invalid field id: 0, something went wrong in the stream");
@@ -400,7 +400,7 @@ namespace Msg
 			
 			// A field whose value runs across the length boundary leaves Position past the limit.
 			// That is treated as an error rather than silently accepted.
-			if (stream.Position != oldLimit)
+			if (stream.Position != endPosition)
 			{
 				throw new global::System.InvalidOperationException("Read past max limit");
 			}

@@ -111,12 +111,12 @@ namespace Msg
 				instance.Ranks = new System.Collections.Generic.List<Msg.Rank>();
 			while (true)
 			{
-				int num = stream.ReadByte();
-				if (num == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					break;
 				}
-				switch (num)
+				switch (keyByte)
 				{
 				// Tag 10 is field 1 with wire type 2 (length-delimited). Each occurrence adds one
 				// entry in stream order, so the ranking order is preserved.
@@ -152,7 +152,7 @@ namespace Msg
 				}
 				default:
 				{
-					SilentOrbit.ProtocolBuffers.Key key = SilentOrbit.ProtocolBuffers.ProtocolParser.ReadKey((byte)num, stream);
+					SilentOrbit.ProtocolBuffers.Key key = SilentOrbit.ProtocolBuffers.ProtocolParser.ReadKey((byte)keyByte, stream);
 					uint field = key.Field;
 					if (field == 0)
 						throw new global::System.IO.IOException("Invalid field id: 0, something went wrong in the stream");
@@ -178,15 +178,15 @@ namespace Msg
 			// Same boundary rule as in Rank: the prefix is a byte count measured from just after
 			// the prefix itself.
 			long limit = SilentOrbit.ProtocolBuffers.ProtocolParser.ReadUInt32(stream);
-			long oldLimit = stream.Position + limit;
-			while (stream.Position < oldLimit)
+			long endPosition = stream.Position + limit;
+			while (stream.Position < endPosition)
 			{
-				int num = stream.ReadByte();
-				if (num == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					throw new global::System.IO.EndOfStreamException();
 				}
-				switch (num)
+				switch (keyByte)
 				{
 				case 10:
 				{
@@ -218,7 +218,7 @@ namespace Msg
 				}
 				default:
 				{
-					SilentOrbit.ProtocolBuffers.Key key = SilentOrbit.ProtocolBuffers.ProtocolParser.ReadKey((byte)num, stream);
+					SilentOrbit.ProtocolBuffers.Key key = SilentOrbit.ProtocolBuffers.ProtocolParser.ReadKey((byte)keyByte, stream);
 					uint field = key.Field;
 					if (field == 0)
 						throw new global::System.IO.IOException("Invalid field id: 0, something went wrong in the stream");
@@ -230,7 +230,7 @@ namespace Msg
 			
 			// If a nested entry or field overruns the declared length, the mismatch is reported
 			// here after the loop ends.
-			if (stream.Position != oldLimit)
+			if (stream.Position != endPosition)
 			{
 				throw new global::System.InvalidOperationException("Read past max limit");
 			}
