@@ -9,7 +9,7 @@ public class WinningsEventNotify : MonoBehaviour
 {
     UILabel winningsCount;
     int count;
-    int temp;
+    int shownCount;
     int distance;
     void Awake()
     {
@@ -21,7 +21,7 @@ public class WinningsEventNotify : MonoBehaviour
         winningsCount.text = PlayerManager.GetInstance().GetPlayUser().PrizePool.ToString();
         count = (int)PlayerManager.GetInstance().GetPlayUser().PrizePool;
         NotificationCenter.DefaultCenter().AddObserver(this, "OnWinningsChange");
-        temp = (int)PlayerManager.GetInstance().GetPlayUser().PrizePool;
+        shownCount = (int)PlayerManager.GetInstance().GetPlayUser().PrizePool;
 
         StartCoroutine(adjustWinnings());
     }
@@ -29,26 +29,26 @@ public class WinningsEventNotify : MonoBehaviour
     void OnWinningsChange(Notification NotifyParams)
     {
         count = (int)PlayerManager.GetInstance().GetPlayUser().PrizePool;
-        // A hundredth of the gap to the shown value, e.g. count 5000 and temp 4000 give step 10;
+        // A hundredth of the gap to the shown value, e.g. count 5000 and shownCount 4000 give step 10;
         // negative when the pool drops.
-        distance =  (count - temp) / 100;
+        distance =  (count - shownCount) / 100;
     }
    
     IEnumerator adjustWinnings()
     {
         while (true)
         {
-            // Steps by distance while temp is more than one step from count, then snaps to count;
+            // Steps by distance while shownCount is more than one step from count, then snaps to count;
             // a gap under 100 gives step 0 and snaps at once.
-            if (distance != 0 && Mathf.Abs(count - temp) > Mathf.Abs(distance))
+            if (distance != 0 && Mathf.Abs(count - shownCount) > Mathf.Abs(distance))
             {
-                temp = temp + distance;
-                winningsCount.text = temp.ToString();
+                shownCount = shownCount + distance;
+                winningsCount.text = shownCount.ToString();
             }
-            else if (temp != count)
+            else if (shownCount != count)
             {
-                temp = count;
-                winningsCount.text = temp.ToString();
+                shownCount = count;
+                winningsCount.text = shownCount.ToString();
             }
             yield return new WaitForSeconds(0.02f);
         }
