@@ -28,13 +28,13 @@ namespace Assets.Script.Control
         /// <summary>
         /// 播放成就窗口
         /// </summary>
-        public void PlayAchievementAnimation(int achievmentIndex)
+        public void PlayAchievementAnimation(int achievementIndex)
         {
             //播放声音
             AudioHelper.GetInstance().PlayAudio(gameObject, AudioHelper.MusicTypeEffect.AchievementFinsh, false, true, true, 1f, "Sounds/");
             // The sound has already played here, so an unknown index still plays it but shows no
             // popup.
-            var achievementConf = AchievementManager.GetInstance().GetAchievementConf(achievmentIndex);
+            var achievementConf = AchievementManager.GetInstance().GetAchievementConf(achievementIndex);
             if (achievementConf == null)
             {
                 return;
@@ -46,10 +46,10 @@ namespace Assets.Script.Control
             AchievementAnimation.GetComponent<Animation>().Play("chengjiu2");
             // The popup hides after a fixed 2 seconds, not when the clip ends. Overlapping calls
             // each start a timer, so an earlier one can hide a later popup early.
-            StartCoroutine(AchievementAnimationFinsh());
+            StartCoroutine(AchievementAnimationFinish());
         }
 
-        IEnumerator AchievementAnimationFinsh()
+        IEnumerator AchievementAnimationFinish()
         {
             yield return new WaitForSeconds(2f);
             AchievementAnimation.SetActive(false);
