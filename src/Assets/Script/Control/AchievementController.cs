@@ -18,10 +18,10 @@ namespace Assets.Script.Control
             NotificationCenter.DefaultCenter().AddObserver(this, "OnAchievementFinsh");
         }
 
-        void OnAchievementFinsh(Notification notifyParmas)
+        void OnAchievementFinsh(Notification notifyParams)
         {
             // The notification data must be a boxed int. Any other type makes this cast throw.
-            int achievementIndex = (int)notifyParmas.data;
+            int achievementIndex = (int)notifyParams.data;
             PlayAchievementAnimation(achievementIndex);
         }
 
