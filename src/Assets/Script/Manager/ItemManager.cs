@@ -204,14 +204,14 @@ namespace Assets.Script.Manager
                 NotificationCenter.DefaultCenter().PostNotification(null, "OnItemCountChange", itemIndex);
             }
             //服装的处理
-            if (itemIndex >= 2001 && itemIndex <= 2006)
+            if (itemIndex >= (int)ClothesManager.Clothes.Rabbit && itemIndex <= (int)ClothesManager.Clothes.Shaman)
             {
                 NotificationCenter.DefaultCenter().PostNotification(null, "OnClothesChange", itemIndex);
             }
             //换肤卡
             if (itemIndex >= 6011 && itemIndex <= 6064)
             {
-                CheckColthesCompound(itemIndex);
+                CheckClothesCompound(itemIndex);
             }
 
 
@@ -224,7 +224,7 @@ namespace Assets.Script.Manager
         /// and the given card is one of its costs. Outfits with no upgrade entry at their current
         /// level are skipped.
         /// </summary>
-        private void CheckColthesCompound(int itemIndex)
+        private void CheckClothesCompound(int itemIndex)
         {
             foreach (ClothesManager.Clothes clothes in Enum.GetValues(typeof(ClothesManager.Clothes)))
             {
@@ -235,7 +235,7 @@ namespace Assets.Script.Manager
                 {
                     continue;
                 }
-                ClothesUpConf scopd = sc.SkillUpConfs[clothesObj.SkillLv];
+                ClothesUpConf upConf = sc.SkillUpConfs[clothesObj.SkillLv];
                 bool can = true;
                 bool isCardClothes=false;
 
@@ -244,12 +244,11 @@ namespace Assets.Script.Manager
                 // items. Each lookup creates a zero-count entry for items never received.
                 for (int i = 0; i < 4; i++)
                 {
-                    ClothesElement ce = scopd.ItemList[i];
+                    ClothesElement ce = upConf.ItemList[i];
                     int costItemIndex = ce.ItemIndex;
                     int costItemCount = ce.ItemCount;
-                    ItemObject haveItemCount = ItemManager.GetInstance().GetItemObject(costItemIndex);
-                    bool flag = costItemCount <= haveItemCount.ItemCount;
-                    can = can && flag;
+                    ItemObject haveItem = ItemManager.GetInstance().GetItemObject(costItemIndex);
+                    can = can && costItemCount <= haveItem.ItemCount;
                     isCardClothes = isCardClothes || costItemIndex == itemIndex;
                 }
 
@@ -259,7 +258,7 @@ namespace Assets.Script.Manager
                 if (can && isCardClothes)
                 {
 
-                    int price = scopd.CostMoney;
+                    int price = upConf.CostMoney;
                     // The truncating cast means fractional rainbow coin is ignored in the price
                     // check.
                     int HaveRainBowCoin = (int)PlayerManager.GetInstance().GetPlayUser().CurRainbowCoin;
