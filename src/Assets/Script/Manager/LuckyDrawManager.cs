@@ -202,9 +202,9 @@ namespace Assets.Script.Manager
 
                 // Constant rates that reach or leave _maxSpeed over each phase time. For reel 0
                 // the speed-up rate is 2 / 1 = 2 per s².
-                var _accelerateAc = _maxSpeed / _accelerateTimeList[i];
-                var _decelerateAc = _maxSpeed / _decelerateTimeList[i];
-                var _decelerateDistance = _decelerateAc * _decelerateTimeList[i] * _decelerateTimeList[i] / 2;
+                var accelerateAc = _maxSpeed / _accelerateTimeList[i];
+                var decelerateAc = _maxSpeed / _decelerateTimeList[i];
+                var decelerateDistance = decelerateAc * _decelerateTimeList[i] * _decelerateTimeList[i] / 2;
 
                 //Accelerate
                 if (_accelerateList[i] > 0)
@@ -212,7 +212,7 @@ namespace Assets.Script.Manager
                     _accelerateList[i] -= Time.deltaTime;
                     var t = _accelerateTimeList[i] - _accelerateList[i];
                     // d = a·t²/2, so reel 0 ends its speed-up at 2·1/2 = 1.0 plus the offset.
-                    _rollerDistance[i] = _accelerateAc * t * t / 2 + _rollerOffset[i];
+                    _rollerDistance[i] = accelerateAc * t * t / 2 + _rollerOffset[i];
                 }
                 //AverageMoving
                 else if (_averageList[i] > 0 || (_result[i] == RollerItem.Unreturn))
@@ -220,21 +220,20 @@ namespace Assets.Script.Manager
                     _averageList[i] -= Time.deltaTime;
                     // a·T²/2 is the distance lost while speeding up, so this curve joins the
                     // acceleration one. For reel 0 at 1 s: 2·1 − 1 = 1.0.
-                    _rollerDistance[i] = _rotationTime * _maxSpeed - _accelerateAc * _accelerateTimeList[i] *_accelerateTimeList[i] / 2 + _rollerOffset[i];
+                    _rollerDistance[i] = _rotationTime * _maxSpeed - accelerateAc * _accelerateTimeList[i] *_accelerateTimeList[i] / 2 + _rollerOffset[i];
 
                     if (_averageList[i] <= 0)
                     {
-                        var temp = _result[i];
                         // Centre of the result item, half a slot below its edge. Parvalue100 (1)
                         // gives 0.0625 and Ice (24) gives 2.9375.
-                        var _luckyDrawAnimAddDistance = (int)temp * 0.125f - 0.0625f;
+                        var luckyDrawAnimAddDistance = (int)_result[i] * 0.125f - 0.0625f;
                         // Target is that item on the next full turn past the current distance. At
                         // d = 4.2, Floor(4.2/3 + 1)·3 = 6, so Parvalue100 gives 6.0625.
-                        var x = _luckyDrawAnimAddDistance + Mathf.Floor(_rollerDistance[i] / 3f + 1f) * 3f;
+                        var x = luckyDrawAnimAddDistance + Mathf.Floor(_rollerDistance[i] / 3f + 1f) * 3f;
                         // Strip the old offset, then pick a new one so that the raw distance plus
                         // the 3.0 brake distance lands exactly on x.
                         _rollerDistance[i] = _rollerDistance[i] - _rollerOffset[i];
-                        _rollerOffset[i] = x - _decelerateDistance - _rollerDistance[i];
+                        _rollerOffset[i] = x - decelerateDistance - _rollerDistance[i];
                     }
                 }
                 //Decelerate
@@ -243,8 +242,8 @@ namespace Assets.Script.Manager
                     _decelerateList[i] -= Time.deltaTime;
                     var t = _decelerateTimeList[i] - _decelerateList[i];
                     // Cruise position minus the speed lost while braking. After the full brake the
-                    // raw distance has grown by _decelerateDistance and the reel rests on x.
-                    _rollerDistance[i] = _maxSpeed * _rotationTime - _decelerateAc * t * t / 2 - _accelerateAc * _accelerateTimeList[i] * _accelerateTimeList[i] / 2 + _rollerOffset[i];
+                    // raw distance has grown by decelerateDistance and the reel rests on x.
+                    _rollerDistance[i] = _maxSpeed * _rotationTime - decelerateAc * t * t / 2 - accelerateAc * _accelerateTimeList[i] * _accelerateTimeList[i] / 2 + _rollerOffset[i];
                 }
                 //MovingFinish
                 else if (_rollerStatus[i])
@@ -343,13 +342,13 @@ namespace Assets.Script.Manager
             {
                 // The paid item is reel 0, or reel 1 when reel 0 is the Wild; in that case reels 1
                 // and 2 are equal.
-                var temp = _result[0];
-                if (temp == RollerItem.Wild)
+                var rewardItem = _result[0];
+                if (rewardItem == RollerItem.Wild)
                 {
-                    temp = _result[1];
+                    rewardItem = _result[1];
                 }
 
-                switch (temp)
+                switch (rewardItem)
                 {
                     case RollerItem.Free20Sec://免費玩20秒
                         SkillManager.GetInstance().PayRewardStair(SkillManager.SkillType.Free20Sec);
@@ -449,16 +448,16 @@ namespace Assets.Script.Manager
 
         public void LuckyDrawResultReturn(int result)
         {
-            var temp = (RollerItem)result;
+            var resultItem = (RollerItem)result;
             // Unreturn (0) counts as no result and starts nothing.
-            if (temp == RollerItem.Unreturn)
+            if (resultItem == RollerItem.Unreturn)
             {
                 return;
             }
 
             // A loss is shown as a random non-matching line, and the server value itself never
             // appears on a reel.
-            if (temp == RollerItem.NotWinning)
+            if (resultItem == RollerItem.NotWinning)
             {
                 var resultList = new[] { RollerItem.NotWinning, RollerItem.NotWinning, RollerItem.NotWinning };
 
@@ -503,17 +502,17 @@ namespace Assets.Script.Manager
                 // place.
                 for (var i = 0; i < resultList.Length; i++)
                 {
-                    var temp_tring = resultList[i];
+                    var swap = resultList[i];
                     var random = UnityEngine.Random.Range(0, resultList.Length);
                     resultList[i] = resultList[random];
-                    resultList[random] = temp_tring;
+                    resultList[random] = swap;
                 }
 
                 LuckyDrawStart(resultList[0], resultList[1], resultList[2]);
             }
             else
             {
-                var resultList = new[] { temp, temp, temp };
+                var resultList = new[] { resultItem, resultItem, resultItem };
                 // 20% of wins show the prize on two reels and a Wild on the third, which still
                 // meets the match rule in PayLuckyDrawReward.
                 if (UnityEngine.Random.Range(0, 20) < 4)
@@ -521,10 +520,10 @@ namespace Assets.Script.Manager
                     resultList[1] = RollerItem.Wild;
                     for (var i = 0; i < resultList.Length; i++)
                     {
-                        var temp_tring = resultList[i];
+                        var swap = resultList[i];
                         var random = UnityEngine.Random.Range(0, resultList.Length);
                         resultList[i] = resultList[random];
-                        resultList[random] = temp_tring;
+                        resultList[random] = swap;
                     }
                 }
 
