@@ -75,10 +75,10 @@ namespace Assets.Script.Manager
         public void OnPreloadingResources()
         {
             CSVReader csvReader = new CSVReader("Config/MapConf.csv");
-            int rowIndex = csvReader.getRowCount();
+            int rowCount = csvReader.getRowCount();
             // LevelCount is the row count of the stage table, not the highest stage index.
-            LevelCount = rowIndex;
-            for (int i = 0; i < rowIndex; ++ i )
+            LevelCount = rowCount;
+            for (int i = 0; i < rowCount; ++ i )
             {	
                 
                 MapConf mapConf = new MapConf();
@@ -101,8 +101,8 @@ namespace Assets.Script.Manager
             }
 
             CSVReader instanceConfReader = new CSVReader("Config/InstanceConf.csv");
-            int instanceRowIndex = instanceConfReader.getRowCount();
-            for(int i = 0; i < instanceRowIndex; i ++)
+            int instanceRowCount = instanceConfReader.getRowCount();
+            for(int i = 0; i < instanceRowCount; i ++)
             {
                 InstanceConf instanceConf = new InstanceConf();
                 int instanceIndex = instanceConfReader.getInt(i,0);
@@ -122,8 +122,8 @@ namespace Assets.Script.Manager
             }
 
             CSVReader unlockCsvReader = new CSVReader("Config/UnlockConf.csv");
-            int unlockRowCont = unlockCsvReader.getRowCount();
-            for (int i = 0; i < unlockRowCont; ++i)
+            int unlockRowCount = unlockCsvReader.getRowCount();
+            for (int i = 0; i < unlockRowCount; ++i)
             {
                 UnlockConf unlockConf = new UnlockConf();
                 unlockConf.MapId = unlockCsvReader.getInt(i, 0);
@@ -189,20 +189,20 @@ namespace Assets.Script.Manager
 						InstaceRewards.Add(rewardInstanceIndex,new InstaceReward());
 					}
 					instanceReward = InstaceRewards[rewardInstanceIndex];
-                    InstanceLevelConf lvcof = new InstanceLevelConf();
-					lvcof.MaxTimes = maxTimes;
-					lvcof.BaseCostCount = instanceBaseCost;
-					lvcof.AddCount = buyAdd;
+                    InstanceLevelConf levelConf = new InstanceLevelConf();
+					levelConf.MaxTimes = maxTimes;
+					levelConf.BaseCostCount = instanceBaseCost;
+					levelConf.AddCount = buyAdd;
 					// Keyed by player level; a repeated (stage, level) pair throws on Add.
-					instanceReward.LevelConfs.Add(levelInt,lvcof);
+					instanceReward.LevelConfs.Add(levelInt,levelConf);
                 }
                 else
                 {
-                    InstanceLevelConf lvcof = new InstanceLevelConf();
-					lvcof.MaxTimes = maxTimes;
-					lvcof.BaseCostCount = instanceBaseCost;
-					lvcof.AddCount = buyAdd;
-					instanceReward.LevelConfs.Add(levelInt,lvcof);
+                    InstanceLevelConf levelConf = new InstanceLevelConf();
+					levelConf.MaxTimes = maxTimes;
+					levelConf.BaseCostCount = instanceBaseCost;
+					levelConf.AddCount = buyAdd;
+					instanceReward.LevelConfs.Add(levelInt,levelConf);
                 }
             }
 
@@ -307,9 +307,9 @@ namespace Assets.Script.Manager
             switch ((MsgId)id)
             {
                 case MsgId.ID_MapData:
-                    MapData collectObject = new MapData();
-                    MapData.Deserialize(body, collectObject);
-                    foreach (var item in collectObject.Maps)
+                    MapData mapData = new MapData();
+                    MapData.Deserialize(body, mapData);
+                    foreach (var item in mapData.Maps)
                     {
                         DeserializeMapObject(item);
                     }
