@@ -403,7 +403,7 @@ namespace Assets.Script.Manager
                                         // through Coin.GetCoinType, and the server's x, y, z are
                                         // passed on. For Basket, SpawnerCoin then overrides y and
                                         // z as the put mode decides.
-                                        SpawnerCoin(coin.Id, pos, SpawnType.Basket, (CoinType)Assets.Script.BaseClass.Coin.GetCoinType((int)coin.Gold));
+                                        SpawnerCoin(coin.Id, pos, SpawnType.Basket, Assets.Script.BaseClass.Coin.GetCoinType((int)coin.Gold));
                                     }
                                 }
                                 break;
@@ -411,7 +411,7 @@ namespace Assets.Script.Manager
                             case CoinOrigin.CrowSilverBox:
                             case CoinOrigin.CrowGoldBox:
                                 {
-                                    List<CoinInfo> coinList2 = new List<CoinInfo>();
+                                    List<CoinInfo> coinList = new List<CoinInfo>();
                                     foreach (Msg.Coin coin in mes.Coins)
                                     {
                                         CoinInfo tempInfo = new CoinInfo();
@@ -423,9 +423,9 @@ namespace Assets.Script.Manager
                                         tempInfo.X = coin.X + Random.Range(-1.0f, 1.0f);
                                         tempInfo.Y = coin.Y;
                                         tempInfo.Z = coin.Z;
-                                        coinList2.Add(tempInfo);
+                                        coinList.Add(tempInfo);
                                     }
-                                    StartCoroutine(SkillManager.GetInstance().CrowBoxReward(coinList2));
+                                    StartCoroutine(SkillManager.GetInstance().CrowBoxReward(coinList));
                                 }
                                 break;
 
@@ -481,7 +481,7 @@ namespace Assets.Script.Manager
                             case CoinOrigin.Init:
                             case CoinOrigin.PushAll:
                                 {
-                                    List<CoinInfo> drapList2 = new List<CoinInfo>();
+                                    List<CoinInfo> coinList = new List<CoinInfo>();
                                     foreach (Msg.Coin coin in mes.Coins)
                                     {
                                         CoinInfo tempInfo = new CoinInfo();
@@ -491,9 +491,9 @@ namespace Assets.Script.Manager
                                         tempInfo.X = coin.X;
                                         tempInfo.Y = coin.Y;
                                         tempInfo.Z = coin.Z;
-                                        drapList2.Add(tempInfo);
+                                        coinList.Add(tempInfo);
                                     }
-                                    StartCoroutine(SkillManager.GetInstance().AddInitialCoin(drapList2));
+                                    StartCoroutine(SkillManager.GetInstance().AddInitialCoin(coinList));
                                 }
                                 break;
 
@@ -502,7 +502,7 @@ namespace Assets.Script.Manager
                                     foreach (Msg.Coin coin in mes.Coins)
                                     {
                                         Vector3 pos = new Vector3(coin.X, coin.Y, coin.Z);
-                                        SpawnerCoin(coin.Id, pos, SpawnType.Shoot, (CoinType)Assets.Script.BaseClass.Coin.GetCoinType((int)coin.Gold));
+                                        SpawnerCoin(coin.Id, pos, SpawnType.Shoot, Assets.Script.BaseClass.Coin.GetCoinType((int)coin.Gold));
                                     }
                                 }
                                 break;
@@ -640,8 +640,7 @@ namespace Assets.Script.Manager
                 }
             }
 
-            int retval = x.Gold.CompareTo(y.Gold);
-            return retval;
+            return x.Gold.CompareTo(y.Gold);
         }
 
         void Start()
@@ -722,7 +721,7 @@ namespace Assets.Script.Manager
 
                 // Always sends game mode 1 (Basketmode), whatever _playMode is, unlike a manual
                 // tap.
-                Assets.Script.Network.NetworkMgr.PSend.SEND_CG_REQ_SHOT_GOLD(1, coin);
+                Assets.Script.Network.NetworkMgr.PSend.SEND_CG_REQ_SHOT_GOLD((uint)GameMode.Basketmode, coin);
             }
         }
 
