@@ -48,8 +48,8 @@ public class WizardManager : MonoBehaviour
         }
         // Enum arithmetic. For Wizard1 this gives Begin, which is never in the dictionary, hence
         // the explicit Wizard1 exception below.
-        WizardType preworldWizardType = wizardType - (int)1;
-        if (!WizardDictionary.ContainsKey(preworldWizardType) && wizardType != WizardType.Wizard1)
+        WizardType previousWizardType = wizardType - 1;
+        if (!WizardDictionary.ContainsKey(previousWizardType) && wizardType != WizardType.Wizard1)
         {
             return;
         }
@@ -91,8 +91,7 @@ public class WizardManager : MonoBehaviour
         // Guides must not exceed 10 (End); the cast does not check range.
         for (int i = 1; i <= guide; i++)
         {
-            WizardManager.WizardType val = (WizardManager.WizardType)i;
-            this.WizardDictionary.Add(val, true);
+            this.WizardDictionary.Add((WizardManager.WizardType)i, true);
         }
         CurrentWizardType=(WizardManager.WizardType)guide;
     }
