@@ -110,7 +110,7 @@ namespace Assets.Script.Manager
                 // Due entries are gathered first and removed in a second pass, because removing
                 // from ShowGoldList while the foreach is walking it would throw an
                 // InvalidOperationException.
-                List<ShowGoldObject> deletList = new List<ShowGoldObject>();
+                List<ShowGoldObject> dueList = new List<ShowGoldObject>();
                 foreach (ShowGoldObject sgo in ShowGoldList)
                 {
                     // Each pending gain counts down by the same 0.2 seconds the loop waits, so a
@@ -119,11 +119,11 @@ namespace Assets.Script.Manager
                     sgo.DelayTime -= 0.2f;
                     if (sgo.DelayTime <= 0)
                     {
-                        deletList.Add(sgo);
+                        dueList.Add(sgo);
                     }
                 }
 
-                foreach (ShowGoldObject sgo in deletList)
+                foreach (ShowGoldObject sgo in dueList)
                 {
                     // Type 1 feeds the shown coin total and every other type feeds the shown
                     // rainbow coin total, so an unknown type lands on rainbow coins.
@@ -275,7 +275,7 @@ namespace Assets.Script.Manager
                 vipConf.AutoProduce = reader.getInt(i, 7);
 
                 // Privilege text comes from columns 9 to 13; column 8 is not read.
-                string[] privilegeMeaniSSs = { 
+                string[] privileges = { 
                                                  reader.getString (i, 9),
                                                  reader.getString (i, 10),
                                                  reader.getString (i, 11),
@@ -283,7 +283,7 @@ namespace Assets.Script.Manager
                                                  reader.getString (i, 13)
                                              };
                 string vipPrivilegesInfo = string.Empty;
-                foreach (string privilege in privilegeMeaniSSs)
+                foreach (string privilege in privileges)
                 {
                     // Cells of exactly NONE are skipped and every kept privilege ends with a
                     // newline, so two kept entries give "a\nb\n" and an all-NONE row gives an
@@ -956,7 +956,7 @@ namespace Assets.Script.Manager
             }
             set
             {
-                PlayerPrefs.SetInt(CUR_COIN_TYPE, (int)value);
+                PlayerPrefs.SetInt(CUR_COIN_TYPE, value);
             }
         }
 
