@@ -4,18 +4,18 @@ namespace Assets.Script.Manager
 {
     public class PlayerUser
     {
-        private static string defalutUserName = "UserName";
-        private static uint defalutHeadIndex = 2001;
-        private static uint defalutClothesIndex = 2001;
-        private static uint defalutSummonIndex = 0;
-        private static uint defalutCurMoney = 0;
-        private static ulong defalutPrizePool = 0;
+        private static string defaultUserName = "UserName";
+        private static uint defaultHeadIndex = 2001;
+        private static uint defaultClothesIndex = 2001;
+        private static uint defaultSummonIndex = 0;
+        private static uint defaultCurMoney = 0;
+        private static ulong defaultPrizePool = 0;
 
         #region Property
         public string AccountName { get; set; }
         public uint UserId { get; set; }
         public uint AccountId { get; set; }
-        private string _userName = defalutUserName;
+        private string _userName = defaultUserName;
         public string UserName {
             get { return _userName; }
             set
@@ -27,7 +27,7 @@ namespace Assets.Script.Manager
                 NotificationCenter.DefaultCenter().PostNotification(null, "OnUserNameChange", value);
             }
         }
-        private uint _headIndex = defalutHeadIndex;
+        private uint _headIndex = defaultHeadIndex;
         public uint HeadIndex {
             get { return _headIndex; }
             set
@@ -93,7 +93,7 @@ namespace Assets.Script.Manager
             }
         }
 
-        uint _clothesIndex = defalutClothesIndex;
+        uint _clothesIndex = defaultClothesIndex;
         public uint ClothesIndex {
             get { return _clothesIndex; }
             set
@@ -106,7 +106,7 @@ namespace Assets.Script.Manager
             }
         }
 
-        uint _summonIndex = defalutSummonIndex;
+        uint _summonIndex = defaultSummonIndex;
         public uint SummonIndex {
             get { return _summonIndex; }
             set {
@@ -118,7 +118,7 @@ namespace Assets.Script.Manager
             }
         }
 
-        private uint _curMoney = defalutCurMoney;
+        private uint _curMoney = defaultCurMoney;
         public uint CurMoney
         {
             get { return _curMoney; }
@@ -127,7 +127,7 @@ namespace Assets.Script.Manager
             }
         }
 
-        private uint _curRainbowCoin = defalutCurMoney;
+        private uint _curRainbowCoin = defaultCurMoney;
         public uint CurRainbowCoin
         {
             get { return _curRainbowCoin; }
@@ -136,20 +136,20 @@ namespace Assets.Script.Manager
             }
         }
 
-        private int _showrRainbowCoin = (int)defalutCurMoney;
+        private int _showRainbowCoin = (int)defaultCurMoney;
         public int ShowRainbowCoin
         {
-            get { return _showrRainbowCoin; }
+            get { return _showRainbowCoin; }
             set {
-                int oldValue = _showrRainbowCoin;
-                _showrRainbowCoin = value;
+                int oldValue = _showRainbowCoin;
+                _showRainbowCoin = value;
                 if (oldValue == value)
                     return;
                 NotificationCenter.DefaultCenter().PostNotification(null, "OnCurRainbowCoinChange", value);
             }
         }
 
-        private int _showMoney = (int)defalutCurMoney;
+        private int _showMoney = (int)defaultCurMoney;
         public int ShowMoney
         {
             get { return _showMoney; }
@@ -162,7 +162,7 @@ namespace Assets.Script.Manager
             }
         }
 
-        private ulong _prizePool = defalutPrizePool;
+        private ulong _prizePool = defaultPrizePool;
         public ulong PrizePool
         {
             get { return _prizePool; }
