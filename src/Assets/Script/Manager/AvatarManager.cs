@@ -95,7 +95,7 @@ namespace Assets.Script.Manager
             var listTrans2 = transform.Find("AvatarPs");
             // Effect objects are keyed by level 2-7 and are left in their scene state until
             // RefreshClothesPs runs; level 1 has no effect object.
-            for (var index = 2; index <= (int) 7; index++)
+            for (var index = 2; index <= 7; index++)
             {
                 var levelName = "level" + index;
                 var obj = listTrans2.transform.Find(levelName).gameObject;
@@ -103,9 +103,9 @@ namespace Assets.Script.Manager
             }
 
             var summonTrans = transform.Find("SummonList");
-            // The pet ids are hard-coded as 9001-9002; every value in that range needs a matching
+            // The pet ids run from Panda to Cattle; every value in that range needs a matching
             // child under "SummonList".
-            for (var index = 9001; index <= 9002; index++)
+            for (var index = (int) SummonManager.SummonType.Panda; index <= (int) SummonManager.SummonType.Cattle; index++)
             {
                 var summonType = (SummonManager.SummonType) index;
                 var obj = summonTrans.Find(summonType.ToString()).gameObject;
