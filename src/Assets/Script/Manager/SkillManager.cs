@@ -355,7 +355,7 @@ namespace Assets.Script.Manager
                 Taimian.SetActive(false);
                 // Halving friction makes coins slide more easily; Material is the shared collider
                 // material, so the change applies to every collider using it until
-                // CloseIcePlatfrom restores it.
+                // CloseIcePlatform restores it.
                 Material.dynamicFriction = _dynamicFriction * 0.5f;
                 Material.staticFriction = _staticFriction * 0.5f;
                 // Invoke takes the method by name; renaming CheckIceStatus without changing this
@@ -370,7 +370,7 @@ namespace Assets.Script.Manager
 
 
         //关闭冻结推币台
-        private void CloseIcePlatfrom()
+        private void CloseIcePlatform()
         {
             Taimian.SetActive(true);
             Bingmian.SetActive(false);
@@ -392,7 +392,7 @@ namespace Assets.Script.Manager
             }
             else
             {
-                CloseIcePlatfrom();
+                CloseIcePlatform();
                 _iceStatus = false;
             }
         }
@@ -835,14 +835,14 @@ namespace Assets.Script.Manager
             // Pushing stops for the reward; each branch that finishes the draw is responsible for
             // turning it back on, and only the wall case does so here.
             CoinManager.GetInstance().SetPushCoinStatus(false); //关掉推币机
-            StartCoroutine(PayRewardPayReward(type)); //返回技能值
+            StartCoroutine(PayReward(type)); //返回技能值
         }
 
         /// <summary>
         /// Waits 2 s so the notice and effects play before the reward. If the scene changed during
         /// the wait, nothing is sent, including the lucky draw complete message.
         /// </summary>
-        private System.Collections.IEnumerator PayRewardPayReward(SkillType type)
+        private System.Collections.IEnumerator PayReward(SkillType type)
         {
             yield return new WaitForSeconds(2f);
             if (SceneManager.GetInstance().GetCurrentScene() == SceneManager.Scene.GameScene)
