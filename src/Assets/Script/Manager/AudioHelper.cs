@@ -229,11 +229,11 @@ namespace Assets.Script.Manager
 
             // The resource path is url plus the enum member name, so "Sounds/" + Music1 loads
             // "Sounds/Music1"; renaming an enum member changes which file is loaded.
-            AudioClip _auioClip = (AudioClip)Resources.Load(url + mAudioSourceName);
-            if (mAudioSource && _auioClip)
+            AudioClip _audioClip = (AudioClip)Resources.Load(url + mAudioSourceName);
+            if (mAudioSource && _audioClip)
             {
                 mAudioSource.loop = loopPlay;
-                mAudioSource.clip = _auioClip;
+                mAudioSource.clip = _audioClip;
                 mAudioSource.volume = m_volume * _volume;
 
                 mAudioSource.Play();
@@ -330,10 +330,10 @@ namespace Assets.Script.Manager
                 mEffectSource.playOnAwake = false;
             }
 
-            AudioClip _auioClip = (AudioClip)Resources.Load(url + audioSourceName);
-            if (mEffectSource && _auioClip)
+            AudioClip _audioClip = (AudioClip)Resources.Load(url + audioSourceName);
+            if (mEffectSource && _audioClip)
             {
-                mEffectSource.clip = _auioClip;
+                mEffectSource.clip = _audioClip;
 
                 // If the source is still playing an earlier clip, the new clip is only assigned and
                 // nothing new starts.
@@ -343,7 +343,7 @@ namespace Assets.Script.Manager
                     {
                         // PlayOneShot layers the clip over current playback and ignores the loop
                         // flag.
-                        mEffectSource.PlayOneShot(_auioClip);
+                        mEffectSource.PlayOneShot(_audioClip);
                     }
                     else
                     {

@@ -131,11 +131,11 @@ namespace Assets.Script.Manager
                 // level to the current skill.
                 if (skillIndex != 0)
                 {
-                    var skillINf = new SkillConf();
-                    skillINf.SkillIndex = skillIndex;
-                    skillConf = skillINf;
-                    skillINf.SkillName = name;
-                    SkillConfs.Add(skillIndex, skillINf);
+                    var newSkill = new SkillConf();
+                    newSkill.SkillIndex = skillIndex;
+                    skillConf = newSkill;
+                    newSkill.SkillName = name;
+                    SkillConfs.Add(skillIndex, newSkill);
                 }
                 if (skillConf == null)
                 {

@@ -92,7 +92,7 @@ namespace Assets.Script.Manager
 
         //收藏品效果
         public GameObject CollectionPs;
-        private List<Transform> _positionLis;
+        private List<Transform> _positionList;
         private List<Transform> _collectionPsList;
 
         void Awake()
@@ -100,7 +100,7 @@ namespace Assets.Script.Manager
             Instance = this;
             // Index 0 is PowerPosition1 and index 3 is PowerPosition4; SetPowerFall indexes this
             // list directly.
-            _positionLis = new List<Transform>
+            _positionList = new List<Transform>
             {
                 PowerPosition1,
                 PowerPosition2,
@@ -220,7 +220,7 @@ namespace Assets.Script.Manager
                 powerEffect = Power3;
             }
 
-            Transform coinCase = _positionLis[index];
+            Transform coinCase = _positionList[index];
             // A single shared effect object is moved here, so a second call relocates it even if
             // the first play has not finished.
             powerEffect.transform.parent = coinCase;

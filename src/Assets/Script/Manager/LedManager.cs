@@ -17,8 +17,8 @@ namespace Assets.Script.Manager
 		/// </summary>
 		void Awake(){
 			_instance = this;
-			GameObject uitoot3d = GameObject.Find("UI Root3D");
-			_commonLed= uitoot3d.transform.Find("winningsPanel/commonLed").gameObject;
+			GameObject uiRoot3D = GameObject.Find("UI Root3D");
+			_commonLed= uiRoot3D.transform.Find("winningsPanel/commonLed").gameObject;
 			_commonStr= _commonLed.transform.Find("ledstr").gameObject;
 			_commonTween = _commonStr.GetComponent<TweenPosition>();
 			List<string> positionList = new List<string>();

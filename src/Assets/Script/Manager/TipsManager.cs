@@ -162,11 +162,11 @@ namespace Assets.Script.Manager
         /// <param name="parValue">Par value.</param>
         public TipsData GetTipsConf(int parValue)
         {
-            foreach (TipsData keyValuePair in _tipsConfList)
+            foreach (TipsData conf in _tipsConfList)
             {
-                if (parValue <= keyValuePair.Parvalue)
+                if (parValue <= conf.Parvalue)
                 {
-                    return keyValuePair;
+                    return conf;
                 }
             }
             return _tipsConfList[_tipsConfList.Count-1];
