@@ -118,8 +118,7 @@ namespace Assets.Script.Manager
                     var obj = _buffList[index];
                     obj.SetActive(true);
                     var label = obj.GetComponentInChildren<UILabel>();
-                    var time2 = Convert.ToDouble(time);
-                    label.text = time2.ToString("0.0");
+                    label.text = Convert.ToDouble(time).ToString("0.0");
                     obj.GetComponent<UISlider>().value =  time/ _buffRemainMaxTime[index];
                     //只有激活状态的需要调整位置
                     obj.transform.localPosition = _buffPos[basePos];
