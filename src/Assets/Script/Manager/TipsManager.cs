@@ -246,74 +246,74 @@ namespace Assets.Script.Manager
             Vector3 sPos = Camera.main.WorldToScreenPoint(posTransform.position);
             Vector3 wPos = _uiCamera.ScreenToWorldPoint(sPos);
             collectTip.transform.position = wPos;
-            string patterm = null;
+            string tipText = null;
             switch (collectionType)
             {
                 case CollectionManager.CollectionType.AccelerateCollection:
-                    patterm = "speed up +1";
+                    tipText = "speed up +1";
                     break;
                 case CollectionManager.CollectionType.FreezeCollection:
-                    patterm = "glaze ice +1";
+                    tipText = "glaze ice +1";
                     break;
                 case CollectionManager.CollectionType.SharkCollection:
-                    patterm = "quake +1";
+                    tipText = "quake +1";
                     break;
                 case CollectionManager.CollectionType.BearsCollection:
-                    patterm = "bear +1";
+                    tipText = "bear +1";
                     break;
                 case CollectionManager.CollectionType.CarnationsCollection:
-                    patterm = "carnation +1";
+                    tipText = "carnation +1";
                     break;
                 case CollectionManager.CollectionType.HamburgersCollection:
-                    patterm = "hamburger +1";
+                    tipText = "hamburger +1";
                     break;
                 case CollectionManager.CollectionType.SecretGiftCollection:
-                    patterm = "secret gift +1";
+                    tipText = "secret gift +1";
                     break;
                 case CollectionManager.CollectionType.BowTiesCollection:
-                    patterm = "bow ties +1";
+                    tipText = "bow ties +1";
                     break;
                 case CollectionManager.CollectionType.GoddessEnergyCollection:
-                    patterm = "diamonds +1";
+                    tipText = "diamonds +1";
                     break;
                 case CollectionManager.CollectionType.Rabbit1Collection:
                 case CollectionManager.CollectionType.Rabbit2Collection:
                 case CollectionManager.CollectionType.Rabbit3Collection:
                 case CollectionManager.CollectionType.Rabbit4Collection:
-                    patterm = "tire +1";
+                    tipText = "tire +1";
                     break;
                 case CollectionManager.CollectionType.Maid1Collection:
                 case CollectionManager.CollectionType.Maid2Collection:
                 case CollectionManager.CollectionType.Maid3Collection:
                 case CollectionManager.CollectionType.Maid4Collection:
-                    patterm = "cake +1";
+                    tipText = "cake +1";
                     break;
                 case CollectionManager.CollectionType.Catwoman1Collection:
                 case CollectionManager.CollectionType.Catwoman2Collection:
                 case CollectionManager.CollectionType.Catwoman3Collection:
                 case CollectionManager.CollectionType.Catwoman4Collection:
-                    patterm = "glove +1";
+                    tipText = "glove +1";
                     break;
                 case CollectionManager.CollectionType.Nurse1Collection:
                 case CollectionManager.CollectionType.Nurse2Collection:
                 case CollectionManager.CollectionType.Nurse3Collection:
                 case CollectionManager.CollectionType.Nurse4Collection:
-                    patterm = "syringe +1";
+                    tipText = "syringe +1";
                     break;
                 case CollectionManager.CollectionType.Police1Collection:
                 case CollectionManager.CollectionType.Police2Collection:
                 case CollectionManager.CollectionType.Police3Collection:
                 case CollectionManager.CollectionType.Police4Collection:
-                    patterm = "cap +1";
+                    tipText = "cap +1";
                     break;
                 case CollectionManager.CollectionType.Shaman1Collection:
                 case CollectionManager.CollectionType.Shaman2Collection:
                 case CollectionManager.CollectionType.Shaman3Collection:
                 case CollectionManager.CollectionType.Shaman4Collection:
-                    patterm = "pumpkin +1";
+                    tipText = "pumpkin +1";
                     break;
             }
-            collectTip.GetComponent<TipsCollect>().ResetCollectTips(patterm);
+            collectTip.GetComponent<TipsCollect>().ResetCollectTips(tipText);
         }
         #endregion
 
