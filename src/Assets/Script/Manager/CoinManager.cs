@@ -117,7 +117,7 @@ namespace Assets.Script.Manager
                                                                2
                                                            };          // 界限边界
         private List<string> _prefabList;                                       
-        private bool _initFinsh;
+        private bool _initFinish;
 
         private float _coldDown;                                                // 金币抛出cd     
         /// <summary>
@@ -279,7 +279,7 @@ namespace Assets.Script.Manager
                               };
             _goldPoolList = new List<Stack<GameObject>>();
             // Pools fill over many frames. _goldPoolList grows one stack at a time until
-            // _initFinsh is set.
+            // _initFinish is set.
             StartCoroutine(InitCoinPool());
             NetworkMgr.GetInstance().AddDelegatePacketProc(AnsNetWork);
         }
@@ -307,7 +307,7 @@ namespace Assets.Script.Manager
             }
 
             // Gates CheckFreeGoldCoinExpectation, which indexes all 16 stacks.
-            _initFinsh = true;
+            _initFinish = true;
         }
 
         public List<GameObject> GetUseCoinList()
@@ -811,7 +811,7 @@ namespace Assets.Script.Manager
                 // Adjusts at most one object per coin type every 0.2 s. A pool at 30 idle coins of
                 // type 0 takes five ticks, one second, to trim to 25.
                 yield return new WaitForSeconds(0.2f);
-                if (!_initFinsh)
+                if (!_initFinish)
                 {
                     continue;
                 }
