@@ -69,7 +69,7 @@ namespace Assets.Script.Instance
             CurTimesLabel.text = curTimes + "/" + maxTimes;
 
 
-            AudioHelper.GetInstance().PlayMuisc(Music, AudioHelper.MusicTypeBg.Music2, true, true, false, 1.0f, "Sounds/");
+            AudioHelper.GetInstance().PlayMusic(Music, AudioHelper.MusicTypeBg.Music2, true, true, false, 1.0f, "Sounds/");
         }
 
         /// <summary>

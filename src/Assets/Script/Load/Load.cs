@@ -39,7 +39,7 @@ namespace Assets.Script.Load
             StartCoroutine(this.ProgressBarStart());  
 
             GameObject music= transform.Find("Music").gameObject;
-            AudioHelper.GetInstance().PlayMuisc(music,AudioHelper.MusicTypeBg.Lodingmusic);
+            AudioHelper.GetInstance().PlayMusic(music,AudioHelper.MusicTypeBg.Lodingmusic);
         }
 
         IEnumerator ProgressBarStart()

@@ -124,7 +124,7 @@ namespace Assets.Script.Load
             NotificationCenter.DefaultCenter().AddObserver(this, "OnUnlockRewardFinish");
             NotificationCenter.DefaultCenter().AddObserver(this, "OnInstanceChange");
 
-            AudioHelper.GetInstance().PlayMuisc(transform.Find("Music").gameObject, AudioHelper.MusicTypeBg.Lodingmusic);
+            AudioHelper.GetInstance().PlayMusic(transform.Find("Music").gameObject, AudioHelper.MusicTypeBg.Lodingmusic);
             RefreshMapCenter();
         }
 

@@ -215,7 +215,7 @@ namespace Assets.Script.Manager
         /// <param name="isPlayOne"></param>
         /// <param name="_volume"></param>
         /// <param name="url"></param>
-        public void PlayMuisc(GameObject obj, MusicTypeBg musicType, bool loopPlay = true, bool awakeFlag = true, bool isPlayOne = false, float _volume = 1f, string url = "Sounds/")
+        public void PlayMusic(GameObject obj, MusicTypeBg musicType, bool loopPlay = true, bool awakeFlag = true, bool isPlayOne = false, float _volume = 1f, string url = "Sounds/")
         {
             // Only the most recently played object's source is kept, so pause, resume and stop act
             // on that object alone.

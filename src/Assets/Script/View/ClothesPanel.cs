@@ -72,7 +72,7 @@ namespace Assets.Script.View
 			NotificationCenter.DefaultCenter().AddObserver(this, "OnCurRainbowCoinChange");
 			NotificationCenter.DefaultCenter().AddObserver(this, "OnWizardChange");
 			RainbowCountLabel.text = PlayerManager.GetInstance().GetPlayUser().CurRainbowCoin.ToString();
-			AudioHelper.GetInstance().PlayMuisc(transform.Find("Music").gameObject, AudioHelper.MusicTypeBg.Music3,true,true);
+			AudioHelper.GetInstance().PlayMusic(transform.Find("Music").gameObject, AudioHelper.MusicTypeBg.Music3,true,true);
 
 			// A ClothesIndex of 0 means nothing is worn yet. In that case the Wizard8 tutorial is
 			// shown, and it steps forward at once if the player already owns the Rabbit item.

@@ -139,7 +139,7 @@ namespace Assets.Script.View
             NotificationCenter.DefaultCenter().AddObserver(this, "OnTaskChange");
             NotificationCenter.DefaultCenter().AddObserver(this, "OnClothesIndexChange");
             //music
-            AudioHelper.GetInstance().PlayMuisc(this.gameObject.transform.Find("Music").gameObject, AudioHelper.MusicTypeBg.Music1);
+            AudioHelper.GetInstance().PlayMusic(this.gameObject.transform.Find("Music").gameObject, AudioHelper.MusicTypeBg.Music1);
 
             //计算程序启动后定时元宝收取
             OnTimeGoldChange();
