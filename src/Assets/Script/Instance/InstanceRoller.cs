@@ -566,9 +566,9 @@ namespace Assets.Script.Instance
 			for(int i=0;i<count;i++){
 				// Spawns one coin every 0.05 s at a random x in [-2, 2], with y and z at 0.
 				yield return new WaitForSeconds(0.05f);
-				float delatePosition = Random.Range(-2f,2f);
+				float offsetX = Random.Range(-2f,2f);
 				Vector3 pos = new Vector3();
-				pos.x = delatePosition;
+				pos.x = offsetX;
 				CoinManager.GetInstance().SpawnerCoin(101,pos,CoinManager.SpawnType.Instance,CoinManager.CoinType.ParValue1);
 			}
 			

@@ -710,13 +710,13 @@ namespace Assets.Script.Manager
                     continue;
                 }
                 // Auto drops land at a random X in [-2, 2]. Y and Z are left unset for the server.
-                float delatePosition = UnityEngine.Random.Range(-2.0f, 2.0f);
+                float offsetX = UnityEngine.Random.Range(-2.0f, 2.0f);
                 Msg.Coin coin = new Msg.Coin();
 
                 {
                     coin.Gold = Assets.Script.BaseClass.Coin.GetParValue((CoinManager.CoinType)PlayerManager.GetInstance().GetCurCoinType());
                     coin.Type = 1;
-                    coin.X = delatePosition ;
+                    coin.X = offsetX ;
                 }
 
                 // Always sends game mode 1 (Basketmode), whatever _playMode is, unlike a manual

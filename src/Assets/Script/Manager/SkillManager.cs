@@ -213,8 +213,8 @@ namespace Assets.Script.Manager
                 }
                 // Coins drop at a random x within 2 units of the centre, at a fixed height and
                 // depth.
-                var delatePosition = Random.Range(-2f, 2f);
-                var pos = new Vector3(delatePosition, 4.5f, 10);
+                var offsetX = Random.Range(-2f, 2f);
+                var pos = new Vector3(offsetX, 4.5f, 10);
                 CoinManager.GetInstance().SpawnerCoin(ci.Id, pos, CoinManager.SpawnType.Reward,
                     Coin.GetCoinType((int)ci.Gold));
             }
@@ -239,8 +239,8 @@ namespace Assets.Script.Manager
                 {
                     break;
                 }
-                var delatePosition = Random.Range(-2f, 2f);
-                var pos = new Vector3(delatePosition, 4.5f, 10);
+                var offsetX = Random.Range(-2f, 2f);
+                var pos = new Vector3(offsetX, 4.5f, 10);
                 // An entry with zero gold is treated as a collection item rather than a coin, and
                 // its Type is used as the collection kind.
                 if (ci.Gold == 0)
@@ -275,8 +275,8 @@ namespace Assets.Script.Manager
                 {
                     break;
                 }
-                var delatePosition = Random.Range(-2f, 2f);
-                var pos = new Vector3(delatePosition, 4.5f, 10);
+                var offsetX = Random.Range(-2f, 2f);
+                var pos = new Vector3(offsetX, 4.5f, 10);
                 CoinManager.GetInstance().SpawnerCoin(ci.Id, pos,
                     CoinManager.SpawnType.Reward,
                     Coin.GetRainbowType((int)ci.Gold));
@@ -301,8 +301,8 @@ namespace Assets.Script.Manager
                 {
                     break;
                 }
-                var delatePosition = Random.Range(-2f, 2f);
-                var pos = new Vector3(delatePosition, 4.5f, 10);
+                var offsetX = Random.Range(-2f, 2f);
+                var pos = new Vector3(offsetX, 4.5f, 10);
                 CoinManager.GetInstance().SpawnerCoin(ci.Id, pos,
                     CoinManager.SpawnType.Reward,
                     Coin.GetRainbowType((int)ci.Gold));
@@ -328,8 +328,8 @@ namespace Assets.Script.Manager
                 // about 13.3 each step, spreading coins back and forth within 2 units of the
                 // centre.
                 freeTime += 1f / 3;
-                var delatePosition = Mathf.Sin(freeTime * _speed) * 2;
-                var pos = new Vector3(delatePosition, 4.5f, 10);
+                var offsetX = Mathf.Sin(freeTime * _speed) * 2;
+                var pos = new Vector3(offsetX, 4.5f, 10);
                 CoinManager.GetInstance().SpawnerCoin(ci.Id, pos,
                     CoinManager.SpawnType.Reward,
                     Coin.GetRainbowType((int)ci.Gold));
@@ -593,14 +593,14 @@ namespace Assets.Script.Manager
                 {
                     break;
                 }
-                var delatePosition = Random.Range(-2f, 2f);
+                var offsetX = Random.Range(-2f, 2f);
                 // Coins worth 100 or more get an extra 0.2 s pause and drop at the centre.
                 if (coinInfo.Gold >= 100)
                 {
                     yield return new WaitForSeconds(0.2f);
-                    delatePosition = 0;
+                    offsetX = 0;
                 }
-                CoinManager.GetInstance().SpawnerCoin(coinInfo.Id, new Vector3(delatePosition, 4f, 10.5f),
+                CoinManager.GetInstance().SpawnerCoin(coinInfo.Id, new Vector3(offsetX, 4f, 10.5f),
                   CoinManager.SpawnType.Reward,
                   Coin.GetRainbowType((int)coinInfo.Gold));
             }
