@@ -108,7 +108,7 @@ namespace Assets.Script.Manager
 				break;
 			}
 		}
-		public void ShowLedNotice(string str1,LedType ledType = LedType.Reward){
+		public void ShowLedNotice(string notice,LedType ledType = LedType.Reward){
 			if(!LedStrDictionary.ContainsKey(ledType)){
 				List<string> strList=new List<string>();
 				LedStrDictionary.Add(ledType,strList);
@@ -118,13 +118,13 @@ namespace Assets.Script.Manager
 			switch(ledType){
 			case LedType.Reward:{
 				List<string> strList=LedStrDictionary[ledType];
-				strList.Add(str1);
-				strList.Add(str1);
+				strList.Add(notice);
+				strList.Add(notice);
 				break;
 			}
 			case LedType.System:{
 				List<string> strList=LedStrDictionary[ledType];
-				strList.Add(str1);
+				strList.Add(notice);
 				break;
 			}
 			}
