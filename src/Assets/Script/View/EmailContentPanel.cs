@@ -51,10 +51,16 @@ namespace Assets.Script.View
             // A claim request is sent for unread or read mail (state 1 or 2) that carries items,
             // as the button reads claim; the read request went out first. The panel switches back
             // to the list first.
-            if (emailObject != null && (emailObject.State == 1 || emailObject.State == 2) && emailObject.Items != null && emailObject.Items.Count > 0)
+            if (emailObject != null && HasItemsToClaim(emailObject))
             {
                 NetworkMgr.PSend.SEND_CG_REQ_GET_EMAIL_ITEM(EmailId);
             }
+        }
+
+        // Unread or read mail (state 1 or 2) with items: the button reads claim and a confirm claims.
+        private static bool HasItemsToClaim(EmailObject emailObject)
+        {
+            return (emailObject.State == 1 || emailObject.State == 2) && emailObject.Items != null && emailObject.Items.Count > 0;
         }
 
         public void RefreshEmailContent(uint emailId)
@@ -123,7 +129,7 @@ namespace Assets.Script.View
 
             // The button reads "claim" for read or unread mail with items. Otherwise it reads
             // "close".
-            if ((emailObject.State == 2 || emailObject.State == 1) && emailObject.Items != null && emailObject.Items.Count != 0)
+            if (HasItemsToClaim(emailObject))
             {
                 ConfirmBtn.transform.Find("Label").gameObject.GetComponent<UILabel>().text = "claim";
             }
