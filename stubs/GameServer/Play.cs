@@ -226,7 +226,7 @@ namespace GameServerStandIn
         /// <summary>The secret gift is the first costume not owned; once all are, the gift item.</summary>
         private static uint GiftCostume(Account a)
         {
-            for (uint id = 2001; id <= 2006; id++)
+            for (uint id = FirstCostume; id <= LastCostume; id++)
             {
                 if (a.Count(id) == 0)
                 {

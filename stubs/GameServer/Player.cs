@@ -18,6 +18,8 @@ namespace GameServerStandIn
         // Reward ids of the tables (tasks, achievements, unlock rewards): 1 gold, 2 rainbow coins,
         // else an item.
         private const uint GoldId = 1, RainbowId = 2;
+        // ClothesManager.Clothes: the costumes, Rabbit to Shaman.
+        private const uint FirstCostume = 2001, LastCostume = 2006;
         // The counters that TaskConf's TargetIndex 1-8 count.
         private static readonly Stat[] TaskStats = { Stat.Drop, Stat.Win, Stat.Crow, Stat.Lucky, Stat.Skill, Stat.Collect, Stat.Balloon, Stat.Rainbow };
         // The server's one activity: drop ActivityTarget coins for ActivityItem x ActivityItemNum.
@@ -136,7 +138,7 @@ namespace GameServerStandIn
 
         private static bool IsCostume(uint id)
         {
-            return id >= 2001 && id <= 2006;
+            return id >= FirstCostume && id <= LastCostume;
         }
 
         private void SendPool(Connection c)
@@ -317,7 +319,7 @@ namespace GameServerStandIn
                 case 7: return a.GetStat(Stat.Collect);
                 case 6:
                     long owned = 0;
-                    for (uint id = 2001; id <= 2006; id++)
+                    for (uint id = FirstCostume; id <= LastCostume; id++)
                     {
                         owned += a.Count(id) > 0 ? 1 : 0;
                     }
