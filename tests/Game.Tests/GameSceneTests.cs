@@ -374,7 +374,7 @@ namespace Game.Tests
             {
                 _s.Push(MsgId.ID_Pet, Pet.SerializeToBytes(new Pet { PetId = pet, Lv = 1 }));
                 MemoryStream info = new MemoryStream();
-                ProtocolParser.WriteUInt32(info, 28 << 3);
+                ProtocolParser.WriteUInt32(info, Msg.PlayerInfo.CurPetFieldID << 3);
                 ProtocolParser.WriteUInt32(info, pet);
                 _s.Push(MsgId.ID_PlayerInfo, info.ToArray());
                 _s.Wait(1);
