@@ -97,7 +97,8 @@ namespace Game.Tests
                 // 6: shows with the next coin; going back to the lobby finishes it and shows 7.
                 Assert.True(DropUntil(s, () => Session.Shown(Session.Wizard + "6(Clone)"), 3));
                 s.Do("click UI Root/GamePanel/BackBtn");
-                Assert.True(s.Until(() => Guide() == 6, 2));
+                // The lobby offers 7 from the step the client has been told of, not the server's.
+                Assert.True(s.Until(() => Guide() == 6 && PlayerManager.GetInstance().GetPlayUser().Guides == 6, 2));
                 s.Do("click UIMangerObj/NoticePanel(Clone)/panelbg/button1");
                 Assert.True(s.Until(() => EngineHost.CurrentScene == "RoomScene" && Session.Shown(Session.Wizard + "7(Clone)"), 10));
 
