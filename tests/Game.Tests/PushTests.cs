@@ -91,6 +91,9 @@ namespace Game.Tests
                 // The bonus stage's refresh, at the server's next midnight (2000073600).
                 s.Seed(a => a.Lv = 5);
                 s.Start();
+                // The clock as the login left it can be a second behind by now: the sockets run in
+                // real time, the frames at the host's pace.
+                s.Push(MsgId.ID_MsgServerTime, MsgServerTime.SerializeToBytes(new MsgServerTime { Servertime = now }));
                 s.Do("click " + Session.Stages + "101");
                 const string refresh = "UI Root/MapPanel/InstancePreviewPanel/TimeLabel";
                 Assert.True(s.Until(() => Session.Label(refresh) == "20:26:40", 2));
