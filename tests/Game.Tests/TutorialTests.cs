@@ -121,7 +121,7 @@ namespace Game.Tests
                 Assert.False(Session.Shown(Session.Wizard + "9(Clone)"));
                 s.Seed(a => a.Exp = 95);
                 s.Do("click " + Session.Stages + "1");
-                Assert.True(DropUntil(s, () => s.Read(a => a.Lv) == 2, 10));
+                Assert.True(DropUntil(s, () => s.Read(a => a.Lv) == 2 && PlayerManager.GetInstance().GetPlayUser().CurLevel == 2, 10));
                 s.Do("click UIMangerObj/LevelUpSettlement(Clone)/LevelUp/levelUpBg/confirmBtn", "click UI Root/GamePanel/BackBtn");
                 s.Do("click UIMangerObj/NoticePanel(Clone)/panelbg/button1");
                 Assert.True(s.Until(() => Session.Shown(Session.Wizard + "9(Clone)"), 10));
